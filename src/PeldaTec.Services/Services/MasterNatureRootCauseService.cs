@@ -1,0 +1,102 @@
+using AutoMapper;
+using Contract.Common;
+using PeldaTec.Contracts;
+using PeldaTec.Entities.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using PeldaTec.Entities.ViewModel;
+using Services.Common;
+using PeldaTec.Services.Common;
+
+using System.Linq.Dynamic.Core;
+
+namespace PeldaTec.Services
+{
+    public class MasterNatureRootCauseService : BaseService<MasterNatureRootCause>, IMasterNatureRootCauseService
+    {
+        private readonly IRepository<MasterNatureRootCause> _masterNatureRootCauseRepository;
+        private readonly IRepository<global::Entities.Models.User> _userRepository;
+        public MasterNatureRootCauseService(IUnitOfWork unitOfWork, IMapper mapper) : base(unitOfWork, mapper)
+        {
+            _masterNatureRootCauseRepository = unitOfWork.GetRepository<MasterNatureRootCause>();
+            _userRepository = unitOfWork.GetRepository<global::Entities.Models.User>();
+        }
+
+        public async Task Create(CreateMasterNatureRootCauseVM masterNatureRootCauseVM, int? userid)
+        {
+            var natureRootCuse = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
+            natureRootCuse.CreatedDate = DateTime.Now;
+            natureRootCuse.CreatedBy = userid;
+
+            await _masterNatureRootCauseRepository.AddAsync(natureRootCuse);
+            await _masterNatureRootCauseRepository.SaveAsync();
+        }
+        public async Task Modify(EditMasterNatureRootCauseVM masterNatureRootCauseVM, int? userid)
+        {
+            var natureRootCuse = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
+            natureRootCuse.ModifiedBy = userid;
+            var entityUpdate = await GetDataById(masterNatureRootCauseVM.Id);
+            if (entityUpdate != null)
+            {
+                natureRootCuse.CreatedBy = entityUpdate.CreatedBy;
+                natureRootCuse.CreatedDate = entityUpdate.CreatedDate;
+            }
+            await _masterNatureRootCauseRepository.EditAsync(natureRootCuse);
+            await _masterNatureRootCauseRepository.SaveAsync();
+        }
+        public async Task<List<ViewMasterNatureRootCauseVM>> GetAllData()
+        {
+            var dateFormatConverter = new DateFormatConverter();
+
+            return _masterNatureRootCauseRepository.Query().Where(w => w.IsDelete == false).Select(x => new ViewMasterNatureRootCauseVM
+            {
+                Id = x.Id,
+                IsActive = x.IsActive,
+                Name = x.Name,
+
+                CreatedDate = x.CreatedDate != null ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+                ModifiedDate = x.ModifiedDate != null ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+            }).OrderByDescending(x => x.Id).ToList();
+        }
+        public async Task<MasterNatureRootCauseVM> GetDataById(int id, int? userid = null)
+        {
+            var result = _masterNatureRootCauseRepository.GetById(id);
+            if (userid != null && result != null)
+            {
+                var editBy = result.EditingBy;
+                if (editBy == null)
+                {
+                    result.EditingBy = userid;
+                    _masterNatureRootCauseRepository.Edit(result);
+                    _masterNatureRootCauseRepository.Save();
+                }
+            }
+            var returnResult = _mapper.Map<MasterNatureRootCauseVM>(result);
+            if (returnResult != null && result != null)
+            {
+                returnResult.EditingByName = _userRepository.Query()
+               .Where(x => (int?)x.Id == result.EditingBy)
+               .Select<global::Entities.Models.User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            }
+            return await Task.FromResult(returnResult);
+        }
+        public async Task CancelEditingById(int id, int userid)
+        {
+            var result = _masterNatureRootCauseRepository.GetById(id);
+            if (result.EditingBy == userid)
+            {
+                result.EditingBy = null;
+                await _masterNatureRootCauseRepository.EditAsync(result);
+                await _masterNatureRootCauseRepository.SaveAsync();
+            }
+        }
+        public async Task<List<SelectionDataVM>> GetAllNatureRootCauseList()
+        {
+            return _masterNatureRootCauseRepository.FindAll(w => w.IsDelete == false && w.IsActive)
+            .Select(x => new SelectionDataVM { Id = x.Id, Value = x.Name })
+            .OrderBy(x => x.Value).ToList();
+        }
+    }
+}
