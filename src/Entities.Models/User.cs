@@ -1,0 +1,14 @@
+namespace Entities.Models
+{
+    public class User : BaseEntity
+    {
+        public string? FirstName { get; set; }
+        public string? LastName { get; set; }
+        public string? UserName { get; set; }
+        public string? Password { get; set; }
+        public string? RoleName { get; set; }
+        public string? ProfilePhotoName { get; set; }
+        public string? ProfilePhotoPath { get; set; }
+        public int PageSize { get; set; }
+    }
+}
