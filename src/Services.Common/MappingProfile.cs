@@ -11,6 +11,26 @@ namespace Services.Common
             CreateMap<MasterRegion, MasterRegionVM>();
             CreateMap<CreateMasterRegionVM, MasterRegion>();
             CreateMap<EditMasterRegionVM, MasterRegion>();
+
+            // Group 2: organisation, customer and terms masters
+
+            // Group 3: service, complaint and document masters
+
+            // Group 4: look-ups, users and application shell
+
+            // Common
+
+            // Group 5: DIB price and technical data
+
+            // Group 6: quotations
+
+            // Group 7: drive flows
+
+            // Group 8: COPS orders
+
+            // Group 9: complaints and disassembly
+
+            // Group 10: mail, notifications and reports
         }
     }
 }
