@@ -4,7 +4,7 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using System;
 using ServiceStack;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Threading.Tasks;
 using S = Services.Common;

@@ -1,6 +1,8 @@
 using AutoMapper;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
+using Entities.Models;
+using PeldaTec.Entities.ViewModel;
 
 namespace Services.Common
 {
@@ -17,6 +19,17 @@ namespace Services.Common
             // Group 3: service, complaint and document masters
 
             // Group 4: look-ups, users and application shell
+            CreateMap<SeedingLinkCategory, SeedingLinkCategoryVM>();
+            CreateMap<SeedingLinkType, SeedingLinkTypeVM>();
+            CreateMap<SeedingMasterType, SeedingMasterTypeVM>();
+            CreateMap<SeedingOEFType, SeedingOEFTypeVM>();
+            CreateMap<SeedingPaymentTermType, SeedingPaymentTermTypeVM>();
+            CreateMap<SeedingQuotationType, SeedingQuotationTypeVM>();
+            CreateMap<SeedingTextRequiredOnInvoice, SeedingTextRequiredOnInvoiceVM>();
+            CreateMap<SeedingCustomerType, SeedingCustomerTypeVM>();
+            CreateMap<Modules, ModuleVM>();
+            CreateMap<Modules, ModuleByIdVM>();
+            CreateMap<LockDataVM, LockData>();
 
             // Common
 

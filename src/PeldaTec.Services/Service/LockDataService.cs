@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Contract.Common;
 using PeldaTec.Contracts;
-using PeldaTec.Entities.Models;
 using PeldaTec.Entities.ViewModel;
 using Entities.Models;
 using Services.Common;

@@ -1,0 +1,6 @@
+namespace Contract.Common
+{
+    public interface IConfigureEmailTemplateService
+    {
+    }
+}

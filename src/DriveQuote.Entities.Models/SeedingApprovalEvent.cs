@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class SeedingApprovalEvent : BaseEntity
+    {
+        public string? Value { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class SeedingCustomerCategoryVM
+    {
+        public string? Code { get; set; }
+        public string? Name { get; set; }
+    }
+}

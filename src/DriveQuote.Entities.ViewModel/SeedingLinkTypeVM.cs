@@ -1,0 +1,7 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class SeedingLinkTypeVM : BaseEntityVM
+    {
+        public string? Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class SeedingQuotationTypeVM : BaseEntityVM
+    {
+        public string? Value { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class UserProfilePhotoVM
+    {
+        public string? ProfilePhotoName { get; set; }
+        public string? ProfilePhotoPath { get; set; }
+    }
+}

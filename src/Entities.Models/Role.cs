@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class Role : BaseEntity
+    {
+        public string? RoleName { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace Services.Contracts
+{
+    public interface IMenuService
+    {
+        List<MenuView> GetMasterMenuData(int roleId);
+    }
+}
