@@ -1,6 +1,7 @@
 using AutoMapper;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
+using Entities.ViewModel;
 
 namespace Services.Common
 {
@@ -19,6 +20,8 @@ namespace Services.Common
             // Group 4: look-ups, users and application shell
 
             // Common
+            CreateMap<FlowConversionAttachmentVM, DriveFlowConversionAttachments>();
+            CreateMap<FlowConversionAttachmentVM, AttachmentToFlowVM>();
 
             // Group 5: DIB price and technical data
 

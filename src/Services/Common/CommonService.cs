@@ -1,9 +1,9 @@
 using AutoMapper;
 using Contract.Common;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
+using Entities.ViewModel;
 using iTextSharp.text;
 using iTextSharp.text.html.simpleparser;
 using iTextSharp.text.pdf;

@@ -1,0 +1,11 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterEmployee : BaseEntity
+    {
+        public int MasterDesignationId { get; set; }
+        public bool IsCOPSOutOfOffice { get; set; }
+        public int? OutOfOfficeUserId { get; set; }
+    }
+}

@@ -1,0 +1,84 @@
+// Stands in for System.Data.SqlClient (no SQL Server runs here; PostgreSQL stands in for it):
+// SqlConnection, SqlCommand, SqlDataAdapter and Parameters.AddWithValue as CommonService.GetDataSet
+// calls them, handing on to Npgsql. The connection string is an Npgsql one. A StoredProcedure
+// command calls the PostgreSQL function of that name with its parameters by name,
+// SELECT * FROM "Name"("Param" => value, ...), a leading @ dropped from each parameter name; a
+// parameter whose value is null is left out, as SqlClient leaves it out, so the function's default
+// applies. Strings go untyped, so PostgreSQL converts them to the function's parameter types as
+// SQL Server converts them for a procedure's.
+using Npgsql;
+using NpgsqlTypes;
+
+namespace System.Data.SqlClient
+{
+    public class SqlConnection
+    {
+        public SqlConnection(string connectionString) => Connection = new NpgsqlConnection(connectionString);
+
+        internal NpgsqlConnection Connection { get; }
+
+        public void Open() => Connection.Open();
+
+        public void Close() => Connection.Close();
+    }
+
+    public class SqlCommand
+    {
+        public SqlConnection? Connection { get; set; }
+        public CommandType CommandType { get; set; } = CommandType.Text;
+        public string CommandText { get; set; } = "";
+        public SqlParameterCollection Parameters { get; } = new();
+
+        internal NpgsqlCommand ToNpgsql()
+        {
+            var command = new NpgsqlCommand { Connection = Connection?.Connection };
+            var parameters = Parameters.Items.Where(p => p.Value != null).ToList();
+            for (var i = 0; i < parameters.Count; i++)
+            {
+                var value = parameters[i].Value;
+                command.Parameters.Add(value is string
+                    ? new NpgsqlParameter("p" + i, NpgsqlDbType.Unknown) { Value = value }
+                    : new NpgsqlParameter("p" + i, value));
+            }
+            command.CommandText = CommandType == CommandType.StoredProcedure
+                ? "SELECT * FROM " + Quote(CommandText) + "("
+                    + string.Join(", ", parameters.Select((p, i) => Quote(p.ParameterName.StartsWith('@') ? p.ParameterName[1..] : p.ParameterName) + " => @p" + i)) + ")"
+                : CommandText;
+            return command;
+        }
+
+        private static string Quote(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
+    }
+
+    public class SqlParameterCollection
+    {
+        internal List<SqlParameter> Items { get; } = new();
+
+        public SqlParameter AddWithValue(string parameterName, object? value)
+        {
+            var parameter = new SqlParameter { ParameterName = parameterName, Value = value };
+            Items.Add(parameter);
+            return parameter;
+        }
+    }
+
+    public class SqlParameter
+    {
+        public string ParameterName { get; set; } = "";
+        public object? Value { get; set; }
+    }
+
+    public class SqlDataAdapter
+    {
+        private readonly SqlCommand _selectCommand;
+
+        public SqlDataAdapter(SqlCommand selectCommand) => _selectCommand = selectCommand;
+
+        public int Fill(DataSet dataSet)
+        {
+            using var command = _selectCommand.ToNpgsql();
+            using var adapter = new NpgsqlDataAdapter(command);
+            return adapter.Fill(dataSet);
+        }
+    }
+}
