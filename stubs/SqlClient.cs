@@ -4,8 +4,9 @@
 // command calls the PostgreSQL function of that name with its parameters by name,
 // SELECT * FROM "Name"("Param" => value, ...), a leading @ dropped from each parameter name; a
 // parameter whose value is null is left out, as SqlClient leaves it out, so the function's default
-// applies. Strings go untyped, so PostgreSQL converts them to the function's parameter types as
-// SQL Server converts them for a procedure's.
+// applies. Each value goes as untyped text (dates as yyyy-MM-dd HH:mm:ss), so PostgreSQL converts it
+// to the function parameter's type as SQL Server converts a value to the procedure parameter's.
+using System.Globalization;
 using Npgsql;
 using NpgsqlTypes;
 
@@ -35,10 +36,7 @@ namespace System.Data.SqlClient
             var parameters = Parameters.Items.Where(p => p.Value != null).ToList();
             for (var i = 0; i < parameters.Count; i++)
             {
-                var value = parameters[i].Value;
-                command.Parameters.Add(value is string
-                    ? new NpgsqlParameter("p" + i, NpgsqlDbType.Unknown) { Value = value }
-                    : new NpgsqlParameter("p" + i, value));
+                command.Parameters.Add(new NpgsqlParameter("p" + i, NpgsqlDbType.Unknown) { Value = Text(parameters[i].Value) });
             }
             command.CommandText = CommandType == CommandType.StoredProcedure
                 ? "SELECT * FROM " + Quote(CommandText) + "("
@@ -46,6 +44,15 @@ namespace System.Data.SqlClient
                 : CommandText;
             return command;
         }
+
+        private static object Text(object value) => value switch
+        {
+            DBNull => value,
+            DateTime date => date.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture),
+            bool flag => flag ? "true" : "false",
+            IFormattable formattable => formattable.ToString(null, CultureInfo.InvariantCulture),
+            _ => value.ToString() ?? "",
+        };
 
         private static string Quote(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
     }

@@ -2,8 +2,10 @@
 // of which no version is served: Document, PdfWriter.GetInstance and HTMLWorker.Parse as
 // CommonService calls them. HTMLWorker keeps the text of the HTML, one paragraph a block element
 // (table cells side by side), and when the document closes its PdfWriter lays that text out on A4
-// pages in Helvetica through PdfPig and writes the PDF to its stream.
+// pages in Helvetica (ASCII) through PdfPig and writes the PDF to its stream.
+using System.Globalization;
 using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using iTextSharp.text.pdf;
 using UglyToad.PdfPig.Core;
@@ -62,7 +64,7 @@ namespace iTextSharp.text.pdf
             var font = builder.AddStandard14Font(Standard14Font.Helvetica);
             var page = builder.AddPage(PageWidth, PageHeight);
             var y = PageHeight - Margin - FontSize;
-            foreach (var line in paragraphs.SelectMany(p => Wrap(page, font, WinAnsi(p))))
+            foreach (var line in paragraphs.SelectMany(p => Wrap(page, font, Ascii(p))))
             {
                 if (y < Margin)
                 {
@@ -79,9 +81,10 @@ namespace iTextSharp.text.pdf
 
         public void Dispose() => _stream.Dispose();
 
-        // Helvetica has the WinAnsi characters only.
-        private static string WinAnsi(string text) =>
-            new(text.Select(c => c is >= ' ' and <= '~' or >= '\u00A1' and <= '\u00FF' ? c : '?').ToArray());
+        // PdfPig writes Helvetica's ASCII characters only: accents are dropped, other characters become '?'.
+        private static string Ascii(string text) =>
+            new(text.Normalize(NormalizationForm.FormD).Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                .Select(c => c is >= ' ' and <= '~' ? c : '?').ToArray());
 
         private static IEnumerable<string> Wrap(PdfPageBuilder page, PdfDocumentBuilder.AddedFont font, string paragraph)
         {
