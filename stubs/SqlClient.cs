@@ -33,14 +33,15 @@ namespace System.Data.SqlClient
         internal NpgsqlCommand ToNpgsql()
         {
             var command = new NpgsqlCommand { Connection = Connection?.Connection };
-            var parameters = Parameters.Items.Where(p => p.Value != null).ToList();
-            for (var i = 0; i < parameters.Count; i++)
+            var names = new List<string>();
+            foreach (var parameter in Parameters.Items.Where(p => p.Value != null))
             {
-                command.Parameters.Add(new NpgsqlParameter("p" + i, NpgsqlDbType.Unknown) { Value = Text(parameters[i].Value) });
+                var name = parameter.ParameterName.StartsWith('@') ? parameter.ParameterName[1..] : parameter.ParameterName;
+                names.Add(name);
+                command.Parameters.Add(new NpgsqlParameter(name, NpgsqlDbType.Unknown) { Value = Text(parameter.Value) });
             }
             command.CommandText = CommandType == CommandType.StoredProcedure
-                ? "SELECT * FROM " + Quote(CommandText) + "("
-                    + string.Join(", ", parameters.Select((p, i) => Quote(p.ParameterName.StartsWith('@') ? p.ParameterName[1..] : p.ParameterName) + " => @p" + i)) + ")"
+                ? "SELECT * FROM " + Quote(CommandText) + "(" + string.Join(", ", names.Select(n => Quote(n) + " => @" + n)) + ")"
                 : CommandText;
             return command;
         }
