@@ -3,6 +3,7 @@ using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using Entities.Models;
 using PeldaTec.Entities.ViewModel;
+using Entities.ViewModel;
 
 namespace Services.Common
 {
@@ -32,6 +33,8 @@ namespace Services.Common
             CreateMap<LockDataVM, LockData>();
 
             // Common
+            CreateMap<FlowConversionAttachmentVM, DriveFlowConversionAttachments>();
+            CreateMap<FlowConversionAttachmentVM, AttachmentToFlowVM>();
 
             // Group 5: DIB price and technical data
 
