@@ -6,7 +6,7 @@ using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
 using Entities.ViewModel;
 using Microsoft.AspNetCore.Http;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using Services.Common;
 using System;
 using System.Collections.Generic;

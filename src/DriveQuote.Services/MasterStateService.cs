@@ -7,7 +7,7 @@ using Contract.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 
 #nullable disable
@@ -90,7 +90,7 @@ namespace DriveQuote.Services
       })).ToList<ViewMasterStateVM>();
       return await Task.FromResult<PaginationResult<ViewMasterStateVM>>(new PaginationResult<ViewMasterStateVM>()
       {
-        Items = (IEnumerable<ViewMasterStateVM>) items,
+        Items = items,
         PageNumber = pageNumber,
         PageSize = pageSize,
         TotalItems = totalItems

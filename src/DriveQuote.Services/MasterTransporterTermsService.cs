@@ -5,8 +5,6 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using DriveQuote.Services.Common.QueryExtensions;
-using Entities.Extensions.Map;
 using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;

@@ -97,7 +97,7 @@ namespace DriveQuote.Services
         public async Task<ViewByEffectiveFromCoverLetterVM> GetByEffectiveDate()
         {
             ViewByEffectiveFromCoverLetterVM result = new ViewByEffectiveFromCoverLetterVM();
-            var coverLetter = GetAllData().Result.OrderByDescending(y => y.EffectiveFrom).FirstOrDefault();
+            var coverLetter = GetAllData().Result.OrderByDescending(y => Convert.ToDateTime(y.EffectiveFrom)).FirstOrDefault();
             if (coverLetter != null)
             {
                 result.CoverLetter = coverLetter.CoverLetter;

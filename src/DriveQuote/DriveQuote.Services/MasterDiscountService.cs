@@ -184,7 +184,7 @@ namespace DriveQuote.Services
         public async Task<ViewByEffectiveFromDiscountVM> GetByEffectiveDate()
         {
             var result = new ViewByEffectiveFromDiscountVM();
-            var data = (await GetAllData()).Where(x => Convert.ToDateTime(x.EffectiveFrom) <= DateTime.Now).OrderByDescending(y => y.EffectiveFrom);
+            var data = (await GetAllData()).Where(x => Convert.ToDateTime(x.EffectiveFrom) <= DateTime.Now).OrderByDescending(y => Convert.ToDateTime(y.EffectiveFrom));
             if (data != null)
             {
                 var pp = data.Where(x => x.SeedingQuotationTypeValue == QuotationType.PP.ToString()).FirstOrDefault();

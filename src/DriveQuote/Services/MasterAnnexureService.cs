@@ -4,9 +4,7 @@ using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using Contract.Common;
 using Entities.ViewModel;
-using Service;
 using Services.Common;
-using static Service.Constants.CommonConstants;
 using System.Linq.Dynamic.Core;
 using Entities.Models;
 using User = Entities.Models.User;
@@ -130,7 +128,7 @@ namespace DriveQuote.Services
         public async Task<ViewByEffectiveFromAnnexureVM> GetByEffectiveDate()
         {
             ViewByEffectiveFromAnnexureVM annexure = new ViewByEffectiveFromAnnexureVM();
-            var annexureDetails = GetAllData().Result.OrderByDescending(y => y.EffectiveFrom).FirstOrDefault();
+            var annexureDetails = GetAllData().Result.OrderByDescending(y => Convert.ToDateTime(y.EffectiveFrom)).FirstOrDefault();
             if(annexureDetails != null)
             {
                 annexure.Annexure1 = annexureDetails.Annexure1;

@@ -6,7 +6,7 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;

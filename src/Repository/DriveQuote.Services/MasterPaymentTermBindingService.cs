@@ -4,7 +4,7 @@ using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
 using Entities.Models;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using Services.Common;
 using DriveQuote.Contracts;
 using System;

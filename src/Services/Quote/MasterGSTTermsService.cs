@@ -1,10 +1,7 @@
 using AutoMapper;
 using Contract.Common;
 using PeldaTec.Contracts;
-using PeldaTec.Entities.Models;
-using PeldaTec.Entities.ViewModel;
-using PeldaTec.Services.Common;
-using PeldaTec.Services.Quote;
+using DriveQuote.Services.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;

@@ -4,7 +4,6 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using Entities.Enums;
 using Entities.ViewModel;
 using Services.Common;
 using System;

@@ -6,7 +6,6 @@ using Entities.Models;
 using AutoMapper;
 using DriveQuote.Services.Common;
 using Services.Common;
-using Services.QueryExtension;
 
 namespace DriveQuote.Services
 {

@@ -4,7 +4,7 @@ namespace PeldaTec.Services
 {
     using System;
     using System.Collections.Generic;
-    using System.Data.Entity;
+    using Microsoft.EntityFrameworkCore;
     using System.Linq;
     using System.Threading.Tasks;
 
@@ -47,7 +47,7 @@ namespace PeldaTec.Services
 
         public async Task<List<PeldaTec.Entities.ViewModel.ViewMasterSubDepartment>> GetAllData()
         {
-            PeldaTec.Services.Common.DateFormatConverter DF = new PeldaTec.Services.Common.DateFormatConverter();
+            DriveQuote.Services.Common.DateFormatConverter DF = new DriveQuote.Services.Common.DateFormatConverter();
 
             var allData = _masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.IsDelete == false)
                 .Select(x => new PeldaTec.Entities.ViewModel.ViewMasterSubDepartment()
@@ -67,7 +67,7 @@ namespace PeldaTec.Services
 
         public async Task<global::Entities.ViewModel.PaginationResult<PeldaTec.Entities.ViewModel.ViewMasterSubDepartment>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
-            PeldaTec.Services.Common.DateFormatConverter DF = new PeldaTec.Services.Common.DateFormatConverter();
+            DriveQuote.Services.Common.DateFormatConverter DF = new DriveQuote.Services.Common.DateFormatConverter();
 
             var query = _masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.IsDelete == false);
 
@@ -135,13 +135,13 @@ namespace PeldaTec.Services
             return data;
         }
 
-        public List<PeldaTec.Entities.ViewModel.SelectionDataVM> GetDataByDepartmentIds(int[] departmentIds)
+        public List<DriveQuote.Entities.ViewModel.SelectionDataVM> GetDataByDepartmentIds(int[] departmentIds)
         {
-            var lstResult = new List<PeldaTec.Entities.ViewModel.SelectionDataVM>();
+            var lstResult = new List<DriveQuote.Entities.ViewModel.SelectionDataVM>();
             foreach (var departmentId in departmentIds)
             {
                 var tmpList = _masterSubDepartmentRepository.FindAll(w => w.IsDelete == false && w.IsActive == true && w.MasterDepartmentId == departmentId)
-                    .Select(x => new PeldaTec.Entities.ViewModel.SelectionDataVM()
+                    .Select(x => new DriveQuote.Entities.ViewModel.SelectionDataVM()
                     {
                         Id = x.Id,
                         Value = x.Name,

@@ -1,0 +1,8 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum HSNType
+    {
+        India,
+        German
+    }
+}

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MappingEmployeeBranch : BaseEntity
+    {
+        public int MasterEmployeeId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterEmployee : BaseEntity
+    {
+        public int? UserId { get; set; }
+    }
+}

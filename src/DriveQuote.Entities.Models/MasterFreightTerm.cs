@@ -1,0 +1,10 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterFreightTerm : BaseEntity
+    {
+        public string? SapCode { get; set; }
+        public string? Term { get; set; }
+    }
+}

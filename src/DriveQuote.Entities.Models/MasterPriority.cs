@@ -1,0 +1,12 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterPriority : BaseEntity
+    {
+        public string? Name { get; set; }
+        public string? Color { get; set; }
+        public bool IsDefault { get; set; }
+        public int Priority { get; set; }
+    }
+}

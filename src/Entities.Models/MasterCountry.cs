@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class MasterCountry : BaseEntity
+    {
+        public string? Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class MasterGSTTerm : BaseEntity
+    {
+        public string? Term { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Entities.Models
+{
+    public class Role : BaseEntity
+    {
+    }
+}
