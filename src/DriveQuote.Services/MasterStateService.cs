@@ -116,7 +116,7 @@ namespace DriveQuote.Services
         IsActive = x.IsActive,
         IsDelete = x.IsDelete,
         EditingBy = x.EditingBy,
-        EditingByName = this._userRepository.Query().Where<User>((Expression<Func<User, bool>>) (x1 => (int?) x1.Id == StateData.EditingBy)).Select<User, string>((Expression<Func<User, string>>) (x => x.FirstName + " " + x.LastName)).FirstOrDefault<string>(),
+        EditingByName = this._userRepository.Query().Where<User>(x1 => (int?) x1.Id == StateData.EditingBy).Select<User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault<string>(),
         MasterCountryId = x.MasterCountryId,
         SapCode = x.SapCode,
         Name = x.Name,
