@@ -7,5 +7,6 @@ namespace DriveQuote.Entities.Models
         public int MasterDesignationId { get; set; }
         public bool IsCOPSOutOfOffice { get; set; }
         public int? OutOfOfficeUserId { get; set; }
+        public int? UserId { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace DriveQuote.Entities.Models
     public class SeedingDesignationLevel : BaseEntity
     {
         public string? Value { get; set; }
+        public int Order { get; set; }
     }
 }

@@ -4,15 +4,15 @@ using System.Globalization;
 namespace DriveQuote.Services.Common
 {
     /// <summary>
-    /// Formats dates for the view models; the text parses back with Convert.ToDateTime.
+    /// Formats dates for the view models: the text sorts as the dates do and parses back with Convert.ToDateTime.
     /// </summary>
     public class DateFormatConverter
     {
-        public string FormatDateTime(DateTime date) => date.ToString("dd-MMM-yyyy hh:mm tt", CultureInfo.InvariantCulture);
+        public string FormatDateTime(DateTime date) => date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
         public string? FormatDateTime(DateTime? date) => date == null ? null : FormatDateTime(date.Value);
 
-        public string FormatDate(DateTime date) => date.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture);
+        public string FormatDate(DateTime date) => date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         public string? FormatDate(DateTime? date) => date == null ? null : FormatDate(date.Value);
 

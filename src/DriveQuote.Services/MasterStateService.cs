@@ -7,7 +7,7 @@ using Contract.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 
 #nullable disable
@@ -90,7 +90,7 @@ namespace DriveQuote.Services
       })).ToList<ViewMasterStateVM>();
       return await Task.FromResult<PaginationResult<ViewMasterStateVM>>(new PaginationResult<ViewMasterStateVM>()
       {
-        Items = (IEnumerable<ViewMasterStateVM>) items,
+        Items = items,
         PageNumber = pageNumber,
         PageSize = pageSize,
         TotalItems = totalItems
@@ -116,7 +116,7 @@ namespace DriveQuote.Services
         IsActive = x.IsActive,
         IsDelete = x.IsDelete,
         EditingBy = x.EditingBy,
-        EditingByName = this._userRepository.Query().Where<User>((Expression<Func<User, bool>>) (x1 => (int?) x1.Id == StateData.EditingBy)).Select<User, string>((Expression<Func<User, string>>) (x => x.FirstName + " " + x.LastName)).FirstOrDefault<string>(),
+        EditingByName = this._userRepository.Query().Where<User>(x1 => (int?) x1.Id == StateData.EditingBy).Select<User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault<string>(),
         MasterCountryId = x.MasterCountryId,
         SapCode = x.SapCode,
         Name = x.Name,
