@@ -1,6 +1,5 @@
 using AutoMapper;
 using DriveQuote.Contracts;
-using DriveQuote.Entities.Descriptions;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
@@ -12,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
-using Utility.Services;
 
 namespace DriveQuote.Services
 {

@@ -7,8 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PeldaTec.Entities.ViewModel;
+using DriveQuote.Entities.ViewModel;
 using Services.Common;
-using PeldaTec.Services.Common;
+using DriveQuote.Services.Common;
 
 using System.Linq.Dynamic.Core;
 

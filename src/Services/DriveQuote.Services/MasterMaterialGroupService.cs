@@ -4,7 +4,6 @@ using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
 using Entities.Models;
-using Entities.Models.Parameters;
 using Entities.ViewModel;
 using Microsoft.EntityFrameworkCore;
 using Services.Common;

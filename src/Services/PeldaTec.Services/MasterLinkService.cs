@@ -3,7 +3,7 @@ using Contract.Common;
 using PeldaTec.Contracts;
 using PeldaTec.Entities.Models;
 using PeldaTec.Entities.ViewModel;
-using PeldaTec.Services.Common;
+using DriveQuote.Services.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Microsoft.EntityFrameworkCore;

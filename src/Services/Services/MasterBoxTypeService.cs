@@ -10,9 +10,6 @@ using System.Threading.Tasks;
 using System.Data;
 using DriveQuote.Services.Common;
 using System.Linq;
-using DriveQuote.Entities.Models.ViewModel;
-using System.Data.SqlClient;
-using DriveQuote.Entities.Report;
 using Entities.Models;
 
 namespace DriveQuote.Services

@@ -8,7 +8,6 @@ using DriveQuote.Services.Common;
 using Entities.Models;
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 

@@ -5,14 +5,13 @@ using Contract.Common;
 using PeldaTec.Contracts;
 using PeldaTec.Entities.Models;
 using PeldaTec.Entities.ViewModel;
-using PeldaTec.Services.Common;
+using DriveQuote.Services.Common;
 using Entities.ViewModel;
 using Services.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Utilities.Common;
 
 namespace PeldaTec.Services
 {

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterComplaintCodeForCause : BaseEntity
+    {
+        public string? Code { get; set; }
+    }
+}

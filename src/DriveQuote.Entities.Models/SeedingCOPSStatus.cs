@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class SeedingCOPSStatus : BaseEntity
+    {
+        public string? Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class MasterComplaintType : BaseEntity
+    {
+        public string? Type { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace PeldaTec.Entities.Models
+{
+    public class MasterNatureRootCause : BaseEntity
+    {
+        public string? Name { get; set; }
+    }
+}
