@@ -26,7 +26,6 @@ namespace Services.Common
             CreateMap<MasterSEWFOCSupply, MasterSEWFOCSupplyVM>();
             CreateMap<CreateMasterSEWFOCSupplyVM, MasterSEWFOCSupply>();
             CreateMap<EditMasterSEWFOCSupplyVM, MasterSEWFOCSupply>();
-            CreateMap<MasterFOCReason, MasterFOCReasonVM>();
             CreateMap<CreateMasterFOCReasonVM, MasterFOCReason>();
             CreateMap<EditMasterFOCReasonVM, MasterFOCReason>();
             CreateMap<MasterOAFailure, MasterOAFailureVM>();
@@ -59,7 +58,6 @@ namespace Services.Common
             CreateMap<MasterAttachmentType, MasterAttachmentTypeVM>();
             CreateMap<CreateMasterAttachmentTypeVM, MasterAttachmentType>();
             CreateMap<EditMasterAttachmentTypeVM, MasterAttachmentType>();
-            CreateMap<MasterSubAttachmentType, MasterSubAttachmentTypeVM>();
             CreateMap<CreateMasterSubAttachmentTypeVM, MasterSubAttachmentType>();
             CreateMap<EditMasterSubAttachmentTypeVM, MasterSubAttachmentType>();
             CreateMap<MasterDocumentType, MasterDocumentTypeVM>();
@@ -71,7 +69,6 @@ namespace Services.Common
             CreateMap<MasterAmendmentType, MasterAmendmentTypeVM>();
             CreateMap<CreateMasterAmendmentTypeVM, MasterAmendmentType>();
             CreateMap<EditMasterAmendmentTypeVM, MasterAmendmentType>();
-            CreateMap<MasterAmendmentTypeDetail, MasterAmendmentTypeDetailVM>();
             CreateMap<CreateMasterAmendmentTypeDetailVM, MasterAmendmentTypeDetail>();
             CreateMap<EditMasterAmendmentTypeDetailVM, MasterAmendmentTypeDetail>();
             CreateMap<MasterComplaintType, MasterComplaintTypeVM>();
