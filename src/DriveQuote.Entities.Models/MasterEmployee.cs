@@ -8,5 +8,6 @@ namespace DriveQuote.Entities.Models
         public bool IsCOPSOutOfOffice { get; set; }
         public int? OutOfOfficeUserId { get; set; }
         public int? UserId { get; set; }
+        public int MasterDepartmentId { get; set; }
     }
 }
