@@ -1,3 +1,4 @@
+using DriveQuote.Services.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
@@ -40,7 +41,7 @@ namespace DriveQuote.Tests
 
             var page = await New<MasterMaterialGroupService>().GetByFilterPagination(1, 10, new ViewMaterialGroupByFilterVM { MaterialGroup = " EAR " + tag.ToUpper() });
             Assert.Equal(1, page.TotalItems);
-            Assert.Equal("01-May-2024 09:30 AM", Assert.Single(page.Items).CreatedDate);
+            Assert.Equal(new DateFormatConverter().FormatDateTime(new DateTime(2024, 5, 1, 9, 30, 0)), Assert.Single(page.Items).CreatedDate);
         }
 
         [Fact]
