@@ -21,5 +21,7 @@ namespace DriveQuote.Entities.ViewModel
         public string? Type { get; set; }
         public string? MarQName { get; set; }
         public string? Message { get; set; }
+        public string? FromEmail { get; set; }
+        public int? UserId { get; set; }
     }
 }

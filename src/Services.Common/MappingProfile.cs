@@ -227,6 +227,7 @@ namespace Services.Common
             // Group 9: complaints and disassembly
 
             // Group 10: mail, notifications and reports
+            CreateMap<MailRequestBody, EmailLogDetails>();
         }
     }
 }

@@ -1,7 +1,8 @@
 using AutoMapper;
 using Contract.Common;
 using PeldaTec.Contracts;
-using PeldaTec.Entities.Models;
+using DriveQuote.Entities.Models;
+using DriveQuote.Entities.ViewModel;
 using Entities.Models;
 using MailKit.Security;
 using Microsoft.AspNetCore.Http;
