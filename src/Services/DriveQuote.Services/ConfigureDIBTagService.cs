@@ -4,8 +4,6 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using Entities.Enums;
-using Entities.Extensions;
 using Entities.Models;
 using Newtonsoft.Json;
 using Services.Common;

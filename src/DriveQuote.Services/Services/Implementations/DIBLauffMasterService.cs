@@ -13,7 +13,6 @@ using Entities.ViewModel;
 using ecc = System.Text.Encoding;
 using Microsoft.AspNetCore.Http;
 using System.Net.Http;
-using DriveQuote.Entities.Dto.Response;
 using Entities.Models;
 using static System.Guid;
 
@@ -28,9 +27,10 @@ namespace DriveQuote.Services
         private readonly IRepository<DIBLauffMaster> _dIBLauffMasterRepository;
         private readonly IRepository<DIBPartMaster> _dIBPartMasterRepository;
         private readonly IRepository<User> _userRepository;
+        private readonly IHttpContextAccessor httpContextAccessor;
 
 
-        public DIBLauffMasterService(IUnitOfWork unitOfWork, IMapper mapper)
+        public DIBLauffMasterService(IUnitOfWork unitOfWork, IMapper mapper, IHttpContextAccessor httpContextAccessor)
             : base(unitOfWork, mapper)
         {
             _dIBRRepository = unitOfWork.GetRepository<DIBR>();
@@ -40,6 +40,7 @@ namespace DriveQuote.Services
             _dIBLauffMasterRepository = unitOfWork.GetRepository<DIBLauffMaster>();
             _dIBPartMasterRepository = unitOfWork.GetRepository<DIBPartMaster>();
             _userRepository = unitOfWork.GetRepository<User>();
+            this.httpContextAccessor = httpContextAccessor;
         }
 
         public async Task Create(CreateDIBLauffMasterVM dIBLauffMasterVM, int? userid)
@@ -79,7 +80,7 @@ namespace DriveQuote.Services
             var partlist = await _dIBPartMasterRepository.GetAllDataAsync();
             if (result != null)
             {
-                partlist = partlist.Where(x => x.IsActive == true && result.Contains(x.PartNumber));
+                partlist = partlist.Where(x => x.IsActive == true && result.Contains(x.PartNumber)).ToList();
             }
             else
             {
@@ -132,6 +133,11 @@ namespace DriveQuote.Services
             }
 
             return result;
+        }
+
+        private async Task<DIBLauffMasterVM> GetLauffMasterNoById(string partNo)
+        {
+            return _mapper.Map<DIBLauffMasterVM>(await _dIBLauffMasterRepository.FindAsync(x => x.PartNO == partNo && !x.IsDelete));
         }
 
         public async Task<string> GetFramSize(DIBViewDetailsPartListVM dIBViewDetailsPartListVM)
@@ -457,7 +463,7 @@ namespace DriveQuote.Services
             var partlist = await _dIBPartMasterRepository.GetAllDataAsync();
             if (result != null)
             {
-                partlist = partlist.Where(x => x.IsActive == true && result.Contains(x.PartNumber));
+                partlist = partlist.Where(x => x.IsActive == true && result.Contains(x.PartNumber)).ToList();
             }
             else
             {
@@ -494,9 +500,8 @@ namespace DriveQuote.Services
             {
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalCount = data.Count,
-                TotalPageCount = totalPageCount,
-                Records = data.OrderBy(x => x.Id).ToList()
+                TotalItems = data.Count,
+                Items = data.OrderBy(x => x.Id).ToList()
             };
         }
 
@@ -530,9 +535,8 @@ namespace DriveQuote.Services
             {
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalCount = data.Count,
-                TotalPageCount = totalPageCount,
-                Records = query.ToList()
+                TotalItems = data.Count,
+                Items = query.ToList()
             };
         }
     }

@@ -1,0 +1,24 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class DIBLauffMaster : BaseEntity
+    {
+        public string? LauffNo { get; set; }
+        public string? PartNO { get; set; }
+        public string? FrameSize { get; set; }
+        public string? Type { get; set; }
+        public decimal? Flange { get; set; }
+        public string? TF { get; set; }
+        public string? TW { get; set; }
+        public string? IP { get; set; }
+        public string? TerminalBox { get; set; }
+        public string? CableEntry { get; set; }
+        public int? HRPosition { get; set; }
+        public string? Rectifier136 { get; set; }
+        public int? Voltage550 { get; set; }
+        public int? Voltage575 { get; set; }
+        public string? GearUnitType { get; set; }
+        public DateTime? EditedDT { get; set; }
+    }
+}
