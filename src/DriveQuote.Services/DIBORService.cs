@@ -49,7 +49,7 @@ namespace DriveQuote.Services
         public async Task<List<GearBoxVM>> GetGearBox(int MainGroup1Id)
         {
             var result = new List<GearBoxVM>();
-            var models = _dIBORRepository.FindAll(x => x.Id == MainGroup1Id && !x.IsDelete).DistinctBy(x => x.SpecialityGB);
+            var models = _dIBORRepository.FindAll(x => x.Id == MainGroup1Id && !x.IsDelete).AsEnumerable().DistinctBy(x => x.SpecialityGB);
             return await Task.FromResult(_mapper.Map<List<GearBoxVM>>(models).ToList());
         }
 

@@ -76,7 +76,7 @@ namespace DriveQuote.Services
             var dIBORVal = MasterGBRRVal.Where(x => x.Id == dIBViewDetailsVM.ParamMainGroup1).FirstOrDefault();
             var dIBORValGearBox = MasterGBRRVal.Where(x => x.Id == dIBViewDetailsVM.GearBox).FirstOrDefault();
 
-            var mainGroup3Val = DIBRQueryableVal.Where(x => x.Id == dIBViewDetailsVM.ParamMainGroup3 && !x.IsDelete).DistinctBy(s => s.DIBES + s.DIBESNo).Select(a => a.DIBES + a.DIBESNo).FirstOrDefault();
+            var mainGroup3Val = DIBRQueryableVal.Where(x => x.Id == dIBViewDetailsVM.ParamMainGroup3 && !x.IsDelete).AsEnumerable().DistinctBy(s => s.DIBES + s.DIBESNo).Select(a => a.DIBES + a.DIBESNo).FirstOrDefault();
 
             var F20 = dIBORVal.GBRR;
             if (dIBViewDetailsVM.ParamMainGroup2 != "")
@@ -87,7 +87,7 @@ namespace DriveQuote.Services
             var DIBMOVal = DIBMOQueryableVal.Where(x => x.FrameSize == mainGroup3Val && !x.IsDelete).FirstOrDefault();
             var DIBMotorDataValMotorType = DIBMotorDataQueryableVal.Where(x => x.MotorType == mainGroup3Val && !x.IsDelete).FirstOrDefault();
             var DIBMotorDataValBreakVoltage = DIBMotorDataQueryableVal.Where(x => x.Id == dIBViewDetailsVM.BrakeVoltage && !x.IsDelete).FirstOrDefault();
-            var DIBMOValBrakeVol = DIBMOQueryableVal.Where(x => x.Id == dIBViewDetailsVM.BreakSize && !x.IsDelete).DistinctBy(x => x.BrakeSize).FirstOrDefault();
+            var DIBMOValBrakeVol = DIBMOQueryableVal.Where(x => x.Id == dIBViewDetailsVM.BreakSize && !x.IsDelete).AsEnumerable().DistinctBy(x => x.BrakeSize).FirstOrDefault();
 
             var description = dIBORVal is not null ? dIBORVal.TypeR : "";
             description += dIBViewDetailsVM.ParamMainGroup2 != "" ? " " + dIBViewDetailsVM.ParamMainGroup2 : "";

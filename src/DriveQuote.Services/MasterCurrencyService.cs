@@ -174,7 +174,7 @@ namespace DriveQuote.Services {
         public async Task<ViewByEffectiveFromCurrencyVM> GetByEffectiveDate() {
             var obj = new ViewByEffectiveFromCurrencyVM();
 
-            var currency = this.GetAllData().Result.Where(x => Convert.ToDateTime(x.EffectiveFrom) <= DateTime.Now).OrderByDescending(y => y.EffectiveFrom).FirstOrDefault();
+            var currency = this.GetAllData().Result.Where(x => Convert.ToDateTime(x.EffectiveFrom) <= DateTime.Now).OrderByDescending(y => Convert.ToDateTime(y.EffectiveFrom)).FirstOrDefault();
             if (currency != null) {
                 obj.SurchargePer = currency.RevisedEuroPer;
                 obj.Euro = currency.Euro;

@@ -35,7 +35,7 @@ namespace DriveQuote.Services
         {
             var dIBR = _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && x.IsDelete == false).Select(s => s.DIBES + s.DIBESNo).FirstOrDefault();
 
-            IEnumerable<DIBMO> result = _dIBMORepository.FindAll(x => x.BrakeSize != null && x.FrameSize == dIBR && x.IsDelete == false).DistinctBy(x => x.BrakeSize);
+            IEnumerable<DIBMO> result = _dIBMORepository.FindAll(x => x.BrakeSize != null && x.FrameSize == dIBR && x.IsDelete == false).AsEnumerable().DistinctBy(x => x.BrakeSize);
 
             return await Task.FromResult(_mapper.Map<List<BreakSizeVM>>(result).ToList());
         }
@@ -44,7 +44,7 @@ namespace DriveQuote.Services
         {
             var dIBR = _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && x.IsDelete == false).Select(s => s.DIBES + s.DIBESNo).FirstOrDefault();
 
-            var dIBMO = _dIBMORepository.FindAll(x => x.FrameSize == dIBR && x.Id == BreakSizeId && x.IsDelete == false).DistinctBy(x => x.BrakeSize).FirstOrDefault();
+            var dIBMO = _dIBMORepository.FindAll(x => x.FrameSize == dIBR && x.Id == BreakSizeId && x.IsDelete == false).AsEnumerable().DistinctBy(x => x.BrakeSize).FirstOrDefault();
 
             List<HRHFPriceVM> result = new List<HRHFPriceVM>();
 

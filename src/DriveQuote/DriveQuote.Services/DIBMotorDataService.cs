@@ -40,7 +40,7 @@ namespace DriveQuote.Services
         {
             var dIBOR = _dIBORRepository.FindAll(x => x.Id == MainGroup1Id && !x.IsDelete).FirstOrDefault();
 
-            return await Task.FromResult(_dIBRRepository.FindAll(x => x.Description + x.DescValue == dIBOR.GBRR + " " + MainGroup2 && !x.IsDelete).DistinctBy(s => string.Concat(s.DIBES, s.DIBESNo)).Select(a => new MainGroup3VM()
+            return await Task.FromResult(_dIBRRepository.FindAll(x => x.Description + x.DescValue == dIBOR.GBRR + " " + MainGroup2 && !x.IsDelete).AsEnumerable().DistinctBy(s => string.Concat(s.DIBES, s.DIBESNo)).Select(a => new MainGroup3VM()
             {
                 MotorId = a.Id,
                 MotorType = string.Concat(a.DIBES, a.DIBESNo)
@@ -71,7 +71,7 @@ namespace DriveQuote.Services
         public async Task<List<BrakeVoltageVM>> GetBrakeVoltageByMainGroup3Id(int MainGroup3Id)
         {
             var dIBR=  _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && !x.IsDelete).FirstOrDefault();
-            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES+dIBR.DIBESNo && !x.IsDelete).DistinctBy(x=>x.BrakeVoltage).Select(a => new BrakeVoltageVM()
+            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES+dIBR.DIBESNo && !x.IsDelete).AsEnumerable().DistinctBy(x=>x.BrakeVoltage).Select(a => new BrakeVoltageVM()
             {
                 Id = a.Id,
                 BrakeVoltageValue = a.BrakeVoltage
@@ -81,7 +81,7 @@ namespace DriveQuote.Services
         public async Task<List<BrakeRectifierVM>> GetBrakeRectifier(int MainGroup3Id,int BrakeVoltageId)
         {
             var dIBR = _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && !x.IsDelete).FirstOrDefault();
-            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES+dIBR.DIBESNo && x.Id==BrakeVoltageId && !x.IsDelete).DistinctBy(x => x.BrakeRectifier).Select(a => new BrakeRectifierVM()
+            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES+dIBR.DIBESNo && x.Id==BrakeVoltageId && !x.IsDelete).AsEnumerable().DistinctBy(x => x.BrakeRectifier).Select(a => new BrakeRectifierVM()
             {
                 Id = a.Id,
                 BrakeRectifierValue = a.BrakeRectifier
@@ -91,7 +91,7 @@ namespace DriveQuote.Services
         public async Task<List<BrakeTorqueVM>> GetBrakeTorque(int MainGroup3Id)
         {
             var dIBR = _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && !x.IsDelete).FirstOrDefault();
-            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES + dIBR.DIBESNo && !x.IsDelete).DistinctBy(x => x.BrakeTorque).Select(a => new BrakeTorqueVM()
+            return await Task.FromResult(_dIBMotorDataRepository.FindAll(x => x.MotorType == dIBR.DIBES + dIBR.DIBESNo && !x.IsDelete).AsEnumerable().DistinctBy(x => x.BrakeTorque).Select(a => new BrakeTorqueVM()
             {
                 Id = a.Id,
                 BrakeTorqueValue = a.BrakeTorque

@@ -24,6 +24,7 @@ namespace DriveQuote.Services
             var result = _dIBPartMasterRepository.GetById(id);
             if (result.EditingBy == userId)
             {
+                result.EditingBy = null;
                 await _dIBPartMasterRepository.EditAsync(result);
                 await _dIBPartMasterRepository.SaveAsync();
             }
