@@ -48,6 +48,7 @@ namespace DriveQuote.Tests
             Assert.Equal(5, (int?)read.EditingBy);
             Assert.Equal(7, (int?)read.CreatedBy);
             await service().CancelEditingById(id, 5);
+            Assert.Null((int?)(await service().GetDataById(id, null)).EditingBy);
 
             await service().Modify((dynamic)edit(id), 9);
             var modified = await service().GetDataById(id, null);
@@ -55,7 +56,6 @@ namespace DriveQuote.Tests
             Assert.NotEqual(value(create), value(modified));
             Assert.Equal(7, (int?)modified.CreatedBy);
             Assert.Equal(9, (int?)modified.ModifiedBy);
-            Assert.Null((int?)modified.EditingBy);
         }
 
         [Fact]
@@ -113,5 +113,17 @@ namespace DriveQuote.Tests
         public Task MaintainsDIBTags() => Maintain(() => new ConfigureDIBTagService(_fixture.NewUnitOfWork(), _fixture.Mapper),
             new CreateConfigureDIBTagVM { Key = "Paint", Value = "RAL 7031" }, id => new EditConfigureDIBTagVM { Id = id, Key = "Paint", Value = "RAL 5010" },
             x => x.Value, paged: false);
+
+        [Fact]
+        public async Task TheCurrencyInEffectIsTheLatestNotInTheFuture()
+        {
+            var service = new MasterCurrencyService(_fixture.NewUnitOfWork(), _fixture.Mapper);
+            await service.Create(new CreateMasterCurrencyVM { EffectiveFrom = new DateTime(DateTime.Today.Year - 1, 12, 31), Euro = 80 }, 1);
+            await service.Create(new CreateMasterCurrencyVM { EffectiveFrom = DateTime.Today, Euro = 95, EuroPP = 96, Dollar = 85, RevisedEuroPer = 2 }, 1);
+            await service.Create(new CreateMasterCurrencyVM { EffectiveFrom = DateTime.Today.AddDays(3), Euro = 99 }, 1);
+
+            var current = await new MasterCurrencyService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetByEffectiveDate();
+            Assert.Equal((95m, 96m, 85m, 2m), (current.Euro, current.EuroPP, current.Dollar, current.SurchargePer));
+        }
     }
 }
