@@ -9,5 +9,8 @@ namespace DriveQuote.Entities.Models
         public decimal? Euro { get; set; }
         public decimal? EuroPP { get; set; }
         public decimal? Dollar { get; set; }
+        public bool? IsSurcharge { get; set; }
+        public decimal? MultiplicationFactor { get; set; }
+        public decimal? LocalExchangeRate { get; set; }
     }
 }
