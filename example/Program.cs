@@ -5,8 +5,9 @@ using DriveQuote.Services;
 using Microsoft.EntityFrameworkCore;
 using Repository.Common;
 using Services.Common;
+using Stubs;
 
-var options = new DbContextOptionsBuilder<DriveQuoteDbContext>().UseNpgsql(DriveQuoteDbContext.ConnectionString).Options;
+var options = new DbContextOptionsBuilder<DriveQuoteDbContext>().UseNpgsql(DriveQuoteDbContext.ConnectionString).AddInterceptors(new ExecuteProcedureInterceptor()).Options;
 using var context = new DriveQuoteDbContext(options);
 context.CreateSchema();
 

@@ -7,5 +7,14 @@ namespace DriveQuote.Entities.Models
         public int MasterDesignationId { get; set; }
         public bool IsCOPSOutOfOffice { get; set; }
         public int? OutOfOfficeUserId { get; set; }
+        public string? Name { get; set; }
+        public int? UserId { get; set; }
+        public int? COPSNextUserId { get; set; }
+        public bool IsCOPSMainUser { get; set; }
+        public int MaxLoadOwnBranch { get; set; }
+        public int MaxLoadOtherBranch { get; set; }
+        public int PriorityOtherBranch { get; set; }
+        public int ID => Id;
+        public MasterEmployee? Employee { get; set; }
     }
 }

@@ -2,6 +2,8 @@ using AutoMapper;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using Entities.Models;
+using PeldaTec.Entities.Models;
+using DriveQuote.Services.Common;
 using PeldaTec.Entities.ViewModel;
 using Entities.ViewModel;
 
@@ -43,6 +45,17 @@ namespace Services.Common
             // Group 7: drive flows
 
             // Group 8: COPS orders
+            CreateMap<CreateCopsHeaderVM, COPSHeader>();
+            CreateMap<EditCopsHeaderVM, COPSHeader>().ForMember(d => d.OrderNumberList, o => o.Ignore());
+            CreateMap<COPSAttachmentVM, COPSAttachment>();
+            CreateMap<COPSAttachment, ViewAttachmentVM>().ForMember(d => d.Date, o => o.MapFrom(s => new DateFormatConverter().FormatDate(s.Date)));
+            CreateMap<COPSHistory, CopsHistoryVM>();
+            CreateMap<COPSOrderNumber, COPSOrderNumberVM>();
+            CreateMap<COPSHeader, ViewCopsHeaderVM>()
+                .ForMember(d => d.Priority, o => o.MapFrom(s => s.Priority.Name))
+                .ForMember(d => d.City, o => o.MapFrom(s => s.City.Name))
+                .ForMember(d => d.ModuleConversion, o => o.MapFrom(s => s.COPSConversionHistory.OrderByDescending(h => h.Id).Select(h => h.Module.Name).FirstOrDefault()));
+            CreateMap<CreateMailLogCOPSVM, MailLogCOPS>();
 
             // Group 9: complaints and disassembly
 

@@ -4,6 +4,7 @@ using Microsoft.EntityFrameworkCore;
 using Npgsql;
 using Repository.Common;
 using Services.Common;
+using Stubs;
 
 namespace DriveQuote.Tests
 {
@@ -24,7 +25,7 @@ namespace DriveQuote.Tests
             NewContext().CreateSchema();
         }
 
-        public DriveQuoteDbContext NewContext() => new(new DbContextOptionsBuilder<DriveQuoteDbContext>().UseNpgsql(_connectionString).Options);
+        public DriveQuoteDbContext NewContext() => new(new DbContextOptionsBuilder<DriveQuoteDbContext>().UseNpgsql(_connectionString).AddInterceptors(new ExecuteProcedureInterceptor()).Options);
 
         /// <summary>A unit of work on its own context, as one request of the API has.</summary>
         public IUnitOfWork NewUnitOfWork() => new UnitOfWork(NewContext());

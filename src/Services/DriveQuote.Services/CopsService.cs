@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Threading.Tasks;
 using Contract.Common;
@@ -10,9 +10,9 @@ using DriveQuote.Entities.ViewModel;
 using DriveQuote.Contracts;
 using Services.Common;
 using AutoMapper;
+using AutoMapper.QueryableExtensions;
 using DriveQuote.Services.Common;
 using global::Entities.Models;
-using DriveQuote.Entities.Models.Transaction;
 using global::Entities.ViewModel;
 
 namespace DriveQuote.Services
@@ -540,6 +540,7 @@ namespace DriveQuote.Services
                 CopsOrderNumbers = x.OrderNumberList.Where(y => y.IsActive && !y.IsDelete).OrderBy(y => y.Id).OrderBy(x => x.Id).Select(y => y.OrderNumber).ToList(),
                 CreatedFromEmailService = x.CreatedFromEmailService,
                 EmailServiceSubject = x.EmailServiceSubject,
+                MessageId = x.MessageId,
             }).FirstOrDefault();
 
             if (viewCopsHeaderVM != null)
@@ -554,6 +555,14 @@ namespace DriveQuote.Services
                 viewCopsHeaderVM.History = viewCopsHeaderVM.History.OrderByDescending(x => x.CreatedDate).ToList();
             }
             return viewCopsHeaderVM;
+        }
+
+        /// <summary>
+        /// The log of the reader: who reads the order numbers, and when
+        /// </summary>
+        private static LogUpdateVM filterLogs(int? userId)
+        {
+            return new LogUpdateVM { CreatedBy = userId, CreatedDate = DateTime.Now };
         }
 
         public async Task CancelEditingById(int id, int userid)
@@ -664,7 +673,7 @@ namespace DriveQuote.Services
         public async Task<List<ViewCopsHeaderVM>> GetByFilter(ViewCOPSByFilterVM cOPSByFilterVM, int? userId = null)
         {
             var viewCopsHeaderVM = await this._copsHeaderRepository.Query()
-                .Include(x => x.History).Select(this._mapper.ConfigurationProvider)
+                .Include(x => x.History).ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                 .FiltersBy(cOPSByFilterVM)
                 .OrderByDescending(x => x.CreatedDate)
                 .ToListAsync();
@@ -775,7 +784,7 @@ namespace DriveQuote.Services
                  .Include(x => x.COPSConversionHistory)
                  .Include(x => x.City)
                  .Include(x => x.Priority)
-                 .Select(this._mapper.ConfigurationProvider)
+                 .ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                  .OrderByDescending(x => x.CreatedDate).ApplyPagination(pageNumber, pageSize);
         }
 
@@ -783,7 +792,7 @@ namespace DriveQuote.Services
           int pageSize, ViewCOPSByFilterVM cOPSByFilterVM, int? userId)
         {
             var viewCopsHeaderVM = await this._copsHeaderRepository.Query()
-                .Select(this._mapper.ConfigurationProvider)
+                .ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                 .FiltersBy(cOPSByFilterVM)
                 .OrderByDescending(x => x.CreatedDate).ApplyPagination(pageNumber, pageSize);
             return viewCopsHeaderVM;

@@ -1,0 +1,8 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum ApprovalEvent
+    {
+        Submitted,
+        ForceClosed
+    }
+}

@@ -1,0 +1,9 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum CopsStatus
+    {
+        Opened,
+        Pending,
+        Closed
+    }
+}

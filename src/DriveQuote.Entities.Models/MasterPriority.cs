@@ -1,0 +1,10 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterPriority : BaseEntity
+    {
+        public string? Name { get; set; }
+        public bool IsDefault { get; set; }
+    }
+}

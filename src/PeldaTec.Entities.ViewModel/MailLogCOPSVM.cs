@@ -1,0 +1,7 @@
+namespace PeldaTec.Entities.ViewModel
+{
+    public class CreateMailLogCOPSVM
+    {
+        public string? MailUID { get; set; }
+    }
+}
