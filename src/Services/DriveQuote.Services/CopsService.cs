@@ -415,7 +415,7 @@ namespace DriveQuote.Services
                 SeedingCopsStatusValue = x.SeedingCopsStatusValue,
                 WaitingUserId = x.WaitingUserId,
                 MasterModelVersionId = x.MasterModelVersionId,
-                ModuleConversion = x.COPSConversionHistory.LastOrDefault().Module != null ? x.COPSConversionHistory.LastOrDefault().Module.Name : null,
+                ModuleConversion = x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module != null ? x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module.Name : null,
                 History = _mapper.Map<List<COPSHistory>, List<CopsHistoryVM>>(x.History.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 AssetCodeSerialNumber = x.AssetCodeSerialNumber,
                 CreatedFromEmailService =  x.CreatedFromEmailService,
@@ -530,7 +530,7 @@ namespace DriveQuote.Services
                 SeedingCopsStatusValue = x.SeedingCopsStatusValue,
                 WaitingUserId = x.WaitingUserId,
                 MasterModelVersionId = x.MasterModelVersionId,
-                ModuleConversion = x.COPSConversionHistory.LastOrDefault().Module != null ? x.COPSConversionHistory.LastOrDefault().Module.Name : null,
+                ModuleConversion = x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module != null ? x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module.Name : null,
                 Attachments = _mapper.Map<List<COPSAttachment>, List<ViewAttachmentVM>>(x.Attachments.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 History = _mapper.Map<List<COPSHistory>, List<CopsHistoryVM>>(x.History.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 AssetCodeSerialNumber = x.AssetCodeSerialNumber,
@@ -668,7 +668,7 @@ namespace DriveQuote.Services
         }
         public async Task<string> GetDocNoBySubjectAndMessageId(string subject, string messageId)
         {
-            return _copsHeaderRepository.Query().Where(x => x.Subject.ToUpper() == subject && x.MessageId.ToUpper() == messageId && !x.IsDelete).Select(x => x.DocumentNo).LastOrDefault();
+            return _copsHeaderRepository.Query().Where(x => x.Subject.ToUpper() == subject && x.MessageId.ToUpper() == messageId && !x.IsDelete).OrderBy(x => x.Id).Select(x => x.DocumentNo).LastOrDefault();
         }
         public async Task<List<ViewCopsHeaderVM>> GetByFilter(ViewCOPSByFilterVM cOPSByFilterVM, int? userId = null)
         {
