@@ -16,6 +16,7 @@ namespace DriveQuote.Entities.Models
         public bool CreatedFromEmailService { get; set; }
         public bool IsCopsAssigned { get; set; }
         public bool IsFlowAssigned { get; set; }
+        /// <summary>Set by GetCOPSLoad: the creator shares a branch with the employee the COPS waits on.</summary>
         public bool? IsOwnBranchLoad { get; set; }
         public int FlowCreatorId { get; set; }
         public int WaitingUserId { get; set; }

@@ -14,6 +14,7 @@ namespace DriveQuote.Entities.Models
         public int MaxLoadOwnBranch { get; set; }
         public int MaxLoadOtherBranch { get; set; }
         public int PriorityOtherBranch { get; set; }
+        /// <summary>The key under the name CopsService reads (not a column).</summary>
         public int ID => Id;
         public MasterEmployee? Employee { get; set; }
     }
