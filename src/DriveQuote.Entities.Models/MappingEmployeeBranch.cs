@@ -5,5 +5,6 @@ namespace DriveQuote.Entities.Models
     public class MappingEmployeeBranch : BaseEntity
     {
         public int MasterEmployeeId { get; set; }
+        public int MasterBranchId { get; set; }
     }
 }

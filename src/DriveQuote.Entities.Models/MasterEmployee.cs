@@ -9,5 +9,14 @@ namespace DriveQuote.Entities.Models
         public int? OutOfOfficeUserId { get; set; }
         public int? UserId { get; set; }
         public int MasterDepartmentId { get; set; }
+        public string? Name { get; set; }
+        public int? COPSNextUserId { get; set; }
+        public bool IsCOPSMainUser { get; set; }
+        public int MaxLoadOwnBranch { get; set; }
+        public int MaxLoadOtherBranch { get; set; }
+        public int PriorityOtherBranch { get; set; }
+        /// <summary>The key under the name CopsService reads (not a column).</summary>
+        public int ID => Id;
+        public MasterEmployee? Employee { get; set; }
     }
 }

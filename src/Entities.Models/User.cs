@@ -11,5 +11,6 @@ namespace Entities.Models
         public string? ProfilePhotoPath { get; set; }
         public int PageSize { get; set; }
         public bool IsSuperAdmin { get; set; }
+        public string? Email { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Threading.Tasks;
 using Contract.Common;
@@ -10,9 +10,9 @@ using DriveQuote.Entities.ViewModel;
 using DriveQuote.Contracts;
 using Services.Common;
 using AutoMapper;
+using AutoMapper.QueryableExtensions;
 using DriveQuote.Services.Common;
 using global::Entities.Models;
-using DriveQuote.Entities.Models.Transaction;
 using global::Entities.ViewModel;
 
 namespace DriveQuote.Services
@@ -415,7 +415,7 @@ namespace DriveQuote.Services
                 SeedingCopsStatusValue = x.SeedingCopsStatusValue,
                 WaitingUserId = x.WaitingUserId,
                 MasterModelVersionId = x.MasterModelVersionId,
-                ModuleConversion = x.COPSConversionHistory.LastOrDefault().Module != null ? x.COPSConversionHistory.LastOrDefault().Module.Name : null,
+                ModuleConversion = x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module != null ? x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module.Name : null,
                 History = _mapper.Map<List<COPSHistory>, List<CopsHistoryVM>>(x.History.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 AssetCodeSerialNumber = x.AssetCodeSerialNumber,
                 CreatedFromEmailService =  x.CreatedFromEmailService,
@@ -530,7 +530,7 @@ namespace DriveQuote.Services
                 SeedingCopsStatusValue = x.SeedingCopsStatusValue,
                 WaitingUserId = x.WaitingUserId,
                 MasterModelVersionId = x.MasterModelVersionId,
-                ModuleConversion = x.COPSConversionHistory.LastOrDefault().Module != null ? x.COPSConversionHistory.LastOrDefault().Module.Name : null,
+                ModuleConversion = x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module != null ? x.COPSConversionHistory.OrderBy(y => y.Id).LastOrDefault().Module.Name : null,
                 Attachments = _mapper.Map<List<COPSAttachment>, List<ViewAttachmentVM>>(x.Attachments.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 History = _mapper.Map<List<COPSHistory>, List<CopsHistoryVM>>(x.History.Where(y => y.IsActive && !y.IsDelete).ToList()),
                 AssetCodeSerialNumber = x.AssetCodeSerialNumber,
@@ -540,6 +540,7 @@ namespace DriveQuote.Services
                 CopsOrderNumbers = x.OrderNumberList.Where(y => y.IsActive && !y.IsDelete).OrderBy(y => y.Id).OrderBy(x => x.Id).Select(y => y.OrderNumber).ToList(),
                 CreatedFromEmailService = x.CreatedFromEmailService,
                 EmailServiceSubject = x.EmailServiceSubject,
+                MessageId = x.MessageId,
             }).FirstOrDefault();
 
             if (viewCopsHeaderVM != null)
@@ -554,6 +555,14 @@ namespace DriveQuote.Services
                 viewCopsHeaderVM.History = viewCopsHeaderVM.History.OrderByDescending(x => x.CreatedDate).ToList();
             }
             return viewCopsHeaderVM;
+        }
+
+        /// <summary>
+        /// The log of the reader: who reads the order numbers, and when
+        /// </summary>
+        private static LogUpdateVM filterLogs(int? userId)
+        {
+            return new LogUpdateVM { CreatedBy = userId, CreatedDate = DateTime.Now };
         }
 
         public async Task CancelEditingById(int id, int userid)
@@ -659,12 +668,12 @@ namespace DriveQuote.Services
         }
         public async Task<string> GetDocNoBySubjectAndMessageId(string subject, string messageId)
         {
-            return _copsHeaderRepository.Query().Where(x => x.Subject.ToUpper() == subject && x.MessageId.ToUpper() == messageId && !x.IsDelete).Select(x => x.DocumentNo).LastOrDefault();
+            return _copsHeaderRepository.Query().Where(x => x.Subject.ToUpper() == subject && x.MessageId.ToUpper() == messageId && !x.IsDelete).OrderBy(x => x.Id).Select(x => x.DocumentNo).LastOrDefault();
         }
         public async Task<List<ViewCopsHeaderVM>> GetByFilter(ViewCOPSByFilterVM cOPSByFilterVM, int? userId = null)
         {
             var viewCopsHeaderVM = await this._copsHeaderRepository.Query()
-                .Include(x => x.History).Select(this._mapper.ConfigurationProvider)
+                .Include(x => x.History).ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                 .FiltersBy(cOPSByFilterVM)
                 .OrderByDescending(x => x.CreatedDate)
                 .ToListAsync();
@@ -775,7 +784,7 @@ namespace DriveQuote.Services
                  .Include(x => x.COPSConversionHistory)
                  .Include(x => x.City)
                  .Include(x => x.Priority)
-                 .Select(this._mapper.ConfigurationProvider)
+                 .ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                  .OrderByDescending(x => x.CreatedDate).ApplyPagination(pageNumber, pageSize);
         }
 
@@ -783,7 +792,7 @@ namespace DriveQuote.Services
           int pageSize, ViewCOPSByFilterVM cOPSByFilterVM, int? userId)
         {
             var viewCopsHeaderVM = await this._copsHeaderRepository.Query()
-                .Select(this._mapper.ConfigurationProvider)
+                .ProjectTo<ViewCopsHeaderVM>(this._mapper.ConfigurationProvider)
                 .FiltersBy(cOPSByFilterVM)
                 .OrderByDescending(x => x.CreatedDate).ApplyPagination(pageNumber, pageSize);
             return viewCopsHeaderVM;
