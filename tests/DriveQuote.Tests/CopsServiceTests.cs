@@ -1,3 +1,4 @@
+using DriveQuote.Services.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
@@ -51,7 +52,7 @@ namespace DriveQuote.Tests
         private COPSHeader Stored(int id) => _fixture.NewUnitOfWork().GetRepository<COPSHeader>().Query()
             .Include(x => x.History).Include(x => x.OrderNumberList).Include(x => x.Attachments).First(x => x.Id == id);
 
-        private static int Branch() => Random.Shared.Next(1, int.MaxValue);
+        private async Task<int> Branch() => (await Add(new MasterBranch { MasterRegionId = (await Add(new MasterRegion { Name = "Region" })).Id, Name = "Branch" })).Id;
 
         [Fact]
         public async Task CreatesACopsWithTheDefaultPriorityAndListsIt()
@@ -126,7 +127,7 @@ namespace DriveQuote.Tests
             await Add(new COPSAttachment { COPSHeaderId = created.Id, FileName = "old.pdf" });
 
             var listed = Assert.Single(await NewService().GetAttachment(created.Id));
-            Assert.Equal(("a.pdf", "05-Mar-2024", "Drawing", "Layout", type.Id), (listed.FileName, listed.Date, listed.AttachmentType, listed.SubAttachmentType, listed.MasterAttachmentTypeId));
+            Assert.Equal(("a.pdf", new DateFormatConverter().FormatDate(new DateTime(2024, 3, 5)), "Drawing", "Layout", type.Id), (listed.FileName, listed.Date, listed.AttachmentType, listed.SubAttachmentType, listed.MasterAttachmentTypeId));
 
             Assert.True(await NewService().DeleteAttachmentById(attachment.Id));
             Assert.Empty(await NewService().GetAttachment(created.Id));
@@ -136,10 +137,10 @@ namespace DriveQuote.Tests
         [Fact]
         public async Task LoadCountsOnlyOpenCopsWaitingOnTheUserOwnAndOtherBranchApart()
         {
-            var branch = Branch();
+            var branch = await Branch();
             var user = await Employee(null, branch);
-            var sameBranch = await Employee(null, branch, Branch());
-            var otherBranch = await Employee(null, Branch());
+            var sameBranch = await Employee(null, branch, await Branch());
+            var otherBranch = await Employee(null, await Branch());
             Task<COPSHeader> Cops(MasterEmployee creator, int waiting, string status = "Opened", bool deleted = false) =>
                 Add(new COPSHeader { FlowCreatorId = creator.Id, WaitingUserId = waiting, SeedingCopsStatusValue = status, IsDelete = deleted });
             await Cops(sameBranch, user.Id);
@@ -156,21 +157,21 @@ namespace DriveQuote.Tests
         [Fact]
         public async Task NextUserIsTheFirstByPriorityWithRoomSkippingOneOutOfOffice()
         {
-            var branch = Branch();
+            var branch = await Branch();
             var next = await Employee(new MasterEmployee { MaxLoadOwnBranch = 1 }, branch);
             var creator = await Employee(new MasterEmployee { COPSNextUserId = next.Id }, branch);
             MasterEmployee Main(int priority, int maxLoad, bool outOfOffice = false) =>
                 new() { IsCOPSMainUser = true, IsActive = true, PriorityOtherBranch = priority, MaxLoadOtherBranch = maxLoad, IsCOPSOutOfOffice = outOfOffice };
-            await Employee(Main(1, 5, outOfOffice: true), Branch());
-            var second = await Employee(Main(2, 1), Branch());
-            var third = await Employee(Main(3, 5), Branch());
+            await Employee(Main(1, 5, outOfOffice: true), await Branch());
+            var second = await Employee(Main(2, 1), await Branch());
+            var third = await Employee(Main(3, 5), await Branch());
 
             Assert.Equal(next.Id, (await Create(creator)).WaitingUserId);
             Assert.Equal(second.Id, (await Create(creator)).WaitingUserId);
             Assert.Equal(third.Id, (await Create(creator)).WaitingUserId);
 
             var away = await Employee(new MasterEmployee { IsCOPSOutOfOffice = true, MaxLoadOwnBranch = 9 }, branch);
-            var stranger = await Employee(new MasterEmployee { MaxLoadOtherBranch = 1 }, Branch());
+            var stranger = await Employee(new MasterEmployee { MaxLoadOtherBranch = 1 }, await Branch());
             Assert.Equal(third.Id, (await Create(await Employee(new MasterEmployee { COPSNextUserId = away.Id }, branch))).WaitingUserId);
             Assert.Equal(stranger.Id, (await Create(await Employee(new MasterEmployee { COPSNextUserId = stranger.Id }, branch))).WaitingUserId);
         }
