@@ -3,7 +3,7 @@ namespace Entities.Models
     public abstract class BaseEntity : IEntity
     {
         public int Id { get; set; }
-        public bool IsActive { get; set; }
+        public bool IsActive { get; set; } = true;
         public bool IsDelete { get; set; }
         public int? CreatedBy { get; set; }
         public DateTime? CreatedDate { get; set; }

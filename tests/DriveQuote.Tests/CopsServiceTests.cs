@@ -124,7 +124,7 @@ namespace DriveQuote.Tests
             var type = await Add(new MasterAttachmentType { Type = "Drawing" });
             var subType = await Add(new MasterSubAttachmentType { Type = "Layout", MasterAttachmentTypeId = type.Id });
             var attachment = await Add(new COPSAttachment { COPSHeaderId = created.Id, FileName = "a.pdf", IsActive = true, Date = new DateTime(2024, 3, 5), MasterSubAttachmentTypeId = subType.Id });
-            await Add(new COPSAttachment { COPSHeaderId = created.Id, FileName = "old.pdf" });
+            await Add(new COPSAttachment { COPSHeaderId = created.Id, FileName = "old.pdf", IsActive = false });
 
             var listed = Assert.Single(await NewService().GetAttachment(created.Id));
             Assert.Equal(("a.pdf", new DateFormatConverter().FormatDate(new DateTime(2024, 3, 5)), "Drawing", "Layout", type.Id), (listed.FileName, listed.Date, listed.AttachmentType, listed.SubAttachmentType, listed.MasterAttachmentTypeId));

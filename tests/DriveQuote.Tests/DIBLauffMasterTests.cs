@@ -75,7 +75,7 @@ namespace DriveQuote.Tests
             {
                 await _fixture.Add(new DIBPartMaster { PartNumber = part + tag, IsActive = true });
             }
-            await _fixture.Add(new DIBPartMaster { PartNumber = "PI" + tag });
+            await _fixture.Add(new DIBPartMaster { PartNumber = "PI" + tag, IsActive = false });
 
             Assert.Equal(new[] { "PB" + tag, "PS" + tag }, (await Service().GetAllData()).Select(x => x.PartNo).Where(x => x.EndsWith(tag)).Order());
             Assert.Equal("PS" + tag, Assert.Single((await Service().GetByFilterPagination(1, 10, new ViewDIBLauffMasterByFilterVM { PartNo = "PS" + tag })).Items).PartNo);

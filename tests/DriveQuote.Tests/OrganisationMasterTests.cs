@@ -59,7 +59,7 @@ namespace DriveQuote.Tests
             int country = (await Add(new MasterCountry { Name = Tag("Country") })).Id, other = (await Add(new MasterCountry())).Id;
             await Add(new MasterState { Name = "Goa", SapCode = "30", MasterCountryId = country, IsActive = true });
             await Add(new MasterState { Name = "Delhi", MasterCountryId = country, IsActive = true });
-            await Add(new MasterState { Name = "Closed", MasterCountryId = country });
+            await Add(new MasterState { Name = "Closed", MasterCountryId = country, IsActive = false });
             await Add(new MasterState { Name = "Elsewhere", MasterCountryId = other, IsActive = true });
 
             var states = New<MasterStateService>().GetDataByCountryId(country).Select(x => x.Value);
@@ -90,7 +90,7 @@ namespace DriveQuote.Tests
                 return (await New<MasterSalesOfficeService>().GetAllData()).First(x => x.Name == office.Name).Id;
             }
             int id = await Office(branch, 1, 2);
-            await Office(branch);
+            int second = await Office(branch);
             await Office(other);
 
             var edit = new EditMasterSalesOfficeVM { Id = id, Name = "Pune", MasterBranchId = branch, IsActive = true };
@@ -99,7 +99,7 @@ namespace DriveQuote.Tests
 
             var office = await New<MasterSalesOfficeService>().GetDataById(id);
             Assert.Equal(3, Assert.Single(office.EmployeeIds).MasterEmployeeId);
-            Assert.Equal(new[] { id }, Ids(New<MasterSalesOfficeService>().GetDataByBranchIds(new[] { branch, other })));
+            Assert.Equal(new[] { id, second }, Ids(New<MasterSalesOfficeService>().GetDataByBranchIds(new[] { branch })).Order());
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace DriveQuote.Tests
         {
             var type = Tag("Advance");
             await Add(new MasterPaymentTerm { Code = "P30", Term = "30 days", SeedingPaymentTermTypeValue = type, IsActive = true });
-            await Add(new MasterPaymentTerm { Code = "P60", Term = "60 days", SeedingPaymentTermTypeValue = type });
+            await Add(new MasterPaymentTerm { Code = "P60", Term = "60 days", SeedingPaymentTermTypeValue = type, IsActive = false });
             await Add(new MasterPaymentTerm { Code = "P90", Term = "90 days", SeedingPaymentTermTypeValue = Tag("Credit"), IsActive = true });
 
             Assert.Equal("P30 - 30 days", Assert.Single(New<MasterPaymentTermsService>().GetDataByPaymentTermType(type)).Value);
