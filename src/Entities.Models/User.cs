@@ -5,10 +5,12 @@ namespace Entities.Models
         public string? FirstName { get; set; }
         public string? LastName { get; set; }
         public string? UserName { get; set; }
+        public string? Email { get; set; }
         public string? Password { get; set; }
         public string? RoleName { get; set; }
         public string? ProfilePhotoName { get; set; }
         public string? ProfilePhotoPath { get; set; }
         public int PageSize { get; set; }
+        public ICollection<UserRoleMapping> UserRoleMapping { get; set; } = new List<UserRoleMapping>();
     }
 }

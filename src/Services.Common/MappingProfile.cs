@@ -41,6 +41,16 @@ namespace Services.Common
             // Group 6: quotations
 
             // Group 7: drive flows
+            CreateMap<DriveFlowHeaderVM, DriveFlowHeader>();
+            CreateMap<CreateDriveFlowHeaderVM, DriveFlowHeader>();
+            CreateMap<EditDriveFlowHeaderVM, DriveFlowHeader>().ForMember(d => d.Details, o => o.Ignore());
+            CreateMap<DriveFlowHeader, DriveFlowHeaderVM>();
+            CreateMap<DriveFlowHeader, ViewDriveFlowHeaderVM>();
+            CreateMap<DriveFlowDetailVM, DriveFlowDetail>();
+            CreateMap<DriveFlowDetail, DriveFlowDetailVM>();
+            CreateMap<DriveFlowAttachmentVM, DriveFlowAttachment>();
+            CreateMap<DriveFlowAttachment, DriveFlowAttachmentVM>();
+            CreateMap<CreateDriveFlowReminderVM, DriveFlowReminder>();
 
             // Group 8: COPS orders
 

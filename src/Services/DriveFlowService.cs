@@ -4,8 +4,13 @@ namespace PeldaTec.Services
 
     using Contract.Common;
 
+    using DriveQuote.Contracts;
+    using DriveQuote.Entities.Common;
+    using DriveQuote.Entities.Models;
+    using DriveQuote.Entities.ViewModel;
+    using DriveQuote.Services.Common;
+
     using PeldaTec.Contracts;
-    using PeldaTec.Contracts.Common;
     using PeldaTec.Entities.Models;
     using PeldaTec.Entities.ViewModel;
     using PeldaTec.Services.Common;
@@ -22,7 +27,7 @@ namespace PeldaTec.Services
     using System.Linq;
     using System.Threading.Tasks;
 
-    public class DriveFlowService : BaseService<DriveFlowHeader>, IDriveFlowService
+    public partial class DriveFlowService : BaseService<DriveFlowHeader>, IDriveFlowService
     {
         private readonly IRepository<DriveFlowHeader> _driveFlowRepository;
         private readonly IRepository<DriveFlowDetail> _driveFlowDetailRepository;
@@ -36,6 +41,7 @@ namespace PeldaTec.Services
         private readonly IRepository<MasterStatus> _statusRepository;
         private readonly IRepository<DriveFlowConversionHistory> _driveFlowConversionHistoryRepository;
         private readonly IRepository<DriveFlowReminder> _driveFlowReminderRepository;
+        private readonly IRepository<MasterFolder> _folderRepository;
         private ICommonService _commonService;
 
 
@@ -55,12 +61,13 @@ namespace PeldaTec.Services
             _commonService = commonService;
             _driveFlowDetailRepository = unitOfWork.GetRepository<DriveFlowDetail>();
             _driveFlowReminderRepository = unitOfWork.GetRepository<DriveFlowReminder>();
+            _folderRepository = unitOfWork.GetRepository<MasterFolder>();
         }
 
         public async Task<DriveFlowHeaderVM> Create(CreateDriveFlowHeaderVM createDriveFlowHeaderVM, List<DriveFlowAttachmentVM> Attachments, string DocumentNo, int? userId)
         {
             var driveFlowHeader = _mapper.Map<DriveFlowHeaderVM, DriveFlowHeader>(createDriveFlowHeaderVM);
-            var lastDetail = createDriveFlowHeaderVM.Detail.LastOrDefault();
+            var lastDetail = createDriveFlowHeaderVM.Details.LastOrDefault();
 
             if (lastDetail != null)
             {
@@ -399,7 +406,6 @@ namespace PeldaTec.Services
            .IncludeById(x => x.Id,
 
             t => t.Details,
-            p => p.Branch,
             p => p.Employee,
             p => p.flowConversionType,
             p => p.Attachments,
@@ -417,12 +423,12 @@ namespace PeldaTec.Services
                 DocumentNo = n.DocumentNo,
 
                 MasterStatusName = n.Status.GetEnumDescriptionByValue(),
-                MasterBranchName = n.Branch.Name,
-                MasterSubDepartmentId = n.SubDepartmentId,
-                MasterSubDepartmentName = (n.SubDepartment == null) ? null : n.SubDepartment.Name,
+                MasterBranchName = n.MasterBranch.Name,
+                MasterSubDepartmentId = n.MasterSubDepartmentId,
+                MasterSubDepartmentName = (n.MasterSubDepartment == null) ? null : n.MasterSubDepartment.Name,
                 MasterDepartmentId = n.DepartmentId,
                 MasterDepartmentName = (n.Department == null) ? null : n.Department.Name,
-                WaitingUserName = n.WaitingFor != 0 ? n.User.Name : null,
+                WaitingUserName = n.WaitingUserId != 0 ? n.WaitingUser.Name : null,
                 CreatedUserName = n.User.Name,
                 ModuleId = n.DriveFlowConversionHistories.Select(x => x.MasterModuleId).FirstOrDefault(),
                 EditingBy = n.EditingBy,
@@ -437,8 +443,8 @@ namespace PeldaTec.Services
                 Description = n.Description,
                 BtnName = n.flowConversionType.Conversion,
                 IsInbox = false,
-                Details = _mapper.Map<ICollection<DriveFlowDetailVM>>(driveflowdetail),
-                Attachments = _mapper.Map<ICollection<DriveFlowAttachmentVM>>(n.Attachments.Where(a => a.DriveFlowMasterId == id))
+                Details = _mapper.Map<List<DriveFlowDetailVM>>(driveflowdetail),
+                Attachments = _mapper.Map<ICollection<DriveFlowAttachmentVM>>(n.Attachments.Where(a => a.DriveFlowHeaderId == id))
             }).FirstOrDefaultAsync(x => x.Id == id);
 
             if (flow == null)
@@ -490,7 +496,7 @@ namespace PeldaTec.Services
         public async Task<List<ViewAttachmentVM>> GetAttachment(int headerId)
         {
             var flow = await _driveFlowRepository.Query().FilterBy(i => i.Id == headerId).FirstOrDefaultAsync();
-            var attachments = _driveFlowAttachmentRepository.Query().FilterBy(i => i.DriveFlowMasterId == headerId)
+            var attachments = _driveFlowAttachmentRepository.Query().FilterBy(i => i.DriveFlowHeaderId == headerId)
                 .Select(n => new ViewAttachmentVM
                 {
                     Id = n.Id,
@@ -544,7 +550,7 @@ namespace PeldaTec.Services
 
             var user = await _userRepository.Query().IncludeById(x => x.Id, t => t.UserRoleMapping).ThenInclude(p => p.Role).FirstOrDefaultAsync(p => p.Id == userId);
 
-            var userrole = user.UserRoleMapping.Select(x => x.Role.Name).ToList();
+            var userrole = user.UserRoleMapping.Select(x => x.Role.RoleName).ToList();
 
             var employeeId = (await _employeeRepository.FindAsync(x => x.UserId == userId))?.Id;
 
@@ -591,12 +597,12 @@ namespace PeldaTec.Services
                                         Source = driveflow.Source,
                                         Id = driveflow.Id,
                                         DocumentNo = driveflow.DocumentNo,
-                                        Branch = driveflow.Branch.Name,
-                                        SubDepartment = driveflow.SubDepartment.Name,
+                                        Branch = driveflow.MasterBranch.Name,
+                                        SubDepartment = driveflow.MasterSubDepartment.Name,
                                         ToUser = driveflow.Details.Where(x => x.Scope != "Module").Select(x => x.ToUser.Name).LastOrDefault(),
                                         FlowType = driveflow.flowConversionType.Conversion,
                                         CreatedDate = driveflow.CreatedDate,
-                                        Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatus.ToString())).GetEnumDescriptionByValue()),
+                                        Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
                                         BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                         IsConverted = driveflow.IsConverted,
                                         IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true,
@@ -706,7 +712,7 @@ namespace PeldaTec.Services
                     ContactPerson = x.Contact == null ? "" : x.Contact.ContactPerson,
                     CountryLicenceValid = x.Country == null ? (DateTime?)null : x.Country.LicenceValidUpto,
                     CustomerCode = x.Customer == null ? "" : x.Customer.CustomerCode,
-                    CustomerTypeName = x.Customer == null ? "" : x.Customer.CustomerType.Name,
+                    CustomerTypeName = x.Customer == null ? "" : x.Customer.CustomerType.Value,
                     CustomerName = x.Customer == null ? "" : x.Customer.CustomerName,
                     DocumentNo = x.DocumentNo,
                     Id = x.Id,
@@ -865,12 +871,12 @@ namespace PeldaTec.Services
                                            Source = driveflow.Source,
                                            Id = driveflow.Id,
                                            DocumentNo = driveflow.DocumentNo,
-                                           Branch = driveflow.Branch.Name,
-                                           SubDepartment = driveflow.SubDepartment.Name,
+                                           Branch = driveflow.MasterBranch.Name,
+                                           SubDepartment = driveflow.MasterSubDepartment.Name,
                                            ToUser = driveflow.Details.Where(x => x.Scope != "Module").Select(x => x.ToUser.Name).LastOrDefault(),
                                            FlowType = driveflow.flowConversionType.Conversion,
                                            CreatedDate = driveflow.CreatedDate,
-                                           Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatus.ToString())).GetEnumDescriptionByValue()),
+                                           Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
                                            BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                            IsConverted = driveflow.IsConverted,
                                            IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true
@@ -890,7 +896,7 @@ namespace PeldaTec.Services
 
             var driveFlowReminders = await _driveFlowReminderRepository.Query().FilterBy(x => x.IsActive == true &&
                                                                                               x.NextReminderDate.Date == date.Date
-                                                                                              ).Include(x => x.User).ToListAsync();
+                                                                                              ).Include(x => x.User).Include(x => x.DriveFlowHeader.Created_User).ToListAsync();
             if (driveFlowReminders != null)
             {
                 foreach (var item in driveFlowReminders)
@@ -905,7 +911,7 @@ namespace PeldaTec.Services
                         CreatorEmail = item.DriveFlowHeader.Created_User.Email,
                         RefId = item.DriveFlowHeader.RefId,
                         WaitingFor = item.User.Name,
-                        WaitingNumberOfDays = (date.Date - item.DriveFlowHeader.UpdatedDate.Value.Date).Days,
+                        WaitingNumberOfDays = (date.Date - item.DriveFlowHeader.ModifiedDate.Value.Date).Days,
                         DocumentDate = item.CreatedDate.Value.ConvertWithDateFormat(),
                         Status = item.DriveFlowHeader.Status.GetEnumDescriptionByValue(),
                         Description = item.Message,

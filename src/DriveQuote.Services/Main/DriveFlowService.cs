@@ -5,10 +5,8 @@ using System.Threading.Tasks;
 using DriveQuote.Entities.ViewModel;
 using Services.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Models;
-using DriveQuote.Components;
-namespace DriveQuote.Services
+namespace PeldaTec.Services
 {
     public partial class DriveFlowService : BaseService<DriveFlowHeader>, IDriveFlowService
     {

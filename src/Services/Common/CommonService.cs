@@ -199,6 +199,17 @@ namespace Services.Common
 
         }
 
+        /// <summary>
+        /// The employee who is out of office and has left his work to this one: type 1 for drive quote work,
+        /// type 2 for signatures; 0 when there is none.
+        /// </summary>
+        public int GetOutOfOfficeUserWithType(int? employeeId, int type)
+        {
+            var employee = _employeeRepository.Find(x => x.OutOfOfficeUserId == employeeId && x.Id != employeeId
+                && (type == 1 ? x.IsCOPSOutOfOffice : x.IsSignatureOutOfOffice));
+            return employee?.Id ?? 0;
+        }
+
         public async Task<int> GetDesignationofUser(int employeeId)
         {
             var list = _employeeRepository.GetById(employeeId).MasterDesignationId;

@@ -2,13 +2,12 @@ using AutoMapper;
 using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
-using Entities.DriveQuote.Entities.ViewModel;
 using Entities.ViewModel;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore.Query;
 using Services.Common;
 
-namespace DriveQuote.Services
+namespace PeldaTec.Services
 {
     public partial class DriveFlowService : BaseService<DriveFlowHeader>, IDriveFlowService
     {
@@ -129,7 +128,7 @@ namespace DriveQuote.Services
                                    DocumentName = a.MasterTemplate.TemplateName,
                                    DocumentPath = a.DocumentPath,
                                }).ToList();
-            var folderName = _driveFlowHeaderRepository.Find(x => x.Id == headerId)?.FolderName;
+            var folderName = _driveFlowRepository.Find(x => x.Id == headerId)?.FolderName;
             if (folderName is not null)
             {
                 var subfolderDocSigning = _folderRepository.FindRelativePath("DocSigning");

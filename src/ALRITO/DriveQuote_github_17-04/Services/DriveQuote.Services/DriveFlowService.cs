@@ -5,12 +5,10 @@ using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using DriveQuote.Services.Helpers;
 using Microsoft.EntityFrameworkCore;
 using Services.Common;
-using static DriveQuote.Entities.ResponseModel.Enums;
 
-namespace DriveQuote.Services
+namespace PeldaTec.Services
 {
     public partial class DriveFlowService : BaseService<DriveFlowHeader>, IDriveFlowService
     {
@@ -75,9 +73,9 @@ namespace DriveQuote.Services
             int documentId = _driveFlowRepository.Query().Where(y => y.DocumentNo == DocNo).Select(x => x.Id).FirstOrDefault();
             int moduleId = _moduleRepository.GetAll().Where(x => x.Name.ToLower() == ModuleName.Trim().ToLower()).Select(x => x.Id).FirstOrDefault();
             DriveFlowConversionHistory dfch = new DriveFlowConversionHistory();
-            dfch.ModuleId = moduleId;
+            dfch.MasterModuleId = moduleId;
             dfch.DriveFlowHeaderId = documentId;
-            dfch.FromConvertedId = (int)ConvertedId;
+            dfch.ConvertedId = (int)ConvertedId;
             await _driveFlowConversionHistoryRepository.AddAsync(dfch);
             await _driveFlowConversionHistoryRepository.SaveAsync();
         }

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterApplication : BaseEntity
+    {
+        public int MasterStatusId { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterCustomer : BaseEntity
+    {
+        public string? CustomerCode { get; set; }
+        public string? CustomerName { get; set; }
+        public SeedingCustomerType? CustomerType { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class MasterCountry : BaseEntity
+    {
+        public DateTime? LicenceValidUpto { get; set; }
+    }
+}
