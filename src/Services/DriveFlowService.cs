@@ -96,10 +96,10 @@ namespace PeldaTec.Services
                 detail.FromUserBranchId = fromEmployee.MasterBranchId ?? 0;
             }
             detail.Description = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].Description;
-            driveFlowHeader.Details[driveFlowHeader.Details.Count - 1] = detail;
-            driveFlowHeader.MasterStatusId = (int)FlowStatus.Pending;
             driveFlowHeader.MasterSubDepartmentId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToUserSubDepartmentId;
             driveFlowHeader.MasterBranchId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToUserBranchId;
+            driveFlowHeader.Details[driveFlowHeader.Details.Count - 1] = detail;
+            driveFlowHeader.MasterStatusId = (int)FlowStatus.Pending;
             driveFlowHeader.CreatedDate = DateTime.Now;
             driveFlowHeader.CreatedBy = userId;
             await _driveFlowRepository.AddAsync(driveFlowHeader);
@@ -455,7 +455,9 @@ namespace PeldaTec.Services
             if ((flow.CreatedBy == userId || flow.WaitingUserId == userId) && flow.EditingBy == null && IsView == false)
             {
                 flow.EditingBy = userId;
-                await _driveFlowRepository.EditAsync(_mapper.Map<DriveFlowHeader>(flow));
+                var lockedFlow = _driveFlowRepository.GetById(id);
+                lockedFlow.EditingBy = userId;
+                await _driveFlowRepository.EditAsync(lockedFlow);
                 await _driveFlowRepository.SaveAsync();
             }
             else if ((flow.CreatedBy != userId || flow.WaitingUserId != userId) && flow.EditingBy != null && IsView == false)

@@ -85,5 +85,48 @@ namespace DriveQuote.Tests
             var attachment = Assert.Single(await NewService().GetAttachment(flow.Id));
             Assert.EndsWith(".jpg", attachment.FileName);
         }
+        private static EditDriveFlowHeaderVM Forward(int id, int to, (int Branch, int SubDepartment, int Department, int Priority) place) =>
+            new() { Id = id, Description = "Gearbox noise", MasterBranchId = place.Branch, MasterSubDepartmentId = place.SubDepartment, Details = new() { Step(to, place, "forwarded") } };
+
+        [Fact]
+        public async Task ModifyForwardsTheFlowAndClosesItWhenSentToNoOne()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var first = await Person(place, "Ravi");
+            var second = await Person(place, "Meena");
+            var flow = await CreateFlow(place, creator, first);
+
+            var view = await NewService().GetDataById(flow.Id, first, true);
+            await NewService().Modify(Forward(flow.Id, second, place), new(), first, view);
+
+            Assert.Equal(second, Get<DriveFlowHeader>(flow.Id).WaitingUserId);
+            var forwarded = Details(flow.Id).Last();
+            Assert.Equal((first, second, "forwarded", "Module"), (forwarded.FromEmployeeId, forwarded.ToEmployeeId, forwarded.Comment, forwarded.Scope));
+
+            await NewService().Modify(Forward(flow.Id, 0, place), new(), second, await NewService().GetDataById(flow.Id, second, true));
+
+            var closed = Get<DriveFlowHeader>(flow.Id);
+            Assert.Equal((true, (int)FlowStatus.Close, (int?)null), (closed.IsClosed, closed.MasterStatusId, closed.WaitingUserId));
+            Assert.Equal(3, Details(flow.Id).Count);
+        }
+
+        [Fact]
+        public async Task GetDataByIdTakesTheEditingLockForTheCreatorUntilHeCancelsIt()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var flow = await CreateFlow(place, creator, await Person(place, "Ravi"));
+
+            var view = await NewService().GetDataById(flow.Id, creator, false);
+
+            Assert.Equal((flow.DocumentNo, "Pune", "Repairs", "Pending"), (view.DocumentNo, view.MasterBranchName, view.MasterSubDepartmentName, view.MasterStatusName));
+            Assert.Single(view.Details);
+            Assert.Single(view.Attachments);
+            Assert.Equal(creator, Get<DriveFlowHeader>(flow.Id).EditingBy);
+            Assert.Equal(flow.DocumentNo, Get<DriveFlowHeader>(flow.Id).DocumentNo);
+            await NewService().CancelEditingById(flow.Id, creator);
+            Assert.Null(Get<DriveFlowHeader>(flow.Id).EditingBy);
+        }
     }
 }
