@@ -12,7 +12,7 @@ namespace DriveQuote.Entities.Models
         public string? SeedingValidityTypeValue { get; set; }
         public string? SystemName { get; set; }
         public int? MasterSubAttachmentTypeId { get; set; }
-        public bool? IsTemplate { get; set; }
+        public bool IsTemplate { get; set; }
         public string? DocumentPath { get; set; }
         public int? MasterTemplateId { get; set; }
         public MasterTemplate? MasterTemplate { get; set; }

@@ -36,6 +36,9 @@ namespace DriveQuote.Entities.ViewModel
 
     public class EditDriveFlowHeaderVM : BaseEntityVM
     {
+        public string? DocumentNo { get; set; }
+        public int MasterStatusId { get; set; }
+        public string? Source { get; set; }
         public int? CreatedBy { get; set; }
         public DateTime? CreatedDate { get; set; }
         public int? FlowConversionTypeId { get; set; }

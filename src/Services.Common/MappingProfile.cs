@@ -43,7 +43,10 @@ namespace Services.Common
             // Group 7: drive flows
             CreateMap<DriveFlowHeaderVM, DriveFlowHeader>();
             CreateMap<CreateDriveFlowHeaderVM, DriveFlowHeader>();
-            CreateMap<EditDriveFlowHeaderVM, DriveFlowHeader>().ForMember(d => d.Details, o => o.Ignore());
+            // Modify maps onto the stored flow after setting its status and step; UpdateDriveFlowHeader maps a new one.
+            CreateMap<EditDriveFlowHeaderVM, DriveFlowHeader>()
+                .ForMember(d => d.Details, o => o.Ignore())
+                .ForMember(d => d.MasterStatusId, o => o.Condition((s, d) => d.MasterStatusId == 0));
             CreateMap<DriveFlowHeader, DriveFlowHeaderVM>();
             CreateMap<DriveFlowHeader, ViewDriveFlowHeaderVM>();
             CreateMap<DriveFlowDetailVM, DriveFlowDetail>();

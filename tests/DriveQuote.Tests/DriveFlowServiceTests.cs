@@ -128,5 +128,81 @@ namespace DriveQuote.Tests
             await NewService().CancelEditingById(flow.Id, creator);
             Assert.Null(Get<DriveFlowHeader>(flow.Id).EditingBy);
         }
+        [Fact]
+        public async Task UpdateStatusClosesTheFlowWithTheClosingStatusAndRemarkAndReturnsItToTheCreator()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var worker = await Person(place, "Ravi");
+            var flow = await CreateFlow(place, creator, worker);
+
+            var response = await NewService().UpdateStatus(flow.Id, "Closed", "Replaced the bearing", worker);
+
+            var closed = Get<DriveFlowHeader>(flow.Id);
+            Assert.Equal((2, "Replaced the bearing", (int?)creator), (closed.MasterStatusId, closed.ClosingRemark, closed.WaitingUserId));
+            Assert.Equal((true, "Asha", flow.DocumentNo + " is Closed "), (response.IsEventCompleted, response.ToEmployee, response.Message));
+            var last = Details(flow.Id).Last();
+            Assert.Equal((worker, creator, "Replaced the bearing", place.Department), (last.FromEmployeeId, last.ToEmployeeId, last.Comment, last.FromUserDepartmentId));
+        }
+
+        [Fact]
+        public async Task ConversionsOfAFlowAreKeptInItsHistoryOnceEach()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var module = await Add(new Modules { Name = "Quotation" + Guid.NewGuid().ToString("N")[..6] });
+            var flow = await CreateFlow(place, creator, await Person(place, "Ravi"));
+
+            await NewService().ConvertToFlowHistory(flow.DocumentNo, " " + module.Name.ToUpper(), 11);
+            await NewService().ConvertToFlowHistory(flow.DocumentNo, module.Name, 11);
+            await NewService().AddToConversionLog(flow.DocumentNo, module.Name, 12);
+
+            var history = _fixture.NewUnitOfWork().GetRepository<DriveFlowConversionHistory>().FindAll(x => x.DriveFlowHeaderId == flow.Id).OrderBy(x => x.Id).ToList();
+            Assert.Equal(new int?[] { 11, 12 }, history.Select(x => x.ConvertedId));
+            Assert.All(history, x => Assert.Equal(module.Id, x.MasterModuleId));
+            Assert.Equal(module.Id, (await NewService().GetDataById(flow.Id, creator, true)).ModuleId);
+        }
+
+        [Fact]
+        public async Task FlowsOpenedFromTheApiAndUpdatedThereKeepTheirTrail()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var standIn = await Person(place, "Ravi");
+            var away = await Person(place, "Meena", standIn);
+            var vm = new CreateDriveFlowHeaderVM { ToUserId = away, Priority = place.Priority, Comment = "look", Description = "Oil leak", MasterBranchId = place.Branch, MasterSubDepartmentId = place.SubDepartment };
+
+            var flow = await NewService().AddDriveFlowAsync(vm, creator, "API-1", new() { new DriveFlowAttachmentVM { FileName = "a.pdf" } });
+
+            var stored = Get<DriveFlowHeader>(flow.Id);
+            Assert.Equal((1, (int?)standIn, "API-1"), (stored.MasterStatusId, stored.WaitingUserId, stored.DocumentNo));
+            Assert.Equal((creator, standIn, place.SubDepartment), (Details(flow.Id)[0].FromEmployeeId, Details(flow.Id)[0].ToEmployeeId, Details(flow.Id)[0].FromUserSubDepartmentId));
+            var attachment = _fixture.NewUnitOfWork().GetRepository<DriveFlowAttachment>().Find(x => x.DriveFlowHeaderId == flow.Id);
+
+            var view = await NewService().GetDataById(flow.Id, standIn, true);
+            var edit = new EditDriveFlowHeaderVM { Id = flow.Id, ToUserId = creator, Priority = place.Priority, Comment = "done", DocumentNo = "API-1", MasterStatusId = 1, DriveFlowAttachmentList = new() { new() { Id = attachment.Id, SystemName = "scan" } } };
+            await NewService().UpdateDriveFlowHeader(edit, standIn, new(), view);
+
+            var updated = Get<DriveFlowHeader>(flow.Id);
+            Assert.Equal(((int?)creator, (int?)creator, (int?)standIn), (updated.WaitingUserId, updated.CreatedBy, updated.ModifiedBy));
+            Assert.Equal((standIn, creator, "done"), (Details(flow.Id)[1].FromEmployeeId, Details(flow.Id)[1].ToEmployeeId, Details(flow.Id)[1].Comment));
+            Assert.Equal("scan", Get<DriveFlowAttachment>(attachment.Id).SystemName);
+        }
+
+        [Fact]
+        public async Task AddAsyncOpensAFlowFromAnOemTransferWithItsAttachmentLog()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var worker = await Person(place, "Ravi");
+            var vm = new CreateDriveFlowHeaderVM { OEMTransferId = 4, OEMTransferDocumentNo = "OEM-4", WaitingUserId = worker, MasterStatusId = 3, MasterPriorityId = place.Priority, DescriptionOfFault = "No output" };
+
+            var flow = await ((DriveQuote.Contracts.IDriveFlowService)NewService()).AddAsync(vm, creator, "OEM-DF-4", new() { new DriveFlowAttachmentVM { FileName = "report.pdf", DisplayName = "Report" } });
+
+            var stored = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>().All(x => x.Id == flow.Id, null, "AttachmentLog, Details").Single();
+            Assert.Equal(("OEM-4", (int?)worker, 3), (stored.OEMTransferDocumentNo, stored.WaitingUserId, stored.MasterStatusId));
+            Assert.Equal(("From OEM Transfer", "Report"), (stored.AttachmentLog.Single().Comment, stored.AttachmentLog.Single().DisplayName));
+            Assert.Equal((creator, worker, "No output"), (stored.Details.Single().FromEmployeeId, stored.Details.Single().ToEmployeeId, stored.Details.Single().Description));
+        }
     }
 }
