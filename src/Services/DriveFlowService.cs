@@ -581,13 +581,13 @@ namespace PeldaTec.Services
             var driveFlows = await (from driveflow in result
                                     let historyVMs = _mapper.Map<List<DriveFlowDetailVM>>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow")).ToList())
                                     let statusId = driveflow.MasterStatusId
-                                    let Scope = (_mapper.Map<List<DriveFlowDetailVM>>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow")).ToList())
+                                    let Scope = (_mapper.Map<DriveFlowDetailVM>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow"))
                                         .OrderByDescending(x => x.Id)
-                                        .FirstOrDefault(x => x.ToEmployeeId == employeeId)
+                                        .FirstOrDefault(x => x.ToEmployeeId == employeeId))
                                     )
-                                    let ReverseScope = (_mapper.Map<List<DriveFlowDetailVM>>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow")).ToList())
+                                    let ReverseScope = (_mapper.Map<DriveFlowDetailVM>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow"))
                                         .OrderByDescending(x => x.Id)
-                                        .FirstOrDefault(x => x.FromEmployeeId == employeeId)
+                                        .FirstOrDefault(x => x.FromEmployeeId == employeeId))
                                      )
                                     select new ViewDriveFlowHeaderVM
                                     {
@@ -601,10 +601,10 @@ namespace PeldaTec.Services
                                         DocumentNo = driveflow.DocumentNo,
                                         Branch = driveflow.MasterBranch.Name,
                                         SubDepartment = driveflow.MasterSubDepartment.Name,
-                                        ToUser = driveflow.Details.Where(x => x.Scope != "Module").Select(x => x.ToUser.Name).LastOrDefault(),
+                                        ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                         FlowType = driveflow.flowConversionType.Conversion,
                                         CreatedDate = driveflow.CreatedDate,
-                                        Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                        Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
                                         BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                         IsConverted = driveflow.IsConverted,
                                         IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true,
@@ -722,18 +722,18 @@ namespace PeldaTec.Services
                     RefId = x.RefId,
                     Source = x.Source == null ? null : x.Source,
                     CreatedDate = x.CreatedDate,
-                    StatusName = ((FlowStatus)Enum.Parse(typeof(FlowStatus), x.MasterStatusId.ToString()))
+                    StatusName = ((FlowStatus)Enum.Parse<FlowStatus>(x.MasterStatusId.ToString()))
                     .GetEnumDescriptionByValue(),
                     ModuleName = x.ModuleName,
-                    Priority = x.Details.Select(s => s.Priority.Name).Where(s => s != null).LastOrDefault(),
-                    FromUserDepartmentName = x.Details.Select(s => s.FromUserDepartment.Name).Where(s => s != null).LastOrDefault(),
-                    FromUserSubDepartmentName = x.Details.Select(s => s.FromUserSubDepartment.Name).Where(s => s != null).LastOrDefault(),
-                    FromUserBranchName = x.Details.Select(s => s.FromUserBranch.Name).Where(s => s != null).LastOrDefault(),
-                    FromUser = x.Details.Select(s => s.FromUser.Name).Where(s => s != null).LastOrDefault(),
+                    Priority = x.Details.OrderBy(s => s.Id).Select(s => s.Priority.Name).Where(s => s != null).LastOrDefault(),
+                    FromUserDepartmentName = x.Details.OrderBy(s => s.Id).Select(s => s.FromUserDepartment.Name).Where(s => s != null).LastOrDefault(),
+                    FromUserSubDepartmentName = x.Details.OrderBy(s => s.Id).Select(s => s.FromUserSubDepartment.Name).Where(s => s != null).LastOrDefault(),
+                    FromUserBranchName = x.Details.OrderBy(s => s.Id).Select(s => s.FromUserBranch.Name).Where(s => s != null).LastOrDefault(),
+                    FromUser = x.Details.OrderBy(s => s.Id).Select(s => s.FromUser.Name).Where(s => s != null).LastOrDefault(),
                     WaitingFor = x.WaitingUser.Name,
-                    PipelineApproval = x.Details.LastOrDefault().PipelineApproval == true,
-                    ParallelApproval = x.Details.LastOrDefault().ParallelApproval == true,
-                    Description = x.Details.Select(s => s.Description).Where(s => s != null).LastOrDefault()
+                    PipelineApproval = x.Details.OrderBy(s => s.Id).LastOrDefault().PipelineApproval == true,
+                    ParallelApproval = x.Details.OrderBy(s => s.Id).LastOrDefault().ParallelApproval == true,
+                    Description = x.Details.OrderBy(s => s.Id).Select(s => s.Description).Where(s => s != null).LastOrDefault()
                 }).ToListAsync();
             return driveFlows;
         }
@@ -859,9 +859,9 @@ namespace PeldaTec.Services
 
 
                 var driveFlow = await (from driveflow in result
-                                       let Scope = (_mapper.Map<List<DriveFlowDetailVM>>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow")).ToList())
+                                       let Scope = (_mapper.Map<DriveFlowDetailVM>(_driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == driveflow.Id && ((x.Scope == null) || x.Scope == "Flow"))
                                     .OrderByDescending(x => x.Id)
-                                    .FirstOrDefault(x => x.ToEmployeeId == employeeId)
+                                    .FirstOrDefault(x => x.ToEmployeeId == employeeId))
                                    )
                                        select new ViewDriveFlowHeaderVM
                                        {
@@ -875,10 +875,10 @@ namespace PeldaTec.Services
                                            DocumentNo = driveflow.DocumentNo,
                                            Branch = driveflow.MasterBranch.Name,
                                            SubDepartment = driveflow.MasterSubDepartment.Name,
-                                           ToUser = driveflow.Details.Where(x => x.Scope != "Module").Select(x => x.ToUser.Name).LastOrDefault(),
+                                           ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                            FlowType = driveflow.flowConversionType.Conversion,
                                            CreatedDate = driveflow.CreatedDate,
-                                           Status = (((FlowStatus)Enum.Parse(typeof(FlowStatus), driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                           Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
                                            BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                            IsConverted = driveflow.IsConverted,
                                            IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true

@@ -10,19 +10,22 @@ using Services.Common;
 
 namespace DriveQuote.Tests
 {
-    public class DriveFlowServiceTests : IClassFixture<DatabaseFixture>
+    /// <summary>The people, places and flows the drive flow tests make.</summary>
+    public abstract class DriveFlowTestBase : IClassFixture<DatabaseFixture>
     {
-        private readonly DatabaseFixture _fixture;
+        protected readonly DatabaseFixture _fixture;
 
-        public DriveFlowServiceTests(DatabaseFixture fixture) => _fixture = fixture;
+        protected DriveFlowTestBase(DatabaseFixture fixture) => _fixture = fixture;
 
-        private DriveFlowService NewService()
+        protected record Site(int Branch, int SubDepartment, int Department, int Priority);
+
+        protected DriveFlowService NewService()
         {
             var unitOfWork = _fixture.NewUnitOfWork();
             return new(unitOfWork, _fixture.Mapper, new CommonService(unitOfWork, _fixture.Mapper));
         }
 
-        private async Task<T> Add<T>(T entity) where T : class
+        protected async Task<T> Add<T>(T entity) where T : class
         {
             var repository = _fixture.NewUnitOfWork().GetRepository<T>();
             await repository.AddAsync(entity);
@@ -30,13 +33,13 @@ namespace DriveQuote.Tests
             return entity;
         }
 
-        private T Get<T>(int id) where T : class => _fixture.NewUnitOfWork().GetRepository<T>().GetById(id);
+        protected T Get<T>(int id) where T : class => _fixture.NewUnitOfWork().GetRepository<T>().GetById(id);
 
-        private List<DriveFlowDetail> Details(int headerId) =>
+        protected List<DriveFlowDetail> Details(int headerId) =>
             _fixture.NewUnitOfWork().GetRepository<DriveFlowDetail>().FindAll(x => x.DriveFlowHeaderId == headerId).OrderBy(x => x.Id).ToList();
 
         /// <summary>A branch and sub-department with the flow statuses (1 pending, 2 closing, 3 open) and a priority.</summary>
-        private async Task<(int Branch, int SubDepartment, int Department, int Priority)> Place()
+        protected async Task<Site> Place()
         {
             if (Get<MasterStatus>(1) == null)
             {
@@ -48,11 +51,11 @@ namespace DriveQuote.Tests
             var subDepartment = await Add(new MasterSubDepartment { Name = "Repairs", MasterDepartmentId = department.Id });
             var branch = await Add(new MasterBranch { Name = "Pune" });
             var priority = await Add(new MasterPriority { Name = "High" });
-            return (branch.Id, subDepartment.Id, department.Id, priority.Id);
+            return new(branch.Id, subDepartment.Id, department.Id, priority.Id);
         }
 
         /// <summary>A user and his employee record under the same id, working at the place.</summary>
-        private async Task<int> Person((int Branch, int SubDepartment, int Department, int Priority) place, string name, int? standIn = null, bool signatureAway = false)
+        protected async Task<int> Person(Site place, string name, int? standIn = null, bool signatureAway = false)
         {
             var user = await Add(new User { UserName = name + Guid.NewGuid().ToString("N"), Email = name + "@example.com" });
             await Add(new MasterEmployee { Id = user.Id, UserId = user.Id, Name = name, IsCOPSOutOfOffice = standIn != null && !signatureAway, IsSignatureOutOfOffice = signatureAway, OutOfOfficeUserId = standIn });
@@ -60,12 +63,22 @@ namespace DriveQuote.Tests
             return user.Id;
         }
 
-        private static DriveFlowDetailVM Step(int toEmployeeId, (int Branch, int SubDepartment, int Department, int Priority) place, string comment = "please check") =>
+        protected static DriveFlowDetailVM Step(int toEmployeeId, Site place, string comment = "please check") =>
             new() { ToEmployeeId = toEmployeeId, MasterPriorityId = place.Priority, Comment = comment, ToUserBranchId = place.Branch, ToUserSubDepartmentId = place.SubDepartment };
 
-        private async Task<DriveFlowHeaderVM> CreateFlow((int Branch, int SubDepartment, int Department, int Priority) place, int creator, int to, string? module = null) =>
+        protected async Task<DriveFlowHeaderVM> CreateFlow(Site place, int creator, int to, string? module = null) =>
             await NewService().Create(new CreateDriveFlowHeaderVM { ModuleName = module, RefId = "R1", Description = "Gearbox noise", Details = new() { Step(to, place) } },
                 new() { new DriveFlowAttachmentVM { FileName = "photo.jpg", Path = "flows/photo.jpg" } }, "DF-" + Guid.NewGuid().ToString("N")[..8], creator);
+
+        protected static EditDriveFlowHeaderVM Forward(int id, int to, Site place) =>
+            new() { Id = id, Description = "Gearbox noise", MasterBranchId = place.Branch, MasterSubDepartmentId = place.SubDepartment, Details = new() { Step(to, place, "forwarded") } };
+    }
+
+    public class DriveFlowServiceTests : DriveFlowTestBase
+    {
+        public DriveFlowServiceTests(DatabaseFixture fixture) : base(fixture)
+        {
+        }
 
         [Fact]
         public async Task CreateSendsTheFlowToTheStandInOfAnAbsentEmployee()
@@ -85,9 +98,6 @@ namespace DriveQuote.Tests
             var attachment = Assert.Single(await NewService().GetAttachment(flow.Id));
             Assert.EndsWith(".jpg", attachment.FileName);
         }
-        private static EditDriveFlowHeaderVM Forward(int id, int to, (int Branch, int SubDepartment, int Department, int Priority) place) =>
-            new() { Id = id, Description = "Gearbox noise", MasterBranchId = place.Branch, MasterSubDepartmentId = place.SubDepartment, Details = new() { Step(to, place, "forwarded") } };
-
         [Fact]
         public async Task ModifyForwardsTheFlowAndClosesItWhenSentToNoOne()
         {
@@ -203,6 +213,111 @@ namespace DriveQuote.Tests
             Assert.Equal(("OEM-4", (int?)worker, 3), (stored.OEMTransferDocumentNo, stored.WaitingUserId, stored.MasterStatusId));
             Assert.Equal(("From OEM Transfer", "Report"), (stored.AttachmentLog.Single().Comment, stored.AttachmentLog.Single().DisplayName));
             Assert.Equal((creator, worker, "No output"), (stored.Details.Single().FromEmployeeId, stored.Details.Single().ToEmployeeId, stored.Details.Single().Description));
+        }
+        [Fact]
+        public async Task ListsShowTheFlowsAndFiltersPutThemInTheWaitingUsersInbox()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var worker = await Person(place, "Ravi");
+            var flow = await CreateFlow(place, creator, worker);
+            var filter = new ViewFlowByFilterVM { Status = 1, FromDate = DateTime.Today.ToString("yyyy-MM-dd") };
+
+            Assert.Contains(await NewService().GetAllData(0, creator), x => x.Id == flow.Id && x.DocumentNo == flow.DocumentNo);
+            Assert.Contains((await NewService().GetAllDataByPagination(0, 1, 10, creator, true)).Items, x => x.Id == flow.Id && !x.IsInbox);
+            var inbox = Assert.Single(await NewService().GetByFilter(filter, 0, worker), x => x.Id == flow.Id);
+            Assert.Equal(("Pune", "Repairs", "Ravi", "Pending", place.Priority), (inbox.Branch, inbox.SubDepartment, inbox.ToUser, inbox.Status, inbox.Priority));
+            Assert.DoesNotContain(await NewService().GetByFilter(filter, 0, creator), x => x.Id == flow.Id);
+            Assert.DoesNotContain(await NewService().GetByFilter(new ViewFlowByFilterVM { Status = 2 }, 0, worker), x => x.Id == flow.Id);
+            Assert.Contains((await NewService().GetByFilterPagination(1, 10, filter, 0, worker)).Items, x => x.Id == flow.Id && x.IsReassignment);
+        }
+
+        [Fact]
+        public async Task WorkAssignedHandsTheFlowsToTheEmployeeOrHisStandIn()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var standIn = await Person(place, "Ravi");
+            var away = await Person(place, "Meena", standIn);
+            var flow = await CreateFlow(place, creator, creator);
+
+            var assigned = await NewService().WorkAssigned(new WorkAssignVM { MasterEmployeeId = away, MasterBranchId = place.Branch, FlowId = new() { new() { Id = flow.Id } } }, creator);
+
+            Assert.Equal(standIn, Assert.Single(assigned).WaitingUserId);
+            Assert.Equal((int?)standIn, Get<DriveFlowHeader>(flow.Id).WaitingUserId);
+            Assert.Equal((creator, standIn, place.Department), (Details(flow.Id)[1].FromEmployeeId, Details(flow.Id)[1].ToEmployeeId, Details(flow.Id)[1].FromUserDepartmentId));
+        }
+
+        [Fact]
+        public async Task ChangeApprovalStatusNamesTheNextApproverOrSendsARejectionBack()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var approver = await Person(place, "Ravi");
+            var flow = await CreateFlow(place, creator, approver);
+            await Add(new DriveFlowDetail { DriveFlowHeaderId = flow.Id, ToEmployeeId = approver, ApprovalEvent = ApprovalEvent.Approved, IsClosed = false, ToUserBranchId = place.Branch });
+
+            var approved = await NewService().ChangeApprovalStatus(flow.Id, creator, "approved", "ok");
+            var rejected = await NewService().ChangeApprovalStatus(flow.Id, approver, "Rejected", "no");
+
+            Assert.Equal(((int?)approver, 2), (approved.WaitingUserId, approved.FinalApprovalCount));
+            Assert.Equal((int?)approver, rejected.WaitingUserId);
+            await Assert.ThrowsAsync<Exception>(() => NewService().ChangeApprovalStatus(-1, creator, "Approved", ""));
+        }
+
+        [Fact]
+        public async Task PendingFlowForNotificationListsTheOpenModuleFlowsWaitingOnTheEmployee()
+        {
+            var place = await Place();
+            var worker = await Person(place, "Ravi");
+            var vm = new CreateDriveFlowHeaderVM { ToUserId = worker, MasterStatusId = 3, ModuleName = "Quotation", Priority = place.Priority, Description = "Quote check" };
+            var open = await NewService().AddDriveFlowAsync(vm, worker, "N-1", new());
+            await CreateFlow(place, await Person(place, "Asha"), worker, "Quotation");
+
+            var pending = Assert.Single(await NewService().PendingFlowForNotification(worker));
+
+            Assert.Equal((open.Id, "High", "Ravi", "Repairs", "Quote check"), (pending.Id, pending.Priority, pending.WaitingFor, pending.FromUserSubDepartmentName, pending.Description));
+        }
+
+        [Fact]
+        public async Task EmployeesAndAttachmentsOfAFlow()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var flow = await CreateFlow(place, creator, creator);
+            var conversion = new FlowConversionAttachmentVM { HeaderId = flow.Id, moduleId = 4, FileName = "quote.pdf", FilePath = "flows/quote.pdf" };
+
+            Assert.Equal("Asha", Assert.Single(await NewService().GetEmployee(place.Branch, place.SubDepartment)).Value);
+            await NewService().CreateFlowConversionAttchament(conversion);
+            Assert.Equal(4, _fixture.NewUnitOfWork().GetRepository<DriveFlowConversionAttachments>().Find(x => x.HeaderId == flow.Id).ModuleId);
+            var attachment = Assert.Single(await NewService().GetAttachment(flow.Id));
+            Assert.True(await NewService().DeleteAttachmentById(attachment.Id));
+            Assert.Empty(await NewService().GetAttachment(flow.Id));
+            Assert.False(await NewService().DeleteAttachmentById(attachment.Id));
+        }
+
+        [Fact]
+        public async Task AttachmentsByHeaderTakeTheTemplatesAndTheSignedDocument()
+        {
+            var place = await Place();
+            var folder = Directory.CreateTempSubdirectory("drivequote-flow-").FullName;
+            await Add(new MasterFolder { Name = "DocSigning", RelativePath = folder });
+            var flow = await NewService().AddDriveFlowAsync(new CreateDriveFlowHeaderVM { ToUserId = await Person(place, "Ravi") }, Get<MasterEmployee>(await Person(place, "Asha")).UserId, "S-1", new());
+            var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
+            var header = headers.GetById(flow.Id);
+            header.FolderName = "S-1";
+            header.Attachments.Add(new DriveFlowAttachment { IsTemplate = true, DocumentPath = "t/offer.docx", MasterTemplate = new MasterTemplate { TemplateName = "Offer" } });
+            header.Attachments.Add(new DriveFlowAttachment { FileName = "plain.pdf" });
+            await headers.SaveAsync();
+            File.WriteAllText(Path.Combine(folder, "S-1.pdf"), "to sign");
+            Directory.CreateDirectory(Path.Combine(folder, "Signed"));
+            File.WriteAllText(Path.Combine(folder, "Signed", "S-1.pdf"), "signed");
+
+            var attachments = await NewService().GetAttachmentsByHeaderId(flow.Id);
+
+            Assert.Equal(new[] { "t/offer.docx", Path.Combine(folder, "S-1.pdf"), Path.Combine(folder, "Signed", "S-1.pdf") }, attachments.Select(x => x.DocumentPath));
+            Assert.Equal(new[] { "Offer", "S-1", "S-1" }, attachments.Select(x => x.DocumentName));
+            Directory.Delete(folder, true);
         }
     }
 }
