@@ -319,5 +319,69 @@ namespace DriveQuote.Tests
             Assert.Equal(new[] { "Offer", "S-1", "S-1" }, attachments.Select(x => x.DocumentName));
             Directory.Delete(folder, true);
         }
+        [Fact]
+        public async Task AReminderDueTodayIsSentOnceAndMarkedSent()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var flow = await CreateFlow(place, creator, await Person(place, "Ravi"));
+            var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
+            headers.GetById(flow.Id).ModifiedDate = DateTime.Today.AddDays(-3);
+            await headers.SaveAsync();
+            var reminders = new DriveFlowReminderService(_fixture.NewUnitOfWork(), _fixture.Mapper);
+            var due = new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = Details(flow.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "any news?", NextReminderDate = DateTime.Today, EndByDate = DateTime.Today.AddDays(9), FollowUpCount = 2 };
+            await reminders.Create(due, creator);
+            await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = due.UserId, IsActive = true, Message = "later", NextReminderDate = DateTime.Today.AddDays(1) }, creator);
+
+            var sent = Assert.Single(await NewService().SendFlowReminderNotification(), x => x.FlowHeaderId == flow.Id);
+
+            Assert.Equal(("Ravi", "Asha@example.com", 3, "any news?", "Pending"), (sent.WaitingFor, sent.CreatorEmail, sent.WaitingNumberOfDays, sent.Description, sent.Status));
+            Assert.DoesNotContain(await NewService().SendFlowReminderNotification(), x => x.FlowHeaderId == flow.Id);
+            var stored = _fixture.NewUnitOfWork().GetRepository<DriveFlowReminder>().Find(x => x.DriveFlowHeaderId == flow.Id && x.Message == "any news?");
+            Assert.True(stored.NextReminderDate > DateTime.Today && !stored.IsReminderSent && stored.CreatedBy == creator);
+            await reminders.UpdateReminderSentById(stored.Id);
+            Assert.True(Get<DriveFlowReminder>(stored.Id).IsReminderSent);
+        }
+    }
+
+    /// <summary>Pending flows belong to applications: every flow of this class's database has one.</summary>
+    public class DriveFlowPendingTests : DriveFlowTestBase
+    {
+        public DriveFlowPendingTests(DatabaseFixture fixture) : base(fixture)
+        {
+        }
+
+        private async Task<int> ApplicationFlow(Site place, int creator, int to)
+        {
+            var id = (await CreateFlow(place, creator, to)).Id;
+            var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
+            var header = headers.GetById(id);
+            header.Application = new MasterApplication { MasterStatusId = 1 };
+            header.ModifiedDate = DateTime.Now;
+            await headers.SaveAsync();
+            return id;
+        }
+
+        [Fact]
+        public async Task PendingFlowsListOnlyTheWaitingUsersAndThoseHeSignsForAnAbsentColleague()
+        {
+            var place = await Place();
+            var creator = await Person(place, "Asha");
+            var standIn = await Person(place, "Ravi");
+            var colleague = await Person(place, "Meena");
+            var signer = await Person(place, "Kiran", standIn, signatureAway: true);
+            var own = await ApplicationFlow(place, creator, standIn);
+            var signers = await ApplicationFlow(place, creator, signer);
+            var others = await ApplicationFlow(place, creator, colleague);
+
+            Assert.Equal(new[] { own }, (await NewService().GetPendingFlowsAsync(standIn, 1)).Select(x => x.Id));
+            Assert.Equal(new[] { others }, (await NewService().GetPendingFlowsAsync(colleague, 1)).Select(x => x.Id));
+            var page = await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, false, 1, 10);
+            Assert.Equal(new[] { own, signers }, page.Items.Select(x => x.Id).Order());
+            Assert.Equal(2, page.TotalItems);
+            Assert.Single((await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, false, 2, 1)).Items);
+            var common = new CommonService(_fixture.NewUnitOfWork(), _fixture.Mapper);
+            Assert.Equal((0, signer), (common.GetOutOfOfficeUserWithType(standIn, 1), common.GetOutOfOfficeUserWithType(standIn, 2)));
+        }
     }
 }
