@@ -12,7 +12,6 @@ namespace DriveQuote.Entities.ViewModel
         public int? WaitingUserId { get; set; }
         public int? MasterBranchId { get; set; }
         public int? MasterSubDepartmentId { get; set; }
-        public bool? IsClosed { get; set; }
         public List<DriveFlowDetailVM> Details { get; set; } = new();
     }
 
@@ -116,31 +115,5 @@ namespace DriveQuote.Entities.ViewModel
         public int? EditingBy { get; set; }
         public List<DriveFlowDetailVM> Details { get; set; } = new();
         public ICollection<DriveFlowAttachmentVM> Attachments { get; set; } = new List<DriveFlowAttachmentVM>();
-    }
-
-    public class PendingApprovalNotificationVM
-    {
-        public int Id { get; set; }
-        public string? DocumentNo { get; set; }
-        public string? ModuleName { get; set; }
-        public string? RefId { get; set; }
-        public string? Source { get; set; }
-        public string? Description { get; set; }
-        public int MasterStatusId { get; set; }
-        public string? StatusName { get; set; }
-        public DateTime? CreatedDate { get; set; }
-        public string? Priority { get; set; }
-        public string? ContactPerson { get; set; }
-        public DateTime? CountryLicenceValid { get; set; }
-        public string? CustomerCode { get; set; }
-        public string? CustomerTypeName { get; set; }
-        public string? CustomerName { get; set; }
-        public string? FromUser { get; set; }
-        public string? FromUserDepartmentName { get; set; }
-        public string? FromUserSubDepartmentName { get; set; }
-        public string? FromUserBranchName { get; set; }
-        public string? WaitingFor { get; set; }
-        public bool PipelineApproval { get; set; }
-        public bool ParallelApproval { get; set; }
     }
 }

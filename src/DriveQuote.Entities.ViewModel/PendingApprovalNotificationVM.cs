@@ -1,0 +1,28 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class PendingApprovalNotificationVM
+    {
+        public int Id { get; set; }
+        public string? DocumentNo { get; set; }
+        public string? ModuleName { get; set; }
+        public string? RefId { get; set; }
+        public string? Source { get; set; }
+        public string? Description { get; set; }
+        public int MasterStatusId { get; set; }
+        public string? StatusName { get; set; }
+        public DateTime? CreatedDate { get; set; }
+        public string? Priority { get; set; }
+        public string? ContactPerson { get; set; }
+        public DateTime? CountryLicenceValid { get; set; }
+        public string? CustomerCode { get; set; }
+        public string? CustomerTypeName { get; set; }
+        public string? CustomerName { get; set; }
+        public string? FromUser { get; set; }
+        public string? FromUserDepartmentName { get; set; }
+        public string? FromUserSubDepartmentName { get; set; }
+        public string? FromUserBranchName { get; set; }
+        public string? WaitingFor { get; set; }
+        public bool PipelineApproval { get; set; }
+        public bool ParallelApproval { get; set; }
+    }
+}
