@@ -3,6 +3,10 @@ namespace DriveQuote.Entities.Common
     public enum ApprovalEvent
     {
         Submitted,
-        ForceClosed
+        ForceClosed,
+        Pending,
+        Approved,
+        Rejected,
+        Closed
     }
 }

@@ -4,12 +4,13 @@ namespace DriveQuote.Entities.Models
 {
     public class MasterEmployee : BaseEntity
     {
+        public string? Name { get; set; }
+        public int? UserId { get; set; }
         public int MasterDesignationId { get; set; }
         public bool IsCOPSOutOfOffice { get; set; }
+        public bool IsSignatureOutOfOffice { get; set; }
         public int? OutOfOfficeUserId { get; set; }
-        public int? UserId { get; set; }
         public int MasterDepartmentId { get; set; }
-        public string? Name { get; set; }
         public int? COPSNextUserId { get; set; }
         public bool IsCOPSMainUser { get; set; }
         public int MaxLoadOwnBranch { get; set; }

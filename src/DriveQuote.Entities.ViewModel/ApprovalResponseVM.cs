@@ -11,5 +11,11 @@ namespace DriveQuote.Entities.ViewModel
         public string? Message { get; set; }
         public string? CopsStatus { get; set; }
         public string? CopsSubject { get; set; }
+        public int? WaitingUserId { get; set; }
+        public int? NextApprover { get; set; }
+        public int FinalApprovalCount { get; set; }
+        public int? FlowCurrentBranch { get; set; }
+        public int? FlowCurrentSubDepartment { get; set; }
+        public string? Scope { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace Entities.Models
     public class MasterCountry : BaseEntity
     {
         public string? Name { get; set; }
+        public DateTime? LicenceValidUpto { get; set; }
     }
 }

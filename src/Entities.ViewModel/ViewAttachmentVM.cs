@@ -12,5 +12,8 @@ namespace Entities.ViewModel
         public int? MasterAttachmentTypeId { get; set; }
         public string? AttachmentType { get; set; }
         public string? SubAttachmentType { get; set; }
+        public string? Path { get; set; }
+        public string? DocumentName { get; set; }
+        public string? DocumentPath { get; set; }
     }
 }

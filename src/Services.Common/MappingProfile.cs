@@ -277,6 +277,19 @@ namespace Services.Common
             // Group 6: quotations
 
             // Group 7: drive flows
+            CreateMap<DriveFlowHeaderVM, DriveFlowHeader>();
+            CreateMap<CreateDriveFlowHeaderVM, DriveFlowHeader>();
+            // Modify maps onto the stored flow after setting its status and step; UpdateDriveFlowHeader maps a new one.
+            CreateMap<EditDriveFlowHeaderVM, DriveFlowHeader>()
+                .ForMember(d => d.Details, o => o.Ignore())
+                .ForMember(d => d.MasterStatusId, o => o.Condition((s, d) => d.MasterStatusId == 0));
+            CreateMap<DriveFlowHeader, DriveFlowHeaderVM>();
+            CreateMap<DriveFlowHeader, ViewDriveFlowHeaderVM>();
+            CreateMap<DriveFlowDetailVM, DriveFlowDetail>();
+            CreateMap<DriveFlowDetail, DriveFlowDetailVM>();
+            CreateMap<DriveFlowAttachmentVM, DriveFlowAttachment>();
+            CreateMap<DriveFlowAttachment, DriveFlowAttachmentVM>();
+            CreateMap<CreateDriveFlowReminderVM, DriveFlowReminder>();
 
             // Group 8: COPS orders
             CreateMap<CreateCopsHeaderVM, COPSHeader>();
