@@ -9,5 +9,10 @@ namespace DriveQuote.Entities.Models
         public int? OutOfOfficeUserId { get; set; }
         public int? UserId { get; set; }
         public int MasterDepartmentId { get; set; }
+        public string? Name { get; set; }
+        public string? Email { get; set; }
+        public string? CustomText1 { get; set; }
+        public int? DisassemblyApprovalUserId { get; set; }
+        public UserRole? UserRole { get; set; }
     }
 }

@@ -1,17 +1,16 @@
 using AutoMapper;
 using Contract.Common;
 using PeldaTec.Contracts;
-using PeldaTec.Contracts.Common;
-using PeldaTec.Entities.Common;
-using PeldaTec.Entities.Models;
-using PeldaTec.Entities.ViewModel;
-using PeldaTec.Services.Common;
+using DriveQuote.Entities.Common;
+using DriveQuote.Entities.Models;
+using DriveQuote.Entities.ViewModel;
+using DriveQuote.Services.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -325,7 +324,7 @@ namespace PeldaTec.Services
         public async Task<List<ComplaintVM>> GetAllData(int? userId)
         {
             var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
-            var data = await GetAll();
+            var data = _mapper.Map<IEnumerable<ComplaintVM>>(await _complaintRepository.Query().Include(x => x.History).ToListAsync());
             var employeeIsAdminList = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterEmployeeId == e.Id && x.IsActive).ToList();
             var complaintList = data.ToList();
             var inBoxResults = new List<ComplaintVM>();
@@ -457,7 +456,7 @@ namespace PeldaTec.Services
         public async Task<List<ComplaintVM>> GetByFilter(ViewComplaintByFilterVM complaintVM, int? userId)
         {
             var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
-            var data = await GetAll();
+            var data = _mapper.Map<IEnumerable<ComplaintVM>>(await _complaintRepository.Query().Include(x => x.History).ToListAsync());
 
 
             if (!string.IsNullOrEmpty(complaintVM.SeedingComplaintStatusValue) &&
@@ -607,16 +606,16 @@ namespace PeldaTec.Services
 
             PaginationResult<ComplaintVM> results = new PaginationResult<ComplaintVM>();
 
-            results = await GetAllData(userId);
+            results.Items = await GetAllData(userId);
 
             if (IsInbox == true)
             {
-                results = results.ResultList.Where(x => x.IsInbox == true).ToList().GetPagination(pageNumber, pageSize);
+                results = results.Items.Where(x => x.IsInbox == true).ToList().GetPagination(pageNumber, pageSize);
             }
 
             if (IsInbox == false)
             {
-                results = results.ResultList.Where(x => x.IsInbox == false).ToList().GetPagination(pageNumber, pageSize);
+                results = results.Items.Where(x => x.IsInbox == false).ToList().GetPagination(pageNumber, pageSize);
 
             }
 
@@ -629,8 +628,8 @@ namespace PeldaTec.Services
         {
             PaginationResult<ComplaintVM> results = new PaginationResult<ComplaintVM>();
 
-            results = await GetByFilter(complaintVM, userId);
-            results = results.ToList().GetPagination(pageNumber, pageSize);
+            results.Items = await GetByFilter(complaintVM, userId);
+            results = results.Items.GetPagination(pageNumber, pageSize);
 
             return results;
         }

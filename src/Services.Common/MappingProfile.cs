@@ -225,6 +225,11 @@ namespace Services.Common
             // Group 8: COPS orders
 
             // Group 9: complaints and disassembly
+            CreateMap<CreateComplaintVM, Complaint>();
+            CreateMap<EditComplaintVM, Complaint>();
+            CreateMap<ComplaintAttachmentVM, ComplaintAttachment>();
+            CreateMap<Complaint, ComplaintVM>();
+            CreateMap<ComplaintHistory, HistoryVM>();
 
             // Group 10: mail, notifications and reports
         }

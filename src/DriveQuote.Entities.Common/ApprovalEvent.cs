@@ -1,0 +1,10 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum ApprovalEvent
+    {
+        Submit,
+        Approve,
+        Reject,
+        Close
+    }
+}

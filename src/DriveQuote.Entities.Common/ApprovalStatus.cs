@@ -1,0 +1,10 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum ApprovalStatus
+    {
+        Waiting,
+        Approved,
+        Rejected,
+        Closed
+    }
+}

@@ -1,0 +1,9 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum ComplaintStatus
+    {
+        Created,
+        Approved,
+        Closed
+    }
+}

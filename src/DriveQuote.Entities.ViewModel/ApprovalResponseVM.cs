@@ -1,0 +1,18 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class ApprovalResponseVM
+    {
+        public bool IsEventCompleted { get; set; }
+        public string? SeedingApprovalEventValue { get; set; }
+        public string? SeedingApprovalStatusValue { get; set; }
+        public string? DocumentNumber { get; set; }
+        public int? DocumentCreatorId { get; set; }
+        public int? WaitingEmployeeId { get; set; }
+        public string? ToEmployee { get; set; }
+        public List<ToEmployeeIdVM>? ToEmployeeIdList { get; set; }
+        public string? Message { get; set; }
+        public string? ComplaintType { get; set; }
+        public string? ComplaintStatus { get; set; }
+        public bool IsEmail { get; set; }
+    }
+}

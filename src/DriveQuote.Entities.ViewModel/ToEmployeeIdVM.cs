@@ -1,0 +1,7 @@
+namespace DriveQuote.Entities.ViewModel
+{
+    public class ToEmployeeIdVM
+    {
+        public int ToEmployeeId { get; set; }
+    }
+}

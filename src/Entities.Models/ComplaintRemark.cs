@@ -1,0 +1,7 @@
+namespace Entities.Models
+{
+    public class ComplaintRemark : BaseEntity
+    {
+        public int ComplaintId { get; set; }
+    }
+}
