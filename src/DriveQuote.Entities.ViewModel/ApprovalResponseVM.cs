@@ -5,14 +5,23 @@ namespace DriveQuote.Entities.ViewModel
         public bool IsEventCompleted { get; set; }
         public string? SeedingApprovalEventValue { get; set; }
         public string? SeedingApprovalStatusValue { get; set; }
+        public List<ToEmployeeIdVM> ToEmployeeIdList { get; set; }
         public string? DocumentNumber { get; set; }
-        public int? DocumentCreatorId { get; set; }
-        public int? WaitingEmployeeId { get; set; }
         public string? ToEmployee { get; set; }
-        public List<ToEmployeeIdVM>? ToEmployeeIdList { get; set; }
+        public int DocumentCreatorId { get; set; }
+        public int WaitingEmployeeId { get; set; }
         public string? Message { get; set; }
-        public string? ComplaintType { get; set; }
-        public string? ComplaintStatus { get; set; }
-        public bool IsEmail { get; set; }
+        public string? CustomerName { get; set; }
+        public TransactionResponseVM approvalResponseVM { get; set; }
+    }
+
+    public class ToEmployeeIdVM
+    {
+        public int ToEmployeeId { get; set; }
+    }
+
+    public class TransactionResponseVM
+    {
+        public int Id { get; set; }
     }
 }

@@ -1,7 +1,0 @@
-namespace DriveQuote.Entities.ViewModel
-{
-    public class ToEmployeeIdVM
-    {
-        public int ToEmployeeId { get; set; }
-    }
-}
