@@ -8,11 +8,14 @@ namespace DriveQuote.Entities.ViewModel
         public List<ToEmployeeIdVM> ToEmployeeIdList { get; set; }
         public string? DocumentNumber { get; set; }
         public string? ToEmployee { get; set; }
-        public int DocumentCreatorId { get; set; }
-        public int WaitingEmployeeId { get; set; }
+        public int? DocumentCreatorId { get; set; }
+        public int? WaitingEmployeeId { get; set; }
         public string? Message { get; set; }
         public string? CustomerName { get; set; }
         public TransactionResponseVM approvalResponseVM { get; set; }
+        public string? ComplaintType { get; set; }
+        public string? ComplaintStatus { get; set; }
+        public bool IsEmail { get; set; }
     }
 
     public class ToEmployeeIdVM
