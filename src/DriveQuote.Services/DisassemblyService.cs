@@ -1,14 +1,13 @@
 using AutoMapper;
 using Contract.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
 using Entities.ViewModel;
 using global::Services.Common;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 
 namespace DriveQuote.Services
 {

@@ -230,6 +230,16 @@ namespace Services.Common
             CreateMap<ComplaintAttachmentVM, ComplaintAttachment>();
             CreateMap<Complaint, ComplaintVM>();
             CreateMap<ComplaintHistory, HistoryVM>();
+            CreateMap<CreateDisassemblyHeaderVM, DisassemblyHeader>();
+            CreateMap<EditDisassemblyHeaderVM, DisassemblyHeader>();
+            CreateMap<DisassemblyDetailVM, DisassemblyDetail>();
+            CreateMap<DisassemblyAttachmentVM, DisassemblyAttachment>();
+            CreateMap<DisassemblyHeader, ViewDisassemblyHeaderVM>()
+                .ForMember(d => d.CreatedDate, o => o.MapFrom(s => new DateFormatConverter().FormatDateTime(s.CreatedDate)))
+                .ForMember(d => d.ModifiedDate, o => o.MapFrom(s => new DateFormatConverter().FormatDateTime(s.ModifiedDate)))
+                .ForMember(d => d.OldSpqDate, o => o.MapFrom(s => new DateFormatConverter().FormatDate(s.OldSpqDate)))
+                .ForMember(d => d.RemainingStockDate, o => o.MapFrom(s => new DateFormatConverter().FormatDate(s.RemainingStockDate)))
+                .ForMember(d => d.SegragationDate, o => o.MapFrom(s => new DateFormatConverter().FormatDate(s.SegragationDate)));
 
             // Group 10: mail, notifications and reports
         }

@@ -12,5 +12,8 @@ namespace Services.Common
             PageSize = pageSize,
             TotalItems = source.Count
         };
+
+        public static Task<PaginationResult<T>> ToPaginationResult<T>(this IEnumerable<T> source, int pageNumber, int pageSize) =>
+            Task.FromResult(source.ToList().GetPagination(pageNumber, pageSize));
     }
 }

@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class DisassemblyDetail : BaseEntity
+    {
+        public int DisassemblyHeaderId { get; set; }
+    }
+}

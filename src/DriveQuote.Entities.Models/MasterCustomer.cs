@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterCustomer : BaseEntity
+    {
+        public string? Name { get; set; }
+    }
+}
