@@ -670,12 +670,12 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewDisassemblyHeaderVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
             List<ViewDisassemblyHeaderVM> data = await GetAllData(userId);
-            return await data.ToPaginationResult(pageNumber, pageSize);
+            return data.ToPaginationResult(pageNumber, pageSize);
         }
         public async Task<PaginationResult<ViewDisassemblyHeaderVM>> GetByFilterPagination(int pageNumber, int pageSize, ViewDisassemblyByFilterVM disassemblyByFilterVM, int? userId = null)
         {
             List<ViewDisassemblyHeaderVM> data = await GetByFilter(disassemblyByFilterVM, userId);
-            return await data.ToPaginationResult(pageNumber, pageSize);
+            return data.ToPaginationResult(pageNumber, pageSize);
         }
     }
 }

@@ -4,16 +4,13 @@ namespace Services.Common
 {
     public static class PaginationExtensions
     {
-        /// <summary>One page of the list, with the list's count.</summary>
-        public static PaginationResult<T> GetPagination<T>(this List<T> source, int pageNumber, int pageSize) => new PaginationResult<T>
+        /// <summary>One page of the items, with the count of all of them.</summary>
+        public static PaginationResult<T> ToPaginationResult<T>(this IEnumerable<T> source, int pageNumber, int pageSize)
         {
-            Items = source.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList(),
-            PageNumber = pageNumber,
-            PageSize = pageSize,
-            TotalItems = source.Count
-        };
+            var items = source.ToList();
+            return new PaginationResult<T> { Items = items.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList(), PageNumber = pageNumber, PageSize = pageSize, TotalItems = items.Count };
+        }
 
-        public static Task<PaginationResult<T>> ToPaginationResult<T>(this IEnumerable<T> source, int pageNumber, int pageSize) =>
-            Task.FromResult(source.ToList().GetPagination(pageNumber, pageSize));
+        public static PaginationResult<T> GetPagination<T>(this List<T> source, int pageNumber, int pageSize) => source.ToPaginationResult(pageNumber, pageSize);
     }
 }
