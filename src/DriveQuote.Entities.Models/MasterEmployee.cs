@@ -13,6 +13,6 @@ namespace DriveQuote.Entities.Models
         public string? Email { get; set; }
         public string? CustomText1 { get; set; }
         public int? DisassemblyApprovalUserId { get; set; }
-        public UserRole? UserRole { get; set; }
+        public Role? UserRole { get; set; }
     }
 }

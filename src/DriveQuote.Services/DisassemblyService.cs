@@ -181,7 +181,7 @@ namespace DriveQuote.Services
                     MasterTypeId = y.MasterTypeId,
                     MasterTypeName = y.MasterType != null ? y.MasterType.Name : null,
                     DocumentCreatorId = y.DocumentCreatorId,
-                    ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.Name + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
+                    ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.RoleName + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
                 });
             return orders.ToList();
         }
@@ -231,7 +231,7 @@ namespace DriveQuote.Services
             MasterBusinessSegment = y.MasterBusinessSegment,
             MasterOrderCompany = y.MasterOrderCompany,
             SeedingApprovalStatusValue = y.SeedingApprovalStatusValue,
-            ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.Name + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
+            ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.RoleName + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
             WaitingEmployeeId = y.WaitingEmployeeId,
             WaitingEmployeeName = y.WaitingEmployee != null ? (y.WaitingEmployee.CustomText1 + " " + y.WaitingEmployee.Name) : null,
             WaitingEmployee = y.WaitingEmployee != null,

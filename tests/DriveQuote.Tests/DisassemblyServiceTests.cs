@@ -1,6 +1,7 @@
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services;
+using Entities.Models;
 using Microsoft.EntityFrameworkCore;
 using Services.Common;
 
@@ -38,7 +39,7 @@ namespace DriveQuote.Tests
         }
 
         private Task<MasterEmployee> Employee(int designationId, MasterEmployee? approver = null) =>
-            Add(new MasterEmployee { Name = "E" + Next(), Email = "e@example.com", UserId = Next(), MasterDesignationId = designationId, DisassemblyApprovalUserId = approver?.Id, UserRole = new UserRole { Name = "Manager" } });
+            Add(new MasterEmployee { Name = "E" + Next(), Email = "e@example.com", UserId = Next(), MasterDesignationId = designationId, DisassemblyApprovalUserId = approver?.Id, UserRole = new Role { RoleName = "Manager" } });
 
         private async Task<int> Create(MasterEmployee maker, decimal cost, string? documentNo = null, List<DisassemblyAttachmentVM>? files = null)
         {
@@ -163,6 +164,7 @@ namespace DriveQuote.Tests
             Assert.DoesNotContain(await NewService().GetByFilter(byDate), x => x.Id == first);
             var page = await NewService().GetByFilterPagination(2, 1, new ViewDisassemblyByFilterVM { Search = tag });
             Assert.Equal((2, first), (page.TotalItems, page.Items.Single().Id));
+            Assert.Contains((await NewService().GetAllDataByPagination(1, 500, null)).Items, x => x.Id == second);
 
             var shown = await NewService().GetDataById(first, lead.Id);
             Assert.Equal((true, false, maker.Name, lead.Name), (shown.Inbox!.Value, shown.Outbox!.Value, shown.ApproverHistory.Single().FromEmployeeName, shown.ApproverHistory.Single().ToEmployeeName));
