@@ -7,6 +7,10 @@ namespace DriveQuote.Entities.Common
         Pending,
         Approved,
         Rejected,
-        Closed
+        Closed,
+        Submit,
+        Approve,
+        Reject,
+        Close
     }
 }

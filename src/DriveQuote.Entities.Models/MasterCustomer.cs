@@ -7,5 +7,6 @@ namespace DriveQuote.Entities.Models
         public string? CustomerCode { get; set; }
         public string? CustomerName { get; set; }
         public SeedingCustomerType? CustomerType { get; set; }
+        public string? Name { get; set; }
     }
 }

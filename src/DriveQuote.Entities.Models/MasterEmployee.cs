@@ -19,5 +19,9 @@ namespace DriveQuote.Entities.Models
         /// <summary>The key under the name CopsService reads (not a column).</summary>
         public int ID => Id;
         public MasterEmployee? Employee { get; set; }
+        public string? Email { get; set; }
+        public string? CustomText1 { get; set; }
+        public int? DisassemblyApprovalUserId { get; set; }
+        public Role? UserRole { get; set; }
     }
 }

@@ -17,5 +17,22 @@ namespace DriveQuote.Entities.ViewModel
         public int? FlowCurrentBranch { get; set; }
         public int? FlowCurrentSubDepartment { get; set; }
         public string? Scope { get; set; }
+        public string? SeedingApprovalStatusValue { get; set; }
+        public List<ToEmployeeIdVM> ToEmployeeIdList { get; set; }
+        public string? CustomerName { get; set; }
+        public TransactionResponseVM approvalResponseVM { get; set; }
+        public string? ComplaintType { get; set; }
+        public string? ComplaintStatus { get; set; }
+        public bool IsEmail { get; set; }
+    }
+
+    public class ToEmployeeIdVM
+    {
+        public int ToEmployeeId { get; set; }
+    }
+
+    public class TransactionResponseVM
+    {
+        public int Id { get; set; }
     }
 }

@@ -1,8 +1,7 @@
 namespace DriveQuote.Entities.ViewModel
 {
-    public class PendingApprovalNotificationVM
+    public class PendingApprovalNotificationVM : BaseEntityVM
     {
-        public int Id { get; set; }
         public string? DocumentNo { get; set; }
         public string? ModuleName { get; set; }
         public string? RefId { get; set; }
@@ -10,7 +9,6 @@ namespace DriveQuote.Entities.ViewModel
         public string? Description { get; set; }
         public int MasterStatusId { get; set; }
         public string? StatusName { get; set; }
-        public DateTime? CreatedDate { get; set; }
         public string? Priority { get; set; }
         public string? ContactPerson { get; set; }
         public DateTime? CountryLicenceValid { get; set; }
@@ -24,5 +22,13 @@ namespace DriveQuote.Entities.ViewModel
         public string? WaitingFor { get; set; }
         public bool PipelineApproval { get; set; }
         public bool ParallelApproval { get; set; }
+        public string? WaitingEmployee { get; set; }
+        public string? WaitingEmployeeEmail { get; set; }
+        public int? WaitingEmployeeId { get; set; }
+        public string? SeedingApprovalStatusValue { get; set; }
+        public DateTime WaitingFromDate { get; set; }
+        public double WaitingFromDays { get; set; }
+        public string? CreatedDate { get; set; }
+        public string? ModifiedDate { get; set; }
     }
 }

@@ -1,14 +1,13 @@
 using AutoMapper;
 using Contract.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
 using Entities.ViewModel;
 using global::Services.Common;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 
 namespace DriveQuote.Services
 {
@@ -182,7 +181,7 @@ namespace DriveQuote.Services
                     MasterTypeId = y.MasterTypeId,
                     MasterTypeName = y.MasterType != null ? y.MasterType.Name : null,
                     DocumentCreatorId = y.DocumentCreatorId,
-                    ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.Name + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
+                    ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.RoleName + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
                 });
             return orders.ToList();
         }
@@ -232,7 +231,7 @@ namespace DriveQuote.Services
             MasterBusinessSegment = y.MasterBusinessSegment,
             MasterOrderCompany = y.MasterOrderCompany,
             SeedingApprovalStatusValue = y.SeedingApprovalStatusValue,
-            ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.Name + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
+            ApprovalStatus = y.SeedingApprovalStatusValue == ApprovalStatus.Waiting.ToString() ? "Waiting for approval from " + y.WaitingEmployee.UserRole.RoleName + " - " + y.WaitingEmployee.Name : y.SeedingApprovalStatusValue == ApprovalStatus.Closed.ToString() ? "Closed" : y.SeedingApprovalStatusValue == ApprovalStatus.Approved.ToString() ? "Approved" : "Rejected",
             WaitingEmployeeId = y.WaitingEmployeeId,
             WaitingEmployeeName = y.WaitingEmployee != null ? (y.WaitingEmployee.CustomText1 + " " + y.WaitingEmployee.Name) : null,
             WaitingEmployee = y.WaitingEmployee != null,
@@ -671,12 +670,12 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewDisassemblyHeaderVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
             List<ViewDisassemblyHeaderVM> data = await GetAllData(userId);
-            return await data.ToPaginationResult(pageNumber, pageSize);
+            return data.ToPaginationResult(pageNumber, pageSize);
         }
         public async Task<PaginationResult<ViewDisassemblyHeaderVM>> GetByFilterPagination(int pageNumber, int pageSize, ViewDisassemblyByFilterVM disassemblyByFilterVM, int? userId = null)
         {
             List<ViewDisassemblyHeaderVM> data = await GetByFilter(disassemblyByFilterVM, userId);
-            return await data.ToPaginationResult(pageNumber, pageSize);
+            return data.ToPaginationResult(pageNumber, pageSize);
         }
     }
 }

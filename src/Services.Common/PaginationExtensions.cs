@@ -4,17 +4,15 @@ namespace Services.Common
 {
     public static class PaginationExtensions
     {
-        /// <summary>One page (numbered from 1) of the list.</summary>
-        public static PaginationResult<T> ToPagination<T>(this IEnumerable<T> source, int pageNumber, int pageSize)
+        /// <summary>One page of the items, with the count of all of them.</summary>
+        public static PaginationResult<T> ToPaginationResult<T>(this IEnumerable<T> source, int pageNumber, int pageSize)
         {
-            var list = source.ToList();
-            return new PaginationResult<T>
-            {
-                Items = list.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList(),
-                PageNumber = pageNumber,
-                PageSize = pageSize,
-                TotalItems = list.Count
-            };
+            var items = source.ToList();
+            return new PaginationResult<T> { Items = items.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList(), PageNumber = pageNumber, PageSize = pageSize, TotalItems = items.Count };
         }
+
+        public static PaginationResult<T> GetPagination<T>(this List<T> source, int pageNumber, int pageSize) => source.ToPaginationResult(pageNumber, pageSize);
+
+        public static PaginationResult<T> ToPagination<T>(this IEnumerable<T> source, int pageNumber, int pageSize) => source.ToPaginationResult(pageNumber, pageSize);
     }
 }

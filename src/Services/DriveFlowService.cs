@@ -721,7 +721,7 @@ namespace PeldaTec.Services
                     MasterStatusId = x.MasterStatusId,
                     RefId = x.RefId,
                     Source = x.Source == null ? null : x.Source,
-                    CreatedDate = x.CreatedDate,
+                    CreatedDate = new DateFormatConverter().FormatDateTime(x.CreatedDate),
                     StatusName = ((FlowStatus)Enum.Parse<FlowStatus>(x.MasterStatusId.ToString()))
                     .GetEnumDescriptionByValue(),
                     ModuleName = x.ModuleName,
