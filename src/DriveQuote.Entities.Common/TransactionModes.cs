@@ -1,0 +1,7 @@
+namespace DriveQuote.Entities.Common
+{
+    public enum TransactionModes
+    {
+        ApprovalConfiguration
+    }
+}
