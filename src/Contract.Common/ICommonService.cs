@@ -1,3 +1,4 @@
+using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using System.Collections;
@@ -18,5 +19,6 @@ namespace Contract.Common
         Task<DateTime?> GetLastEmailProcesserLog();
         DataSet GetDataSet(string storedProcedureName, SortedList paramList, string connectionString);
         List<T> ConvertToList<T>(DataTable dt);
+        Task<AccessibleVM<T>> AccessibleData<T>(IQueryable<T> data, int? userId, AccessibleUser accessibleUser) where T : class;
     }
 }

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Contract.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;

@@ -4,6 +4,14 @@ namespace DriveQuote.Entities.Common
     {
         PP,
         SD,
-        Normal
+        Normal,
+        STD,
+        Kit,
+        Parts,
+        Sublet,
+        MainCatalog,
+        Promotional,
+        Drive,
+        Seeding
     }
 }

@@ -9,5 +9,8 @@ namespace DriveQuote.Entities.Models
         public int? OutOfOfficeUserId { get; set; }
         public int? UserId { get; set; }
         public int MasterDepartmentId { get; set; }
+        public string? Name { get; set; }
+        public int? QuotationApprovalUserId { get; set; }
+        public string? SalesRoleType { get; set; }
     }
 }

@@ -11,10 +11,18 @@ namespace DriveQuote.Services
     public class ConfigureFinalApprovalService : BaseService<ConfigureFinalApproval>, IConfigureFinalApprovalService
     {
         private readonly IRepository<ConfigureFinalApproval> _configureFinalApprovalRepository;
+        private readonly IRepository<QuotationHeader> _quotationHeaderRepository;
+        private readonly IRepository<QuotationApprovalHistory> _quotationHistoryRepository;
+        private readonly IRepository<MasterEmployee> _employeeRepository;
+        private readonly IRepository<Modules> _moduleRepository;
 
         public ConfigureFinalApprovalService(IUnitOfWork unitOfWork, IMapper mapper) : base(unitOfWork, mapper)
         {
             _configureFinalApprovalRepository = unitOfWork.GetRepository<ConfigureFinalApproval>();
+            _quotationHeaderRepository = unitOfWork.GetRepository<QuotationHeader>();
+            _quotationHistoryRepository = unitOfWork.GetRepository<QuotationApprovalHistory>();
+            _employeeRepository = unitOfWork.GetRepository<MasterEmployee>();
+            _moduleRepository = unitOfWork.GetRepository<Modules>();
         }
 
         /// <summary>
@@ -50,9 +58,41 @@ namespace DriveQuote.Services
             return configurations.Any(x => x.IsSelfApprovalNeeded);
         }
 
+        /// <summary>
+        /// Runs an approval event of the quotation as the configuration of its type sets it: the event goes into the
+        /// quotation's history, to the employee's approver while it awaits approval, else back to the employee.
+        /// The configuration that applied comes back in approvalResponseVM; none applied: the event is not completed.
+        /// The caller saves.
+        /// </summary>
         public async Task<ApprovalResponseVM> ExecuteTransaction(int id, int? userId, TransactionModes transactionMode, string seedingApprovalEventValue, string remarks)
         {
-            return new ApprovalResponseVM { SeedingApprovalEventValue = seedingApprovalEventValue };
+            var response = new ApprovalResponseVM { SeedingApprovalEventValue = seedingApprovalEventValue };
+            var quotation = _quotationHeaderRepository.GetById(id);
+            var moduleId = _moduleRepository.FindAll(x => x.Name == "Quotation").Select(x => x.Id).FirstOrDefault();
+            var configuration = configured(moduleId, quotation.SeedingQuotationTypeValue).OrderBy(x => x.Id).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            if (transactionMode != TransactionModes.ApprovalConfiguration || configuration == null || employee == null)
+                return response;
+
+            var toEmployeeId = seedingApprovalEventValue == ApprovalEvent.PendingApproval.ToString() && employee.QuotationApprovalUserId != null ? employee.QuotationApprovalUserId.Value : employee.Id;
+            await _quotationHistoryRepository.AddAsync(new QuotationApprovalHistory
+            {
+                QuotationHeaderId = quotation.Id,
+                FromEmployeeId = employee.Id,
+                ToEmployeeId = toEmployeeId,
+                SeedingApprovalEventValue = seedingApprovalEventValue,
+                SeedingApprovalStatusValue = quotation.SeedingApprovalStatusPP,
+                SeedingQuotationTypeValue = quotation.SeedingQuotationTypeValue,
+                Remarks = remarks,
+                CreatedBy = userId,
+                CreatedDate = DateTime.Now
+            });
+            response.IsEventCompleted = true;
+            response.DocumentNumber = quotation.QuoteNumber;
+            response.DocumentCreatorId = quotation.DocumentCreatorId;
+            response.WaitingEmployeeId = toEmployeeId;
+            response.approvalResponseVM = new TransactionResponseVM { Id = configuration.Id };
+            return response;
         }
 
         private IQueryable<ConfigureFinalApproval> configured(int moduleId, string seedingTypeValue)

@@ -1,14 +1,9 @@
 #region DriveQuote's Namespaces
 using DriveQuote.Contracts;
-using DriveQuote.Data.Common;
 using DriveQuote.Entities.Common;
-using DriveQuote.Entities.EntityExtention;
 using DriveQuote.Entities.Models;
-using MercuryWebApp.Entities.PostModel;
-using DriveQuote.Entities.User;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services.Common;
-using Entities.Common;
 #endregion
 #region .NET's Namespaces
 using System;
@@ -18,9 +13,7 @@ using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using System.Threading.Tasks;
-using MercuryWebApp.Entities.ViewModel;
 using System.Dynamic;
-using static DriveQuote.Entities.Common.Constant;
 using Services.Common;
 using System.Data;
 #endregion

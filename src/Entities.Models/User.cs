@@ -10,5 +10,6 @@ namespace Entities.Models
         public string? ProfilePhotoName { get; set; }
         public string? ProfilePhotoPath { get; set; }
         public int PageSize { get; set; }
+        public int? EmployeeId { get; set; }
     }
 }

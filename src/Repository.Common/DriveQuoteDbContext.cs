@@ -1,3 +1,4 @@
+using DriveQuote.Entities.Models;
 using Microsoft.EntityFrameworkCore;
 
 namespace Repository.Common
@@ -44,6 +45,9 @@ namespace Repository.Common
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
+
+            // A quotation keeps one log of its approved discounts, keyed by the quotation.
+            modelBuilder.Entity<QuotationHeader>().HasOne(x => x.ApprovedDiscountLog).WithOne().HasForeignKey<QuotationApprovedDiscountLog>(x => x.QuotationHeaderId);
         }
     }
 }

@@ -219,6 +219,24 @@ namespace Services.Common
             // Group 5: DIB price and technical data
 
             // Group 6: quotations
+            CreateMap<CreateQuotationHeaderVM, QuotationHeader>();
+            CreateMap<EditQuotationHeaderVM, QuotationHeader>();
+            CreateMap<QuotationHeader, ViewQuotationHeaderByIdVM>()
+                .ForMember(d => d.ApprovalStatusPP, o => o.MapFrom(s => s.SeedingApprovalStatusPP))
+                .ForMember(d => d.ApprovalStatusSD, o => o.MapFrom(s => s.SeedingApprovalStatusSD));
+            CreateMap<QuotationHeader, ViewQuotationHeaderVM>()
+                .ForMember(d => d.QuoteDate, o => o.MapFrom(s => new DateFormatConverter().FormatDate(s.QuoteDate)));
+            CreateMap<QuotationDetailVM, QuotationDetail>();
+            CreateMap<QuotationAttachmentVM, QuotationAttachment>();
+            CreateMap<QuotationAttachment, ViewAttachmentVM>();
+            CreateMap<QuotationXMLTechDataVM, QuotationXMLTechData>();
+            CreateMap<QuotationApprovedDiscountLogDetails, QuotationApprovedDiscountLogDetailsVM>();
+            CreateMap<CreateCustomerContactInformation, MasterCustomerContactInformation>();
+            CreateMap<MasterCustomerContactInformation, ViewCustomerContactInformation>();
+            CreateMap<MasterCustomerContactInformation, CustomerContactInformationVM>();
+            CreateMap<MasterSparePartList, MasterSparePartVM>();
+            CreateMap<CreatePerformaInvoiceHeaderVM, PerformaInvoiceHeader>();
+            CreateMap<PerformaInvoiceHeader, ViewPerformaInvoiceHeaderByIdVM>();
 
             // Group 7: drive flows
 

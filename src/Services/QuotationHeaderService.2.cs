@@ -2,12 +2,9 @@ using AutoMapper;
 using AutoMapper.Configuration;
 using Contract.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
-using DriveQuote.Entities.ViewModel.DataTableParam;
-using DriveQuote.Repositories.Repository.Common;
 using Entities.Models;
 using Microsoft.EntityFrameworkCore;
 using MimeKit;
@@ -24,7 +21,6 @@ using Services.Common;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Microsoft.AspNetCore.Http;
-using DriveQuote.Entities.ExternalModels;
 
 namespace DriveQuote.Services
 {

@@ -3,7 +3,6 @@ using Contract.Common;
 using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
-using Entities.Common;
 using Entities.ViewModel;
 using Microsoft.IdentityModel.Tokens;
 using Services.Common;

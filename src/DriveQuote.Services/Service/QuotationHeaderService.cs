@@ -1,6 +1,5 @@
 using AutoMapper;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;

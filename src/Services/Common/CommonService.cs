@@ -300,5 +300,13 @@ namespace Services.Common
         }
 
         #endregion
+
+        #region Data the user may see
+        public async Task<AccessibleVM<T>> AccessibleData<T>(IQueryable<T> data, int? userId, AccessibleUser accessibleUser) where T : class
+        {
+            var column = accessibleUser.ToString();
+            return new AccessibleVM<T> { Accessible = data.Where(x => EF.Property<int?>(x, column) == userId) };
+        }
+        #endregion
     }
 }

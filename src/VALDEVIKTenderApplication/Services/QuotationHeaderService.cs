@@ -13,9 +13,6 @@ using ServiceStack;
 using ServiceStack.Text;
 using Services.Common;
 using System.Linq.Dynamic.Core;
-using DriveQuote.Contracts.IntegrationModule;
-using DriveQuote.Contracts.Common;
-using Common.Helpers;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 using Microsoft.IdentityModel.Tokens;
@@ -24,13 +21,12 @@ using MailKit.Security;
 using MailKit.Net.Smtp;
 using Entities.Models;
 using Entities.ViewModel;
-using Common.Constants;
-using Entities.ViewModel.Common;
 
 namespace DriveQuote.Services
 {
     public partial class QuotationHeaderService : BaseService<QuotationHeader>, IQuotationHeaderService
     {
+        private readonly IUnitOfWork _unitOfWork;
         private readonly IRepository<QuotationHeader> _quotationHeaderRepository;
         private readonly IRepository<QuotationDetail> _quotationDetailRepository;
         private readonly IRepository<QuotationAttachment> _quotationAttachmentRepository;
@@ -58,6 +54,7 @@ namespace DriveQuote.Services
 
         public QuotationHeaderService(IUnitOfWork unitOfWork, IMapper mapper, IMasterApplicationService applicationService , IConfigureFinalApprovalService configureFinalApprovalService, ICommonService commonService) : base(unitOfWork, mapper)
         {
+            this._unitOfWork = unitOfWork;
             this._quotationHeaderRepository = unitOfWork.GetRepository<QuotationHeader>();
             this._quotationDetailRepository = unitOfWork.GetRepository<QuotationDetail>();
             this._quotationAttachmentRepository = unitOfWork.GetRepository<QuotationAttachment>();
@@ -247,7 +244,7 @@ namespace DriveQuote.Services
             });
             IEnumerable<QuotationSpare> spares;
             await _quotationHeaderRepository.EditAsync(quotationHeader);
-            spares = _quotationSpareRepository.GetByMappedProperty(nameof(QuotationSpare.QuotationHeader.Id), quotationHeader.Id);
+            spares = _quotationSpareRepository.GetByMappedProperty(nameof(QuotationSpare.QuotationHeaderId), quotationHeader.Id);
             if (spares.Any())
                 await _quotationSpareRepository.BulkDelete(spares, userId);
             
@@ -478,23 +475,13 @@ namespace DriveQuote.Services
             if (PartlistNumbers != null && PartlistNumbers.Count > 0)
             {
                 var result = await _masterSparePartRepository.GetByRawAsync(@$"SELECT 
-                                    sp.PartNumber
-                                    , sp.ItemDescription
-                                    , sp.ISNNO As HSNCode
-                                    , sp.Uom
-                                    , sp.Price
-                                    , sp.GST
-                                    , sp.LPEuro
-                                    , sp.ProductLineLevel3 As ProductLine
-                                    , sp.CurrencyCode
-                                    , sp.ExpertsValue
-                                    , sp.Id
-                                    FROM MasterSparePartList sp
+                                    sp.*
+                                    FROM ""MasterSparePartList"" sp
                                     Where 
-                                    sp.IsDeleted = 0 
+                                    sp.""IsDelete"" = false 
                                     AND
-                                    sp.PartNumber in ({string.Join(",", PartlistNumbers.Select(s => $"'{(s ?? string.Empty).Replace("'", "''")}'").ToArray())})
-                                    ORDER BY SUBSTRING(sp.PartNumber,5,3), Id ASC");
+                                    sp.""PartNumber"" in ({string.Join(",", PartlistNumbers.Select(s => $"'{(s ?? string.Empty).Replace("'", "''")}'").ToArray())})
+                                    ORDER BY SUBSTRING(sp.""PartNumber"",5,3), sp.""Id"" ASC");
 
                 sparePartList = _mapper.Map<List<MasterSparePartList>, List<MasterSparePartVM>>(result);
 
@@ -546,12 +533,12 @@ namespace DriveQuote.Services
             }).ToPaginationResult(1, 100);
 
 
-            return dataList.ToList();
+            return dataList.Items.ToList();
         }
 
         public async Task<PaginationResult<ViewQuotationHeaderVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
-            var accessibleVm = await _commonService.AccessibleData(_quotationHeaderRepository.GetByIdAsync(userId), AccessibleUser.CreatedBy);
+            var accessibleVm = await _commonService.AccessibleData(_quotationHeaderRepository.GetAll(), userId, AccessibleUser.CreatedBy);
 
             var quotations = accessibleVm.Accessible
                 .OrderByDescending(e=> e.QuoteDate)
@@ -584,6 +571,43 @@ namespace DriveQuote.Services
         public async Task<List<ViewQuotationHeaderVM>> GetByFilter(ViewQuotationByFilterVM quotationByFilterVM, int? userId = null)
         {
             return await getByFilter(quotationByFilterVM);
+        }
+
+        public ViewQuotationHeaderByIdVM GetDataById(int id, int? userId = null)
+        {
+            var quotationHeader = _quotationHeaderRepository.GetById(id);
+            if (userId != null && quotationHeader != null && quotationHeader.EditingBy == null)
+            {
+                quotationHeader.EditingBy = userId;
+                _quotationHeaderRepository.Edit(quotationHeader);
+                _quotationHeaderRepository.Save();
+            }
+            return _mapper.Map<ViewQuotationHeaderByIdVM>(quotationHeader);
+        }
+
+        private QuotationHeader getQuotation(int id)
+        {
+            return _quotationHeaderRepository.GetById(id);
+        }
+
+        private IQueryable<QuotationHeader> filterQuotationData(ViewQuotationByFilterVM quotationByFilterVM)
+        {
+            return _quotationHeaderRepository.Query().Where(x => !x.IsDelete)
+                .WhereIf(!string.IsNullOrEmpty(quotationByFilterVM.QuoteNumber), x => x.QuoteNumber.Contains(quotationByFilterVM.QuoteNumber))
+                .WhereIf(quotationByFilterVM.MasterCustomerId != null, x => x.MasterCustomerId == quotationByFilterVM.MasterCustomerId)
+                .WhereIf(!string.IsNullOrEmpty(quotationByFilterVM.SeedingQuotationTypeValue), x => x.SeedingQuotationTypeValue == quotationByFilterVM.SeedingQuotationTypeValue)
+                .OrderByDescending(x => x.QuoteDate);
+        }
+
+        private async Task<List<ViewQuotationHeaderVM>> getByFilter(ViewQuotationByFilterVM quotationByFilterVM)
+        {
+            return _mapper.Map<List<QuotationHeader>, List<ViewQuotationHeaderVM>>(filterQuotationData(quotationByFilterVM).ToList());
+        }
+
+        private async Task<PaginationResult<ViewQuotationHeaderVM>> Paginate(int pageNumber, int pageSize, IQueryable<QuotationHeader> quotations)
+        {
+            var page = quotations.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList();
+            return new PaginationResult<ViewQuotationHeaderVM> { Items = _mapper.Map<List<QuotationHeader>, List<ViewQuotationHeaderVM>>(page), PageNumber = pageNumber, PageSize = pageSize, TotalItems = quotations.Count() };
         }
     }
 }

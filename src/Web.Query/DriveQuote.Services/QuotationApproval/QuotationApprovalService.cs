@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Contract.Common;
+using Microsoft.EntityFrameworkCore;
 
 using DriveQuote.Entities.ViewModel;
 
@@ -53,25 +54,25 @@ namespace DriveQuote.Services
             ( x.SeedingApprovalStatusSD == ApprovalStatus.Requested.ToString() )
             : !x.IsDelete)
 
-            && x.QuotationTypeValue == QuotationTypeValue && !x.IsDelete).ToList();
+            && x.SeedingQuotationTypeValue == QuotationTypeValue && !x.IsDelete);
 
 
 
 
             var _data = await (from tblh in _master2
                                join cre in _employeeRepository.FindAll() on tblh.CreatedBy equals cre.UserId
-                               join Cust in _customerRepository.FindAll() on tblh.CustomerId equals Cust.Id
+                               join Cust in _customerRepository.FindAll() on tblh.MasterCustomerId equals Cust.Id
 
                                select new QuotationApprovalVM()
                                {
                                    Id = tblh.Id,
-                                   QuotationTypeValue = tblh.QuotationTypeValue,
+                                   QuotationTypeValue = tblh.SeedingQuotationTypeValue,
                                    QuoteDate = tblh.QuoteDate,
-                                   CreatedBy = cre.EmployeeName,
-                                   QuoteExpiryDate = tblh.QuoteExpiryDate,
+                                   CreatedBy = cre.Name,
+                                   QuoteExpiryDate = tblh.ExpiryDate,
                                    NatureOfProjectValue = tblh.NatureOfProjectValue,
                                    ProposedRatesApproved = cre.SalesRoleType == SalesRoleType.Sales.ToString() ? false : true,
-                                   CustomerName = Cust.CustomerName,
+                                   CustomerName = Cust.Name,
                                    SeedingApprovalStatusPP = tblh.SeedingApprovalStatusPP,
                                    SeedingApprovalStatusSD = tblh.SeedingApprovalStatusSD,
 
@@ -86,30 +87,30 @@ namespace DriveQuote.Services
         public async Task<QuotationApprovalByIdVM> GetByIdByQuotationTypeData(int Id, string QuotationTypeValue)
         {
             var data = new QuotationApprovalByIdVM();
-            var QuotationHeaderList = _quotationHeaderRepository.FindAll().Where(x => x.Id == Id && x.QuotationTypeValue == QuotationTypeValue);
+            var QuotationHeaderList = _quotationHeaderRepository.FindAll().Where(x => x.Id == Id && x.SeedingQuotationTypeValue == QuotationTypeValue);
 
 
             data = await (from tblh in QuotationHeaderList
                           join cre in _employeeRepository.FindAll() on tblh.CreatedBy equals cre.UserId
-                          join Cust in _customerRepository.FindAll() on tblh.CustomerId equals Cust.Id
+                          join Cust in _customerRepository.FindAll() on tblh.MasterCustomerId equals Cust.Id
                           join SCC in _seedingCustomerCategoryRepository.FindAll() on Cust.SeedingCustomerCategoryId equals SCC.Id
 
                           select new QuotationApprovalByIdVM()
                           {
                               Id = tblh.Id,
-                              QuotationTypeValue = tblh.QuotationTypeValue,
+                              QuotationTypeValue = tblh.SeedingQuotationTypeValue,
                               QuoteDate = tblh.QuoteDate,
-                              CreatedBy = cre.EmployeeName,
-                              QuoteExpiryDate = tblh.QuoteExpiryDate,
+                              CreatedBy = cre.Name,
+                              QuoteExpiryDate = tblh.ExpiryDate,
                               NatureOfProjectValue = tblh.NatureOfProjectValue,
                               ProposedRatesApproved = cre.SalesRoleType == SalesRoleType.Sales.ToString() ? false : true,
-                              CustomerName = Cust.CustomerName,
-                              SeedingCustomerCategoryCode = SCC.SeedingCustomerCategoryCode,
+                              CustomerName = Cust.Name,
+                              SeedingCustomerCategoryCode = SCC.Code,
                               Remarks = tblh.Remarks,
                               RejectionRemarks = tblh.RejectionRemarks,
                               SeedingApprovalStatusPP = tblh.SeedingApprovalStatusPP,
                               SeedingApprovalStatusSD = tblh.SeedingApprovalStatusSD,
-                              GrandTotalList = (from _childTable in tblh.ApprovalQuotationDetail.Where(x => x.QuotationHeaderId == tblh.Id).ToList()
+                              GrandTotalList = (from _childTable in tblh.QuotationDetails.Where(x => x.QuotationHeaderId == tblh.Id).ToList()
                                                 select new ApprovalQuotationDetailVM()
                                                 {
                                                     TotalLineAmount = _childTable.TotalLineAmount,

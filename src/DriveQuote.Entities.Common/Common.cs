@@ -1,0 +1,12 @@
+namespace DriveQuote.Entities.Common
+{
+    public static class Common
+    {
+        public enum SalesRoleType
+        {
+            Sales,
+            AreaSalesManager,
+            TerritorySalesManager
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class MasterCity : BaseEntity
+    {
+    }
+}

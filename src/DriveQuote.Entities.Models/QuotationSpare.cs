@@ -1,0 +1,9 @@
+using Entities.Models;
+
+namespace DriveQuote.Entities.Models
+{
+    public class QuotationSpare : BaseEntity
+    {
+        public int QuotationHeaderId { get; set; }
+    }
+}
