@@ -46,8 +46,10 @@ namespace Repository.Common
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
 
-            // A quotation keeps one log of its approved discounts, keyed by the quotation.
+            // A quotation's latest approved discounts are logged through it (the log takes its key);
+            // its earlier logs (one for each type approved) stay in the table.
             modelBuilder.Entity<QuotationHeader>().HasOne(x => x.ApprovedDiscountLog).WithOne().HasForeignKey<QuotationApprovedDiscountLog>(x => x.QuotationHeaderId);
+            modelBuilder.Entity<QuotationApprovedDiscountLog>().HasIndex(x => x.QuotationHeaderId).IsUnique(false);
         }
     }
 }

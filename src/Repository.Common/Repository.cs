@@ -76,7 +76,7 @@ namespace Repository.Common
 
         public void Edit(T entity)
         {
-            DetachOtherInstances(entity, new HashSet<object>(ReferenceEqualityComparer.Instance));
+            DetachOtherInstance(entity);
             _dbSet.Update(entity);
         }
 
@@ -119,39 +119,20 @@ namespace Repository.Common
         public async Task SaveAsync() => await _context.SaveChangesAsync();
 
         /// <summary>
-        /// An edit replaces the instances of the same keys that an earlier read left tracked,
-        /// for the entity and for the entities its navigations reach.
+        /// An edit replaces the instance of the same key that an earlier read left tracked.
         /// </summary>
-        private void DetachOtherInstances(object entity, HashSet<object> visited)
+        private void DetachOtherInstance(T entity)
         {
-            if (!visited.Add(entity))
+            var entry = _context.Entry(entity);
+            if (entry.State != EntityState.Detached)
             {
                 return;
             }
-            var entry = _context.Entry(entity);
-            if (entry.State == EntityState.Detached)
+            var keys = entry.Metadata.FindPrimaryKey()!.Properties;
+            var tracked = _context.ChangeTracker.Entries<T>().FirstOrDefault(e => keys.All(k => Equals(e.Property(k.Name).CurrentValue, entry.Property(k.Name).CurrentValue)));
+            if (tracked != null)
             {
-                var keys = entry.Metadata.FindPrimaryKey()!.Properties;
-                var tracked = _context.ChangeTracker.Entries().FirstOrDefault(e => e.Entity != entity && e.Metadata.ClrType == entry.Metadata.ClrType
-                    && keys.All(k => Equals(e.Property(k.Name).CurrentValue, entry.Property(k.Name).CurrentValue)));
-                if (tracked != null)
-                {
-                    tracked.State = EntityState.Detached;
-                }
-            }
-            foreach (var navigation in entry.Navigations)
-            {
-                if (navigation.CurrentValue is IEnumerable<object> items)
-                {
-                    foreach (var item in items.ToList())
-                    {
-                        DetachOtherInstances(item, visited);
-                    }
-                }
-                else if (navigation.CurrentValue != null)
-                {
-                    DetachOtherInstances(navigation.CurrentValue, visited);
-                }
+                tracked.State = EntityState.Detached;
             }
         }
     }

@@ -3,6 +3,7 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Common;
 using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
+using Microsoft.EntityFrameworkCore;
 using Services.Common;
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace DriveQuote.Services
                 approvalResponseVM.CustomerName = _customerRepository.Query().Where(x => x.Id == Quotation.MasterCustomerId).FirstOrDefault()?.Name;
             }
             var quotationDetails = _quotationDetailRepository.GetAll().Where(x => x.QuotationHeaderId == id).ToList();
-            var quotationHistory = _quotationHistoryRepository.GetAll().Where(x => x.QuotationHeaderId == id).ToList();
+            var quotationHistory = _quotationHistoryRepository.GetAll().AsNoTracking().Where(x => x.QuotationHeaderId == id).ToList();
             var ItemIds = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
             var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var fromStatus = ApprovalStatus.Pending.ToString();
