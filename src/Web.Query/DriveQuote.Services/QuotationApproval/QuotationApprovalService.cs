@@ -110,7 +110,7 @@ namespace DriveQuote.Services
                               RejectionRemarks = tblh.RejectionRemarks,
                               SeedingApprovalStatusPP = tblh.SeedingApprovalStatusPP,
                               SeedingApprovalStatusSD = tblh.SeedingApprovalStatusSD,
-                              GrandTotalList = (from _childTable in tblh.QuotationDetails.Where(x => x.QuotationHeaderId == tblh.Id).ToList()
+                              GrandTotalList = (from _childTable in tblh.QuotationDetails.Where(x => x.QuotationHeaderId == tblh.Id)
                                                 select new ApprovalQuotationDetailVM()
                                                 {
                                                     TotalLineAmount = _childTable.TotalLineAmount,
