@@ -246,6 +246,9 @@ namespace DriveQuote.Tests
             Assert.Equal((700m, "Approved"), (modified.TotalAmount!.Value, modified.SeedingApprovalEventValuePP));
             Assert.Equal(7, Assert.Single(modified.ApprovedDiscountLog!.ApprovedDiscountLogDetails).DiscountPercentage);
             Assert.Equal("Approved", modified.approvalHistory.OrderBy(x => x.Id).Last().SeedingApprovalEventValue);
+
+            var updated = await NewService().UpdateApprovalStatus(new QuotationApprovalHistoryVM { QuotationHeader = new() { Id = quote.Id }, SeedingApprovalEventValuePP = "PendingApproval", Remarks = "again" }, lead.UserId);
+            Assert.Equal((true, quote.ApprovalTemplateId!.Value, "Approved"), (updated.IsEventCompleted, updated.approvalResponseVM.Id, updated.SeedingApprovalEventValue));
         }
 
         [Fact]
@@ -257,6 +260,10 @@ namespace DriveQuote.Tests
             var quote = await CreateQuote(creator, 5000, "Parts", "Drive");
             var read = NewService().GetDataById(quote.Id, creator.UserId);
             Assert.Equal(creator.UserId, read.EditingBy);
+            await NewService().CancelEditingById(quote.Id, creator.UserId!.Value + 1);
+            Assert.Equal(creator.UserId, NewService().GetDataById(quote.Id, lead.UserId).EditingBy);
+            await NewService().CancelEditingById(quote.Id, creator.UserId.Value);
+            Assert.Null(NewService().GetDataById(quote.Id).EditingBy);
 
             var kept = quote.QuotationDetails.Single(x => x.SeedingOrderTypeValue == "Parts");
             var details = new List<QuotationDetailVM> { new() { Id = kept.Id, SeedingOrderTypeValue = "PP", Price = 50 }, new() { SeedingOrderTypeValue = "Kit" } };
