@@ -11,6 +11,10 @@ namespace DriveQuote.Entities.Common
         Submit,
         Approve,
         Reject,
+        Created,
+        SaveAsDraft,
+        PendingApproval,
+        Revoke,
         Close
     }
 }

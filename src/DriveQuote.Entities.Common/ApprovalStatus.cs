@@ -5,6 +5,11 @@ namespace DriveQuote.Entities.Common
         Waiting,
         Approved,
         Rejected,
+        Pending,
+        Requested,
+        FinalApproved,
+        Cancelled,
+        Close,
         Closed
     }
 }

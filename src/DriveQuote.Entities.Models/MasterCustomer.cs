@@ -8,5 +8,6 @@ namespace DriveQuote.Entities.Models
         public string? CustomerName { get; set; }
         public SeedingCustomerType? CustomerType { get; set; }
         public string? Name { get; set; }
+        public int SeedingCustomerCategoryId { get; set; }
     }
 }

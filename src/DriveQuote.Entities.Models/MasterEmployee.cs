@@ -23,5 +23,7 @@ namespace DriveQuote.Entities.Models
         public string? CustomText1 { get; set; }
         public int? DisassemblyApprovalUserId { get; set; }
         public Role? UserRole { get; set; }
+        public int? QuotationApprovalUserId { get; set; }
+        public string? SalesRoleType { get; set; }
     }
 }

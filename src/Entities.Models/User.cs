@@ -13,5 +13,6 @@ namespace Entities.Models
         public int PageSize { get; set; }
         public bool IsSuperAdmin { get; set; }
         public ICollection<UserRoleMapping> UserRoleMapping { get; set; } = new List<UserRoleMapping>();
+        public int? EmployeeId { get; set; }
     }
 }
