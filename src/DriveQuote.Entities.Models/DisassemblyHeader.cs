@@ -12,6 +12,7 @@ namespace DriveQuote.Entities.Models
         public bool IsSelfApproved { get; set; }
         public string? SeedingApprovalStatusValue { get; set; }
         public string? SeedingDisassemblyCategoryValue { get; set; }
+        public string? SeedingOrderTypeValue { get; set; }
         public int? MasterBusinessSegmentId { get; set; }
         public MasterBusinessSegment? MasterBusinessSegment { get; set; }
         public int? MasterCustomerId { get; set; }

@@ -45,6 +45,7 @@ namespace DriveQuote.Entities.Models
         public bool? CurrenyInformed { get; set; }
         public string? DescriptionOfFault { get; set; }
         public int? MasterPriorityId { get; set; }
+        public int? MasterOAFailureId { get; set; }
         public DateTime? ApprovedDate { get; set; }
         public string? SOAndPO { get; set; }
         public string? ValueStream { get; set; }

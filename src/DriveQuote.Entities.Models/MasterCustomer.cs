@@ -9,5 +9,11 @@ namespace DriveQuote.Entities.Models
         public SeedingCustomerType? CustomerType { get; set; }
         public string? Name { get; set; }
         public int SeedingCustomerCategoryId { get; set; }
+        public int? MasterSalesOfficeId { get; set; }
+        public int? MasterIndustryTypeId { get; set; }
+        public int? MasterPlantId { get; set; }
+        public string? SeedingMasterTypeValue { get; set; }
+        public int? WaitingEmployeeId { get; set; }
+        public string? SeedingApprovalStatusValue { get; set; }
     }
 }

@@ -31,6 +31,8 @@ namespace DriveQuote.Entities.Models
         public int? WaitingEmployeeSD { get; set; }
         public int DocumentCreatorId { get; set; }
         public int? ApprovalTemplateId { get; set; }
+        public string? InquiryNo { get; set; }
+        public DateTime? InquiryDate { get; set; }
 
         [ForeignKey(nameof(CreatedBy))]
         public User? CreatedByNavigation { get; set; }

@@ -1,9 +1,7 @@
 using AutoMapper;
 using Contract.Common;
 using DriveQuote.Contracts;
-using DriveQuote.Contracts.Common;
 using DriveQuote.Entities.ViewModel;
-using DriveQuote.Services.Repository;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Data;

@@ -17,6 +17,9 @@ namespace Entities.Models
         public bool IsEmail { get; set; }
         public DateTime? ClosedDate { get; set; }
         public string? ClosingRemark { get; set; }
+        public string? SoNo { get; set; }
+        public string? CustomerName { get; set; }
+        public string? ComplaintAcceptedStatusValue { get; set; }
         public List<ComplaintAttachment> Attachments { get; set; }
         public List<ComplaintHistory> History { get; set; }
     }

@@ -1,4 +1,3 @@
-using DriveQuote.Contracts.Common;
 using AutoMapper;
 using Contract.Common;
 using DriveQuote.Contracts;

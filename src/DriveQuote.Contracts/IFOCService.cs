@@ -1,0 +1,6 @@
+namespace DriveQuote.Contracts
+{
+    public interface IFOCService
+    {
+    }
+}
