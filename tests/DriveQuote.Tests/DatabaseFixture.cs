@@ -16,6 +16,9 @@ namespace DriveQuote.Tests
         private readonly string _connectionString;
         private readonly string _database;
 
+        /// <summary>The database's connection string, as the services that run procedures take it.</summary>
+        public string ConnectionString => _connectionString;
+
         public IMapper Mapper { get; } = new MapperConfiguration(cfg => cfg.AddProfile<MappingProfile>()).CreateMapper();
 
         public DatabaseFixture()
