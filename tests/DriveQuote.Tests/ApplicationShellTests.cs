@@ -14,13 +14,7 @@ namespace DriveQuote.Tests
 
         public ApplicationShellTests(DatabaseFixture fixture) => _fixture = fixture;
 
-        private async Task<T> Add<T>(T row) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(row);
-            await repository.SaveAsync();
-            return row;
-        }
+        private Task<T> Add<T>(T row) where T : class => _fixture.Add(row);
 
         private static int NewId() => Random.Shared.Next(1, int.MaxValue);
 

@@ -19,13 +19,7 @@ namespace DriveQuote.Tests
 
         private CommonService NewService() => new(_fixture.NewUnitOfWork(), _fixture.Mapper);
 
-        private async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        private Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         private async Task<Modules> AddModule() => await Add(new Modules { Name = "Flow" + Guid.NewGuid().ToString("N")[..8] });
 

@@ -24,13 +24,7 @@ namespace DriveQuote.Tests
             return new ComplaintService(unitOfWork, _fixture.Mapper, new CommonService(unitOfWork, _fixture.Mapper), new MasterComplaintAdministratorService(unitOfWork));
         }
 
-        private async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        private Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         private Task<MasterEmployee> Employee() => Add(new MasterEmployee { Name = "E" + Next(), UserId = Next() });
 

@@ -19,13 +19,7 @@ namespace DriveQuote.Tests
 
         private CopsService NewService() => new(_fixture.NewUnitOfWork(), _fixture.Mapper);
 
-        private async Task<T> Add<T>(T row) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(row);
-            await repository.SaveAsync();
-            return row;
-        }
+        private Task<T> Add<T>(T row) where T : class => _fixture.Add(row);
 
         /// <summary>An employee with its own sign-in user, mapped to the branches given.</summary>
         private async Task<MasterEmployee> Employee(MasterEmployee? employee = null, params int[] branches)

@@ -7,15 +7,6 @@ namespace DriveQuote.Tests
 {
     public static class DIBTestData
     {
-        /// <summary>Stores a row straight through the repository and returns it with its Id.</summary>
-        public static async Task<T> Add<T>(this DatabaseFixture fixture, T entity) where T : class
-        {
-            var repository = fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
-
         public static T Get<T>(this DatabaseFixture fixture, int id) where T : class => fixture.NewUnitOfWork().GetRepository<T>().GetById(id)!;
     }
 

@@ -33,6 +33,15 @@ namespace DriveQuote.Tests
         /// <summary>A unit of work on its own context, as one request of the API has.</summary>
         public IUnitOfWork NewUnitOfWork() => new UnitOfWork(NewContext());
 
+        /// <summary>Stores a row straight through the repository and returns it with its Id.</summary>
+        public async Task<T> Add<T>(T entity) where T : class
+        {
+            var repository = NewUnitOfWork().GetRepository<T>();
+            await repository.AddAsync(entity);
+            await repository.SaveAsync();
+            return entity;
+        }
+
         public void Dispose()
         {
             NpgsqlConnection.ClearAllPools();

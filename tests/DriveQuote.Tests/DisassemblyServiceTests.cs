@@ -23,13 +23,7 @@ namespace DriveQuote.Tests
             return new DisassemblyService(unitOfWork, _fixture.Mapper, new ConfigureFinalApprovalService(unitOfWork, _fixture.Mapper), new CommonService(unitOfWork, _fixture.Mapper));
         }
 
-        private async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        private Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         /// <summary>The approval limit of a designation for this test's category; the module is made once.</summary>
         private async Task Configure(int designationId, decimal limit, bool selfApproval = false)

@@ -25,13 +25,7 @@ namespace DriveQuote.Tests
             return new(unitOfWork, _fixture.Mapper, new CommonService(unitOfWork, _fixture.Mapper));
         }
 
-        protected async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        protected Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         protected T Get<T>(int id) where T : class => _fixture.NewUnitOfWork().GetRepository<T>().GetById(id);
 

@@ -16,13 +16,7 @@ namespace DriveQuote.Tests
 
         protected T Stored<T>(int id) where T : class => Fixture.NewUnitOfWork().GetRepository<T>().GetById(id)!;
 
-        protected async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = Fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        protected Task<T> Add<T>(T entity) where T : class => Fixture.Add(entity);
 
         protected static List<dynamic> Rows(object list) => ((IEnumerable)list).Cast<dynamic>().ToList();
 

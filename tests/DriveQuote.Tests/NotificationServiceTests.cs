@@ -10,13 +10,7 @@ namespace DriveQuote.Tests
 
         public NotificationServiceTests(DatabaseFixture fixture) => _fixture = fixture;
 
-        private async Task<T> Add<T>(T row) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(row);
-            await repository.SaveAsync();
-            return row;
-        }
+        private Task<T> Add<T>(T row) where T : class => _fixture.Add(row);
 
         [Fact]
         public async Task CountsTheItemsWaitingOnTheUsersEmployeeInEachModule()

@@ -13,13 +13,7 @@ namespace DriveQuote.Tests
 
         public QuotationServicesTests(DatabaseFixture fixture) => _fixture = fixture;
 
-        private async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        private Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         private async Task<QuotationHeader> Quote(string type, int? createdBy = null, int customerId = 0, params QuotationDetail[] details) =>
             await Add(new QuotationHeader { QuoteNumber = "Q-" + Guid.NewGuid().ToString("N")[..8], SeedingQuotationTypeValue = type, CreatedBy = createdBy, MasterCustomerId = customerId,

@@ -21,13 +21,7 @@ namespace DriveQuote.Tests
             return new(unitOfWork, _fixture.Mapper, null, new ConfigureFinalApprovalService(unitOfWork, _fixture.Mapper), new CommonService(unitOfWork, _fixture.Mapper));
         }
 
-        private async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        private Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         private async Task<int> ModuleId() =>
             _fixture.NewUnitOfWork().GetRepository<Modules>().Find(x => x.Name == "Quotation")?.Id ?? (await Add(new Modules { Name = "Quotation" })).Id;

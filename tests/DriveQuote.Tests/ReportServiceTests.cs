@@ -22,13 +22,7 @@ namespace DriveQuote.Tests
 
         private string Db => _fixture.ConnectionString;
 
-        private async Task<T> Add<T>(T row) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(row);
-            await repository.SaveAsync();
-            return row;
-        }
+        private Task<T> Add<T>(T row) where T : class => _fixture.Add(row);
 
         private static string Tag() => Guid.NewGuid().ToString("N")[..8];
 

@@ -12,13 +12,7 @@ namespace DriveQuote.Tests
         /// <summary>A service on its own unit of work, as one request of the API has.</summary>
         protected T New<T>() => (T)Activator.CreateInstance(typeof(T), _fixture.NewUnitOfWork(), _fixture.Mapper)!;
 
-        protected async Task<T> Add<T>(T entity) where T : class
-        {
-            var repository = _fixture.NewUnitOfWork().GetRepository<T>();
-            await repository.AddAsync(entity);
-            await repository.SaveAsync();
-            return entity;
-        }
+        protected Task<T> Add<T>(T entity) where T : class => _fixture.Add(entity);
 
         protected Task<User> AddUser() => Add(new User { FirstName = "Asha", LastName = "Rao", UserName = "asha" + Guid.NewGuid() });
 
