@@ -31,7 +31,7 @@ namespace DriveQuote.Entities.Models
         public int? ToUserDepartmentId { get; set; }
         public int? ToUserSubDepartmentId { get; set; }
         public int? ToUserBranchId { get; set; }
-        public bool? IsClosed { get; set; }
+        public bool? IsClosed { get; set; } = false;
         public ApprovalEvent? ApprovalEvent { get; set; }
         public bool? ApprovalStatus { get; set; }
         public bool? ParallelApproval { get; set; }

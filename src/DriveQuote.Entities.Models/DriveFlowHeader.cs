@@ -53,11 +53,14 @@ namespace DriveQuote.Entities.Models
 
         [ForeignKey(nameof(CreatedBy))]
         public User? Created_User { get; set; }
+        /// <summary>The creator as an employee: the code takes the user id as the employee id.</summary>
+        [ForeignKey(nameof(CreatedBy))]
         public MasterEmployee? User { get; set; }
         public MasterEmployee? Employee { get; set; }
         public MasterCustomerContactInformation? Contact { get; set; }
         public MasterCountry? Country { get; set; }
         public MasterCustomer? Customer { get; set; }
+        public int? MasterApplicationId { get; set; }
         public MasterApplication? Application { get; set; }
 
         public List<DriveFlowDetail> Details { get; set; } = new();

@@ -5,6 +5,7 @@ namespace DriveQuote.Entities.ViewModel
     public class CreateDisassemblyHeaderVM
     {
         public string? SeedingDisassemblyCategoryValue { get; set; }
+        public string? SeedingOrderTypeValue { get; set; }
         public int? MasterBusinessSegmentId { get; set; }
         public int? MasterCustomerId { get; set; }
         public int? MasterOrderCompanyId { get; set; }

@@ -12,6 +12,7 @@ namespace DriveQuote.Entities.ViewModel
         public int? WaitingUserId { get; set; }
         public int? MasterBranchId { get; set; }
         public int? MasterSubDepartmentId { get; set; }
+        public int? MasterApplicationId { get; set; }
         public List<DriveFlowDetailVM> Details { get; set; } = new();
     }
 
@@ -46,6 +47,7 @@ namespace DriveQuote.Entities.ViewModel
         public string? Description { get; set; }
         public int? MasterBranchId { get; set; }
         public int? MasterSubDepartmentId { get; set; }
+        public int? MasterApplicationId { get; set; }
         public int? ToUserId { get; set; }
         public int? Priority { get; set; }
         public string? Comment { get; set; }

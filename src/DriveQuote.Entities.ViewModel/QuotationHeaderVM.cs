@@ -2,7 +2,6 @@ namespace DriveQuote.Entities.ViewModel
 {
     public class CreateQuotationHeaderVM
     {
-        public bool IsActive { get; set; }
         public DateTime? QuoteDate { get; set; }
         public int MasterCustomerId { get; set; }
         public int? CustomerContactInformationId { get; set; }

@@ -3,7 +3,6 @@ namespace DriveQuote.Entities.ViewModel
     public class SeedingCustomerCategoryVM : BaseEntityVM
     {
         public string? Code { get; set; }
-        public string? Value { get; set; }
         public string? Name { get; set; }
         public decimal CountryFactorSpare { get; set; }
         public decimal CountryFactorUnits { get; set; }

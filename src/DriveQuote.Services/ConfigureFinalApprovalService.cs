@@ -60,7 +60,8 @@ namespace DriveQuote.Services
 
         /// <summary>
         /// Runs an approval event of the quotation as the configuration of its type sets it: the event goes into the
-        /// quotation's history, to the employee's approver while it awaits approval, else back to the employee.
+        /// quotation's history, to the employee's approver while it awaits approval, else back to the employee,
+        /// and the quotation waits on that employee.
         /// The configuration that applied comes back in approvalResponseVM; none applied: the event is not completed.
         /// The caller saves.
         /// </summary>
@@ -75,6 +76,9 @@ namespace DriveQuote.Services
                 return response;
 
             var toEmployeeId = seedingApprovalEventValue == ApprovalEvent.PendingApproval.ToString() && employee.QuotationApprovalUserId != null ? employee.QuotationApprovalUserId.Value : employee.Id;
+            quotation.WaitingEmployeePP = toEmployeeId;
+            if (quotation.SeedingQuotationTypeValue == QuotationType.STD.ToString())
+                quotation.WaitingEmployeeSD = toEmployeeId;
             await _quotationHistoryRepository.AddAsync(new QuotationApprovalHistory
             {
                 QuotationHeaderId = quotation.Id,

@@ -27,10 +27,14 @@ namespace Entities.ViewModel
         public int MasterComplaintTypeId { get; set; }
         public bool IsSelfApproved { get; set; }
         public bool IsEmail { get; set; }
+        public string? SoNo { get; set; }
+        public string? CustomerName { get; set; }
+        public string? ComplaintAcceptedStatusValue { get; set; }
     }
     public class EditComplaintVM : BaseEntityVM
     {
         public string? DocumentNo { get; set; }
+        public DateTime? DocumentDate { get; set; }
         public string? Creator { get; set; }
         public string? ErrorCausedBy { get; set; }
         public string? SeedingOccuranceValue { get; set; }
@@ -38,6 +42,9 @@ namespace Entities.ViewModel
         public int MasterComplaintTypeId { get; set; }
         public bool IsSelfApproved { get; set; }
         public bool IsEmail { get; set; }
+        public string? SoNo { get; set; }
+        public string? CustomerName { get; set; }
+        public string? ComplaintAcceptedStatusValue { get; set; }
         public string? ComplaintStatusValue { get; set; }
         public int? ToUserId { get; set; }
         public List<ComplaintAttachmentVM>? ComplaintAttachmentList { get; set; }

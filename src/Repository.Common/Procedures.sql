@@ -111,7 +111,7 @@ BEGIN
         SELECT CASE "ReportBy"
             WHEN 'Status' THEN coalesce(r."SeedingApprovalStatusPP", r."SeedingApprovalStatusSD")
             WHEN 'OrderType' THEN r."SeedingQuotationTypeValue"
-            WHEN 'Customer' THEN (SELECT c."CustomerName" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
+            WHEN 'Customer' THEN (SELECT c."Name" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
             WHEN 'CreatedBy' THEN (SELECT u."UserName" FROM "User" u WHERE u."Id" = r."CreatedBy")
             ELSE to_char(r."CreatedDate", 'YYYY-MM') END AS k
         FROM "GetQuotationReport"("DocumentNo" => "DocumentNo", "FromDate" => "FromDate", "ToDate" => "ToDate",
@@ -235,7 +235,7 @@ BEGIN
     RETURN QUERY
     SELECT g.k, count(*)::integer FROM (
         SELECT CASE "ReportBy"
-            WHEN 'Customer' THEN (SELECT c."CustomerName" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
+            WHEN 'Customer' THEN (SELECT c."Name" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
             WHEN 'Branch' THEN (SELECT b."Name" FROM "MasterSalesOffice" s JOIN "MasterBranch" b ON b."Id" = s."MasterBranchId"
                 WHERE s."Id" = r."MasterSalesOfficeId")
             WHEN 'SalesOffice' THEN (SELECT s."Name" FROM "MasterSalesOffice" s WHERE s."Id" = r."MasterSalesOfficeId")
@@ -300,7 +300,7 @@ BEGIN
             WHEN 'Status' THEN r."SeedingApprovalStatusValue"
             WHEN 'Category' THEN r."SeedingDisassemblyCategoryValue"
             WHEN 'OrderType' THEN r."SeedingOrderTypeValue"
-            WHEN 'Customer' THEN (SELECT c."CustomerName" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
+            WHEN 'Customer' THEN (SELECT c."Name" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
             WHEN 'CreatedBy' THEN (SELECT u."UserName" FROM "User" u WHERE u."Id" = r."CreatedBy")
             WHEN 'PendingUser' THEN (SELECT e."Name" FROM "MasterEmployee" e WHERE e."Id" = r."WaitingEmployeeId")
             ELSE to_char(r."CreatedDate", 'YYYY-MM') END AS k
@@ -331,7 +331,7 @@ BEGIN
     LEFT JOIN "MasterSalesOffice" s ON s."Id" = c."MasterSalesOfficeId"
     LEFT JOIN "MasterBranch" b ON b."Id" = s."MasterBranchId"
     WHERE NOT c."IsDelete"
-        AND "TextHas"(c."CustomerName", "CustomerName")
+        AND "TextHas"(c."Name", "CustomerName")
         AND "TextHas"(c."CustomerCode", "SapNo")
         AND "ValueInList"("MasterType", c."SeedingMasterTypeValue")
         AND "InDateSpan"(c."CreatedDate", "FromDate", "ToDate")
@@ -430,7 +430,7 @@ BEGIN
         SELECT CASE "ReportBy"
             WHEN 'Status' THEN r."SeedingApprovalStatusValue"
             WHEN 'OEFType' THEN r."SeedingOEFTypeValue"
-            WHEN 'Customer' THEN (SELECT c."CustomerName" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
+            WHEN 'Customer' THEN (SELECT c."Name" FROM "MasterCustomer" c WHERE c."Id" = r."MasterCustomerId")
             WHEN 'Department' THEN (SELECT x."Name" FROM "MasterDepartment" x WHERE x."Id" = r."MasterDepartmentId")
             WHEN 'CreatedBy' THEN (SELECT u."UserName" FROM "User" u WHERE u."Id" = r."CreatedBy")
             ELSE to_char(r."CreatedDate", 'YYYY-MM') END AS k

@@ -50,7 +50,7 @@ namespace Services.Common
             CreateMap<MasterCustomerCategory, MasterCustomerCategoryVM>();
             CreateMap<CreateMasterCustomerCategoryVM, MasterCustomerCategory>();
             CreateMap<EditMasterCustomerCategoryVM, MasterCustomerCategory>();
-            CreateMap<SeedingCustomerCategory, SeedingCustomerCategoryVM>();
+            CreateMap<SeedingCustomerCategory, SeedingCustomerCategoryVM>().ForMember(d => d.Name, o => o.MapFrom(s => s.Value));
             CreateMap<EditSeedingCustomerCategoryVM, SeedingCustomerCategory>();
             CreateMap<MasterPriority, MasterPriorityVM>();
             CreateMap<CreateMasterPriorityVM, MasterPriority>();
@@ -87,7 +87,9 @@ namespace Services.Common
             CreateMap<MasterHSNCodesXML, MasterHSNCodesXMLVM>();
             CreateMap<CreateMasterHSNCodesXMLVM, MasterHSNCodesXML>();
             CreateMap<EditMasterHSNCodesXMLVM, MasterHSNCodesXML>();
-            CreateMap<MasterHSNCodesXML, ViewMasterHSNCodesXMLVM>();
+            CreateMap<MasterHSNCodesXML, ViewMasterHSNCodesXMLVM>()
+                .ForMember(d => d.CreatedDate, o => o.MapFrom(s => new DateFormatConverter().FormatDateTime(s.CreatedDate)))
+                .ForMember(d => d.ModifiedDate, o => o.MapFrom(s => new DateFormatConverter().FormatDateTime(s.ModifiedDate)));
             CreateMap<MasterXMLInfo, MasterXMLInfoVM>();
             CreateMap<CreateMasterXMLInfoVM, MasterXMLInfo>();
             CreateMap<EditMasterXMLInfoVM, MasterXMLInfo>();

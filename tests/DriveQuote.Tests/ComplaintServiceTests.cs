@@ -35,7 +35,8 @@ namespace DriveQuote.Tests
             new() { MasterPlantId = _plant, MasterComplaintTypeId = _type, IsSelfApproved = selfApproved, DocumentNo = documentNo ?? "C-" + Next(), Creator = "Asha", ErrorCausedBy = "Supplier", SeedingOccuranceValue = "First" };
 
         private EditComplaintVM Edit(int id, string status, int? toUserId = null, bool selfApproved = false) =>
-            new() { Id = id, MasterPlantId = _plant, MasterComplaintTypeId = _type, DocumentNo = "E-" + Next(), Creator = "Asha", ErrorCausedBy = "Supplier", SeedingOccuranceValue = "First", ComplaintStatusValue = status, ToUserId = toUserId, IsSelfApproved = selfApproved };
+            new() { Id = id, MasterPlantId = _plant, MasterComplaintTypeId = _type, DocumentNo = "E-" + Next(), Creator = "Asha", ErrorCausedBy = "Supplier", SeedingOccuranceValue = "First", ComplaintStatusValue = status, ToUserId = toUserId, IsSelfApproved = selfApproved,
+                DocumentDate = Stored(id).DocumentDate };
 
         private static List<ComplaintAttachmentVM> Files(string name) => new() { new() { FileName = name, FilePath = "/files/" + name, IsActive = true, Date = new DateTime(2024, 5, 6) } };
 
@@ -91,7 +92,8 @@ namespace DriveQuote.Tests
             await NewService().Modify(edit, admin.UserId, Files("b.pdf"));
 
             var stored = Stored(complaint.Id);
-            Assert.Equal(((int?)maker.Id, maker.UserId), (stored.WaitingEmployeeId, stored.CreatedBy));
+            Assert.Equal(((int?)maker.Id, maker.UserId, edit.DocumentDate), (stored.WaitingEmployeeId, stored.CreatedBy, stored.DocumentDate));
+            Assert.NotNull(stored.DocumentDate);
             Assert.NotNull(stored.ClosedDate);
             Assert.Equal((admin.Id, maker.Id, "Approved"), History(complaint.Id).Last());
             Assert.Empty(_fixture.NewContext().Set<ComplaintRemark>().Where(x => x.ComplaintId == complaint.Id));
@@ -106,8 +108,10 @@ namespace DriveQuote.Tests
             await Admin(admin);
             var complaint = await NewService().Create_V1(NewComplaint(), maker.UserId, new());
 
+            var documentDate = Stored(complaint.Id).DocumentDate;
             await NewService().Modify_V1(Edit(complaint.Id, "Created"), maker.UserId, new());
             Assert.Equal(maker.Id, Stored(complaint.Id).WaitingEmployeeId);
+            Assert.Equal(documentDate, Stored(complaint.Id).DocumentDate);
             Assert.Empty(History(complaint.Id));
 
             await NewService().Modify_V1(Edit(complaint.Id, "Submitted", selfApproved: true), maker.UserId, new());

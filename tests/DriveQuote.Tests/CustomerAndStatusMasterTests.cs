@@ -18,7 +18,7 @@ namespace DriveQuote.Tests
         {
             var id = (await Add(new SeedingCustomerCategory { Code = "D", Value = "Dealer", CreatedBy = 4, DiscountUnit = 5 })).Id;
             var editor = await Add(new User { FirstName = "Ravi", LastName = "Kumar", UserName = Tag("ravi") });
-            Assert.Contains(await New<SeedingCustomerCategoryService>().GetAllData(), x => x.Id == id && x.Value == "Dealer");
+            Assert.Contains(await New<SeedingCustomerCategoryService>().GetAllData(), x => x.Id == id && x.Name == "Dealer");
             Assert.Equal("Ravi Kumar", (await New<SeedingCustomerCategoryService>().GetDataById(id, editor.Id)).EditingByName);
 
             await New<SeedingCustomerCategoryService>().CancelEditingById(id, editor.Id);

@@ -60,8 +60,8 @@ namespace DriveQuote.Tests
         protected static DriveFlowDetailVM Step(int toEmployeeId, Site place, string comment = "please check") =>
             new() { ToEmployeeId = toEmployeeId, MasterPriorityId = place.Priority, Comment = comment, ToUserBranchId = place.Branch, ToUserSubDepartmentId = place.SubDepartment };
 
-        protected async Task<DriveFlowHeaderVM> CreateFlow(Site place, int creator, int to, string? module = null) =>
-            await NewService().Create(new CreateDriveFlowHeaderVM { ModuleName = module, RefId = "R1", Description = "Gearbox noise", Details = new() { Step(to, place) } },
+        protected async Task<DriveFlowHeaderVM> CreateFlow(Site place, int creator, int to, string? module = null, int? application = null) =>
+            await NewService().Create(new CreateDriveFlowHeaderVM { ModuleName = module, RefId = "R1", Description = "Gearbox noise", MasterApplicationId = application, Details = new() { Step(to, place) } },
                 new() { new DriveFlowAttachmentVM { FileName = "photo.jpg", Path = "flows/photo.jpg" } }, "DF-" + Guid.NewGuid().ToString("N")[..8], creator);
 
         protected static EditDriveFlowHeaderVM Forward(int id, int to, Site place) =>
@@ -124,7 +124,7 @@ namespace DriveQuote.Tests
 
             var view = await NewService().GetDataById(flow.Id, creator, false);
 
-            Assert.Equal((flow.DocumentNo, "Pune", "Repairs", "Pending"), (view.DocumentNo, view.MasterBranchName, view.MasterSubDepartmentName, view.MasterStatusName));
+            Assert.Equal((flow.DocumentNo, "Pune", "Repairs", "Pending", "Asha"), (view.DocumentNo, view.MasterBranchName, view.MasterSubDepartmentName, view.MasterStatusName, view.CreatedUserName));
             Assert.Single(view.Details);
             Assert.Single(view.Attachments);
             Assert.Equal(creator, Get<DriveFlowHeader>(flow.Id).EditingBy);
@@ -249,7 +249,9 @@ namespace DriveQuote.Tests
             var creator = await Person(place, "Asha");
             var approver = await Person(place, "Ravi");
             var flow = await CreateFlow(place, creator, approver);
-            await Add(new DriveFlowDetail { DriveFlowHeaderId = flow.Id, ToEmployeeId = approver, ApprovalEvent = ApprovalEvent.Approved, IsClosed = false, ToUserBranchId = place.Branch });
+            var approval = Forward(flow.Id, approver, place);
+            approval.Details[0].ApprovalEvent = ApprovalEvent.Approved;
+            await NewService().Modify(approval, new(), creator, await NewService().GetDataById(flow.Id, creator, true));
 
             var approved = await NewService().ChangeApprovalStatus(flow.Id, creator, "approved", "ok");
             var rejected = await NewService().ChangeApprovalStatus(flow.Id, approver, "Rejected", "no");
@@ -266,11 +268,14 @@ namespace DriveQuote.Tests
             var worker = await Person(place, "Ravi");
             var vm = new CreateDriveFlowHeaderVM { ToUserId = worker, MasterStatusId = 3, ModuleName = "Quotation", Priority = place.Priority, Description = "Quote check" };
             var open = await NewService().AddDriveFlowAsync(vm, worker, "N-1", new());
+            var context = _fixture.NewContext();
+            (await context.Set<DriveFlowHeader>().FindAsync(open.Id))!.Customer = new MasterCustomer { Name = "Acme" };
+            await context.SaveChangesAsync();
             await CreateFlow(place, await Person(place, "Asha"), worker, "Quotation");
 
             var pending = Assert.Single(await NewService().PendingFlowForNotification(worker));
 
-            Assert.Equal((open.Id, "High", "Ravi", "Repairs", "Quote check"), (pending.Id, pending.Priority, pending.WaitingFor, pending.FromUserSubDepartmentName, pending.Description));
+            Assert.Equal((open.Id, "High", "Ravi", "Repairs", "Quote check", "Acme"), (pending.Id, pending.Priority, pending.WaitingFor, pending.FromUserSubDepartmentName, pending.Description, pending.CustomerName));
         }
 
         [Fact]
@@ -319,6 +324,7 @@ namespace DriveQuote.Tests
             var place = await Place();
             var creator = await Person(place, "Asha");
             var flow = await CreateFlow(place, creator, await Person(place, "Ravi"));
+            var neverModified = await CreateFlow(place, creator, await Person(place, "Meena"));
             var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
             headers.GetById(flow.Id).ModifiedDate = DateTime.Today.AddDays(-3);
             await headers.SaveAsync();
@@ -326,10 +332,14 @@ namespace DriveQuote.Tests
             var due = new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = Details(flow.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "any news?", NextReminderDate = DateTime.Today, EndByDate = DateTime.Today.AddDays(9), FollowUpCount = 2 };
             await reminders.Create(due, creator);
             await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = due.UserId, IsActive = true, Message = "later", NextReminderDate = DateTime.Today.AddDays(1) }, creator);
+            await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = neverModified.Id, UserId = Details(neverModified.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "new", NextReminderDate = DateTime.Today }, creator);
 
-            var sent = Assert.Single(await NewService().SendFlowReminderNotification(), x => x.FlowHeaderId == flow.Id);
+            var notifications = await NewService().SendFlowReminderNotification();
+            var sent = Assert.Single(notifications, x => x.FlowHeaderId == flow.Id);
 
             Assert.Equal(("Ravi", "Asha@example.com", 3, "any news?", "Pending"), (sent.WaitingFor, sent.CreatorEmail, sent.WaitingNumberOfDays, sent.Description, sent.Status));
+            var fresh = Assert.Single(notifications, x => x.FlowHeaderId == neverModified.Id);
+            Assert.Equal(("Meena", 0), (fresh.WaitingFor, fresh.WaitingNumberOfDays));
             Assert.DoesNotContain(await NewService().SendFlowReminderNotification(), x => x.FlowHeaderId == flow.Id);
             var stored = _fixture.NewUnitOfWork().GetRepository<DriveFlowReminder>().Find(x => x.DriveFlowHeaderId == flow.Id && x.Message == "any news?");
             Assert.True(stored.NextReminderDate > DateTime.Today && !stored.IsReminderSent && stored.CreatedBy == creator);
@@ -347,10 +357,9 @@ namespace DriveQuote.Tests
 
         private async Task<int> ApplicationFlow(Site place, int creator, int to)
         {
-            var id = (await CreateFlow(place, creator, to)).Id;
+            var id = (await CreateFlow(place, creator, to, application: (await Add(new MasterApplication { MasterStatusId = 1 })).Id)).Id;
             var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
             var header = headers.GetById(id);
-            header.Application = new MasterApplication { MasterStatusId = 1 };
             header.ModifiedDate = DateTime.Now;
             await headers.SaveAsync();
             return id;

@@ -46,7 +46,7 @@ namespace DriveQuote.Tests
         private async Task<QuotationHeader> CreateQuote(MasterEmployee creator, decimal amount = 5000, params string[] orderTypes)
         {
             var details = (orderTypes.Length == 0 ? new[] { "Parts" } : orderTypes).Select(o => new QuotationDetailVM { SeedingOrderTypeValue = o, ItemDescription = "Gear", Price = 100, Quantity = 2, DiscountPercentage = 12 }).ToList();
-            var created = await NewService().CreateQuotationHeader(new CreateQuotationHeaderVM { IsActive = true, SeedingQuotationTypeValue = "Parts", TotalAmount = amount, Validity = 30, MasterCustomerId = 1 },
+            var created = await NewService().CreateQuotationHeader(new CreateQuotationHeaderVM { SeedingQuotationTypeValue = "Parts", TotalAmount = amount, Validity = 30, MasterCustomerId = 1 },
                 new() { new QuotationAttachmentVM { FileName = "offer.pdf", FilePath = "offer.pdf" } }, details, "Q-" + Guid.NewGuid().ToString("N")[..8], creator.UserId);
             return Quote(created.Id);
         }
@@ -227,6 +227,7 @@ namespace DriveQuote.Tests
 
             var quote = Quote(created.Id);
             Assert.Equal(("Pending", "PendingApproval"), (quote.SeedingApprovalStatusSD, quote.SeedingApprovalEventValuePP));
+            Assert.Equal((true, (int?)lead.Id, (int?)lead.Id), (quote.IsActive, quote.WaitingEmployeePP, quote.WaitingEmployeeSD));
             Assert.True(Assert.Single(quote.QuotationDetails).IsProto);
             Assert.NotNull(quote.ApprovalTemplateId);
             var history = Assert.Single(quote.approvalHistory);
@@ -305,6 +306,10 @@ namespace DriveQuote.Tests
             Assert.Equal(mine.Id, Assert.Single(await NewService().GetByFilter(filter)).Id);
             var filtered = await NewService().GetByFilterPagination(1, 5, new ViewQuotationByFilterVM { SeedingQuotationTypeValue = "Parts" });
             Assert.True(filtered.TotalItems >= 2);
+
+            await NewService().ToogleStatus(mine.Id, false);
+            Assert.True(await NewService().Delete(mine.Id));
+            Assert.Empty((await NewService().GetAllDataByPagination(1, 10, creator.UserId)).Items);
         }
 
         [Fact]

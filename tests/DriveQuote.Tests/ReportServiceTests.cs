@@ -2,7 +2,9 @@ using DriveQuote.Entities.Models;
 using DriveQuote.Entities.ViewModel;
 using DriveQuote.Services;
 using Entities.Models;
+using Entities.ViewModel;
 using Newtonsoft.Json.Linq;
+using PeldaTec.Services;
 using Services.Common;
 
 namespace DriveQuote.Tests
@@ -50,8 +52,8 @@ namespace DriveQuote.Tests
         {
             var tag = Tag();
             var office = await Office("North");
-            var customer = await Add(new MasterCustomer { CustomerName = "Near", MasterSalesOfficeId = office.Id });
-            var elsewhere = await Add(new MasterCustomer { CustomerName = "Far", MasterSalesOfficeId = (await Office("South")).Id });
+            var customer = await Add(new MasterCustomer { Name = "Near", MasterSalesOfficeId = office.Id });
+            var elsewhere = await Add(new MasterCustomer { Name = "Far", MasterSalesOfficeId = (await Office("South")).Id });
             var approved = await Add(new QuotationHeader { QuoteNumber = tag + "-1", MasterCustomerId = customer.Id, SeedingApprovalStatusPP = "Approved" });
             var waiting = await Add(new QuotationHeader { QuoteNumber = tag + "-2", MasterCustomerId = customer.Id, SeedingApprovalStatusSD = "Waiting" });
             await Add(new QuotationHeader { QuoteNumber = tag + "-3", MasterCustomerId = elsewhere.Id, SeedingApprovalStatusPP = "Approved" });
@@ -79,6 +81,15 @@ namespace DriveQuote.Tests
             filter.IsViewChart = true;
             filter.ReportBy = "Status";
             Assert.Equal(new Dictionary<string, int> { ["Approved"] = 1, ["Created"] = 1 }, Counts(await Service().GetComplaintReport(filter, "", 1, Db)));
+
+            var unitOfWork = _fixture.NewUnitOfWork();
+            var complaints = new ComplaintService(unitOfWork, _fixture.Mapper, new CommonService(unitOfWork, _fixture.Mapper), new MasterComplaintAdministratorService(unitOfWork));
+            var made = await complaints.Create(new CreateComplaintVM { DocumentNo = tag + "-4", SoNo = "SO-" + tag, CustomerName = tag + " Motors", ComplaintAcceptedStatusValue = "Accepted" }, (await Employee()).UserId, new());
+            filter = new ComplaintMasterReport { SoNo = "SO-" + tag, CustomerName = tag, ComplaintAcceptedStatusValue = "Accepted" };
+            Assert.Equal(new[] { made.Id }, Ids(await Service().GetComplaintReport(filter, "", 1, Db)));
+            filter.IsViewChart = true;
+            filter.ReportBy = "Status";
+            Assert.Equal(new Dictionary<string, int> { ["Created"] = 1 }, Counts(await Service().GetComplaintReport(filter, "", 1, Db)));
         }
 
         [Fact]
@@ -99,11 +110,19 @@ namespace DriveQuote.Tests
         public async Task DisassemblyReportKeepsTheCategoryAndOrderTypesAndCountsThemByOrderType()
         {
             var tag = Tag();
-            DisassemblyHeader Row(string orderType, string category) => new() { DocumentNo = tag + orderType + category, SeedingOrderTypeValue = orderType, SeedingDisassemblyCategoryValue = category };
-            var a = await Add(Row("A", "Motor"));
-            var b = await Add(Row("B", "Motor"));
-            await Add(Row("B", "Gear"));
-            await Add(Row("C", "Motor"));
+            if (!_fixture.NewContext().Set<Modules>().Any(x => x.Name == "Disassembly"))
+                await Add(new Modules { Name = "Disassembly" });
+            var maker = await Employee();
+            async Task<ViewDisassemblyHeaderVM> Row(string orderType, string category)
+            {
+                var unitOfWork = _fixture.NewUnitOfWork();
+                var service = new DisassemblyService(unitOfWork, _fixture.Mapper, new ConfigureFinalApprovalService(unitOfWork, _fixture.Mapper), new CommonService(unitOfWork, _fixture.Mapper));
+                return await service.Create(new CreateDisassemblyHeaderVM { SeedingOrderTypeValue = orderType, SeedingDisassemblyCategoryValue = category }, maker.UserId, new(), tag + orderType + category);
+            }
+            var a = await Row("A", "Motor");
+            var b = await Row("B", "Motor");
+            await Row("B", "Gear");
+            await Row("C", "Motor");
 
             var filter = new DisassemblyReport { DocumentNo = tag, SeedingOrderTypeValue = { "A", "B" }, SeedingDisassemblyCategoryValue = "Motor" };
             Assert.Equal(new[] { a.Id, b.Id }, Ids(await Service().GetDisassemblyReport(filter, "", 1, Db)));
@@ -115,9 +134,9 @@ namespace DriveQuote.Tests
         public async Task CustomerMasterReportKeepsTheStatusesListedAndCountsThemByStatus()
         {
             var tag = Tag();
-            var approved = await Add(new MasterCustomer { CustomerName = tag + " Steel", SeedingApprovalStatusValue = "Approved" });
-            var waiting = await Add(new MasterCustomer { CustomerName = tag + " Paper", SeedingApprovalStatusValue = "Waiting" });
-            await Add(new MasterCustomer { CustomerName = tag + " Glass", SeedingApprovalStatusValue = "Rejected" });
+            var approved = await Add(new MasterCustomer { Name = tag + " Steel", SeedingApprovalStatusValue = "Approved" });
+            var waiting = await Add(new MasterCustomer { Name = tag + " Paper", SeedingApprovalStatusValue = "Waiting" });
+            await Add(new MasterCustomer { Name = tag + " Glass", SeedingApprovalStatusValue = "Rejected" });
 
             var filter = new CustomerMasterReport { CustomerName = tag, Status = { "Approved", "Waiting" } };
             Assert.Equal(new[] { approved.Id, waiting.Id }, Ids(await Service().GetCustomerMasterReport(filter, "", 1, Db)));

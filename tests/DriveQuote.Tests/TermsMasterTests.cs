@@ -68,10 +68,11 @@ namespace DriveQuote.Tests
         public async Task HSNDetailIsFoundByTheCodeOfTheGivenType()
         {
             var code = Tag("8501");
-            await Add(new MasterHSNCodesXML { IndianCode = code, GermanCode = "G" + code, GST = 18 });
+            await Add(new MasterHSNCodesXML { IndianCode = code, GermanCode = "G" + code, GST = 18, CreatedDate = new DateTime(2026, 3, 4, 5, 6, 7) });
             var service = New<MasterHSNCodesXMLService>();
 
-            Assert.Equal(18, Assert.Single(await service.GetHSNDetailByTypeAndCode("India", $" {code.ToUpper()} ")).GST);
+            var found = Assert.Single(await service.GetHSNDetailByTypeAndCode("India", $" {code.ToUpper()} "));
+            Assert.Equal((18m, "2026-03-04 05:06:07"), (found.GST, found.CreatedDate));
             Assert.Single(await service.GetHSNDetailByTypeAndCode("German", "g" + code));
             Assert.Empty(await service.GetHSNDetailByTypeAndCode("India", "G" + code));
         }

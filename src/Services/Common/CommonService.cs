@@ -316,7 +316,7 @@ namespace Services.Common
         public async Task<AccessibleVM<T>> AccessibleData<T>(IQueryable<T> data, int? userId, AccessibleUser accessibleUser) where T : class
         {
             var column = accessibleUser.ToString();
-            return new AccessibleVM<T> { Accessible = data.Where(x => EF.Property<int?>(x, column) == userId) };
+            return new AccessibleVM<T> { Accessible = data.Where(x => EF.Property<int?>(x, column) == userId && !EF.Property<bool>(x, "IsDelete")) };
         }
         #endregion
     }
