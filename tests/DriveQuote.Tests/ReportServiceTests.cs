@@ -113,12 +113,10 @@ namespace DriveQuote.Tests
             if (!_fixture.NewContext().Set<Modules>().Any(x => x.Name == "Disassembly"))
                 await Add(new Modules { Name = "Disassembly" });
             var maker = await Employee();
-            async Task<ViewDisassemblyHeaderVM> Row(string orderType, string category)
-            {
-                var unitOfWork = _fixture.NewUnitOfWork();
-                var service = new DisassemblyService(unitOfWork, _fixture.Mapper, new ConfigureFinalApprovalService(unitOfWork, _fixture.Mapper), new CommonService(unitOfWork, _fixture.Mapper));
-                return await service.Create(new CreateDisassemblyHeaderVM { SeedingOrderTypeValue = orderType, SeedingDisassemblyCategoryValue = category }, maker.UserId, new(), tag + orderType + category);
-            }
+            var unitOfWork = _fixture.NewUnitOfWork();
+            var disassemblies = new DisassemblyService(unitOfWork, _fixture.Mapper, new ConfigureFinalApprovalService(unitOfWork, _fixture.Mapper), new CommonService(unitOfWork, _fixture.Mapper));
+            Task<ViewDisassemblyHeaderVM> Row(string orderType, string category) =>
+                disassemblies.Create(new CreateDisassemblyHeaderVM { SeedingOrderTypeValue = orderType, SeedingDisassemblyCategoryValue = category }, maker.UserId, new(), tag + orderType + category);
             var a = await Row("A", "Motor");
             var b = await Row("B", "Motor");
             await Row("B", "Gear");
