@@ -376,12 +376,15 @@ namespace DriveQuote.Tests
             var own = await ApplicationFlow(place, creator, standIn);
             var signers = await ApplicationFlow(place, creator, signer);
             var others = await ApplicationFlow(place, creator, colleague);
+            var application = await Add(new MasterApplication { MasterStatusId = 1 });
+            var oem = await ((DriveQuote.Contracts.IDriveFlowService)NewService()).AddAsync(new CreateDriveFlowHeaderVM { OEMTransferId = 5, WaitingUserId = standIn, MasterStatusId = 1, MasterPriorityId = place.Priority, MasterApplicationId = application.Id }, creator, "OEM-DF-5", null);
+            Assert.Equal(application.Id, Get<DriveFlowHeader>(oem.Id).MasterApplicationId);
 
             Assert.Equal(new[] { own }, (await NewService().GetPendingFlowsAsync(standIn, 1)).Select(x => x.Id));
             Assert.Equal(new[] { others }, (await NewService().GetPendingFlowsAsync(colleague, 1)).Select(x => x.Id));
             var page = await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, false, 1, 10);
-            Assert.Equal(new[] { own, signers }, page.Items.Select(x => x.Id).Order());
-            Assert.Equal(2, page.TotalItems);
+            Assert.Equal(new[] { own, signers, oem.Id }, page.Items.Select(x => x.Id).Order());
+            Assert.Equal(3, page.TotalItems);
             Assert.Single((await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, false, 2, 1)).Items);
             var common = new CommonService(_fixture.NewUnitOfWork(), _fixture.Mapper);
             Assert.Equal((0, signer), (common.GetOutOfOfficeUserWithType(standIn, 1), common.GetOutOfOfficeUserWithType(standIn, 2)));

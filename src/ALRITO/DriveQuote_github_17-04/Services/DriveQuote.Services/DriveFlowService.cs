@@ -100,6 +100,7 @@ namespace PeldaTec.Services
             dfh.SOAndPO = createDriveFlowHeaderVM.SOandPO;
             dfh.ValueStream = createDriveFlowHeaderVM.ValueStream;
             dfh.ApprovedRemarks = createDriveFlowHeaderVM.ApprovedRemarks;
+            dfh.MasterApplicationId = createDriveFlowHeaderVM.MasterApplicationId;
             dfh.Details = new List<DriveFlowDetail>();
 
             DriveFlowDetail dfd = new DriveFlowDetail();
