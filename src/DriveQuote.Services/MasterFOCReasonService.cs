@@ -138,7 +138,7 @@ namespace DriveQuote.Services
                     Name = x.Name,
                     EditingBy = x.EditingBy,
                     EditingByName = _userRepository.Query()
-                        .Where(x => (int?)x.Id == fOCReason.EditingBy)
+                        .Where(w => (int?)w.Id == x.EditingBy)
                         .Select(x => x.FirstName + " " + x.LastName)
                         .FirstOrDefault(),
                     MasterDepartmentId = x.MasterDepartmentId,
@@ -157,7 +157,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var data = _masterFOCReasonRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data != null && data.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _masterFOCReasonRepository.EditAsync(data);

@@ -102,13 +102,14 @@ namespace DriveQuote.Services
 
             var response = new MasterOAFailureVM();
             response = _mapper.Map<MasterOAFailureVM>(result);
-            response.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (response != null)
+                response.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return await Task.FromResult(response);
         }
         public async Task CancelEditingById(int id, int userid)
         {
             var data = _masterOAFailureRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data != null && data.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _masterOAFailureRepository.EditAsync(data);

@@ -104,7 +104,8 @@ namespace DriveQuote.Services
             var editingBy = new MasterRejectionVM();
 
             editingBy = _mapper.Map<MasterRejectionVM>(masterRejectionResult);
-            editingBy.EditingByName = _userRepository.Query().Where(x => x.Id == masterRejectionResult.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (editingBy != null)
+                editingBy.EditingByName = _userRepository.Query().Where(x => x.Id == masterRejectionResult.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return await Task.FromResult(editingBy);
         }
 
@@ -112,7 +113,7 @@ namespace DriveQuote.Services
         {
             var masterRejectionResult = _masterRejectionRepository.GetById(id);
 
-            if (masterRejectionResult.EditingBy == userid)
+            if (masterRejectionResult != null && masterRejectionResult.EditingBy == userid)
             {
                 masterRejectionResult.EditingBy = null;
 

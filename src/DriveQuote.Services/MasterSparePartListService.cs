@@ -102,7 +102,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var sparePartList = _masterSparePartListRepository.GetById(id);
-            if (sparePartList.EditingBy == userid)
+            if (sparePartList != null && sparePartList.EditingBy == userid)
             {
                 sparePartList.EditingBy = null;
                 await _masterSparePartListRepository.EditAsync(sparePartList);
@@ -114,8 +114,8 @@ namespace DriveQuote.Services
         {
             var dateFormatConverter = new DateFormatConverter();
             var masterSPList = _masterSparePartListRepository.Query()
-                                .WhereIf(!string.IsNullOrEmpty(filterVM.PartNumber), e => e.PartNumber.ToLower().Trim().Equals(filterVM.PartNumber.Trim().ToLower()))
-                                .WhereIf(!string.IsNullOrEmpty(filterVM.PartNumber), e => e.PartNumber1.ToLower().Trim().Equals(filterVM.PartNumber.Trim().ToLower()))
+                                .WhereIf(!string.IsNullOrEmpty(filterVM.PartNumber), e => e.PartNumber.ToLower().Trim().Equals(filterVM.PartNumber.Trim().ToLower())
+                                    || e.PartNumber1.ToLower().Trim().Equals(filterVM.PartNumber.Trim().ToLower()))
                                 .WhereIf(!string.IsNullOrEmpty(filterVM.MaterialGroup), e => e.MaterialGroup.ToLower().Trim().Equals(filterVM.MaterialGroup.Trim().ToLower()))
                                 .Where(w => w.IsDelete == false);
             var totalCount = masterSPList.Count();

@@ -77,14 +77,15 @@ namespace DriveQuote.Services
                 
             }
             var masterCodeofNatureVM = _mapper.Map<MasterCodeofNatureVM>(result);
-            masterCodeofNatureVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x=>x.FirstName+" " +x.LastName).FirstOrDefault();
+            if (masterCodeofNatureVM != null)
+                masterCodeofNatureVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x=>x.FirstName+" " +x.LastName).FirstOrDefault();
             return await Task.FromResult(masterCodeofNatureVM);
         }
         public async Task CancelEditingById(int id, int userid)
         {
 
             var result = _masterCodeofNatureRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result != null && result.EditingBy == userid)
             {
                 result.EditingBy = default;
                 await _masterCodeofNatureRepository.EditAsync(result);

@@ -44,10 +44,11 @@ namespace DriveQuote.Services
                 }
             }
             var results = _mapper.Map<ConfigureTagContentByIdVM>(result);
-            results.EditingByName = _userRepository.Query()
-             .Where(x => x.Id == result.EditingBy)
-             .Select(x => x.FirstName + " " + x.LastName)
-             .FirstOrDefault();
+            if (results != null)
+                results.EditingByName = _userRepository.Query()
+                 .Where(x => x.Id == result.EditingBy)
+                 .Select(x => x.FirstName + " " + x.LastName)
+                 .FirstOrDefault();
             return await Task.FromResult(results);
         }
 
@@ -81,7 +82,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _configureTagContentRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result != null && result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _configureTagContentRepository.EditAsync(result);

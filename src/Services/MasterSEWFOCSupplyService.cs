@@ -107,14 +107,15 @@ namespace DriveQuote.Services
                 _masterSEWFOCSupplyRepository.Save();
             }
             masterSEWFOCSupplyVM = _mapper.Map<MasterSEWFOCSupplyVM>(result);
-            masterSEWFOCSupplyVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (masterSEWFOCSupplyVM != null)
+                masterSEWFOCSupplyVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return await Task.FromResult(masterSEWFOCSupplyVM);
         }
 
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterSEWFOCSupplyRepository.GetById(id);
-            if (result.EditingBy != null && result.EditingBy == userid)
+            if (result != null && result.EditingBy != null && result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterSEWFOCSupplyRepository.EditAsync(result);

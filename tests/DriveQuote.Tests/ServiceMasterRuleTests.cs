@@ -55,6 +55,24 @@ namespace DriveQuote.Tests
 
             Assert.Equal(new[] { "P1" + tag, "P2" + tag }, await Find(new ViewSparePartByFilterVM { MaterialGroup = " GEAR" + tag.ToUpper() }));
             Assert.Equal(new[] { "P2" + tag }, await Find(new ViewSparePartByFilterVM { PartNumber = "p2" + tag, MaterialGroup = "gear" + tag }));
+            await Add(new MasterSparePartList { PartNumber = "P4" + tag, PartNumber1 = "Q4" + tag, MaterialGroup = "Motor" + tag });
+            Assert.Equal(new[] { "P4" + tag }, await Find(new ViewSparePartByFilterVM { PartNumber = "P4" + tag }));
+            Assert.Equal(new[] { "P4" + tag }, await Find(new ViewSparePartByFilterVM { PartNumber = "Q4" + tag }));
+        }
+
+        [Theory]
+        [InlineData(typeof(MasterCodeofNatureService))]
+        [InlineData(typeof(ConfigureTagContentService))]
+        [InlineData(typeof(MasterSEWFOCSupplyService))]
+        [InlineData(typeof(MasterRejectionService))]
+        [InlineData(typeof(MasterClosingRemarkService))]
+        [InlineData(typeof(MasterSubAttachmentTypeService))]
+        public async Task AMissingIdHasNoDataAndNoLockToCancel(Type type)
+        {
+            object Call(string method, int? user) => type.GetMethod(method)!.Invoke(Activator.CreateInstance(type, _fixture.NewUnitOfWork(), _fixture.Mapper), new object?[] { int.MaxValue, user })!;
+            object? data = await (dynamic)Call("GetDataById", 7);
+            Assert.Null(data);
+            await (Task)Call("CancelEditingById", 7);
         }
 
         /// <summary>A selection list holds the active rows not deleted, by name.</summary>

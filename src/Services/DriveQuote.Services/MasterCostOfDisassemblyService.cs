@@ -90,17 +90,18 @@ namespace DriveQuote.Services
                 }
             }
             var dataVM = _mapper.Map<MasterCostOfDisassemblyVM>(result);
-            dataVM.EditingByName = _userRepository
-                        .Query()
-                        .Where(x => x.Id == result.EditingBy)
-                        .Select(x => x.FirstName + " " + x.LastName)
-                        .FirstOrDefault();
+            if (dataVM != null)
+                dataVM.EditingByName = _userRepository
+                            .Query()
+                            .Where(x => x.Id == result.EditingBy)
+                            .Select(x => x.FirstName + " " + x.LastName)
+                            .FirstOrDefault();
             return await Task.FromResult(dataVM);
         }
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterCostOfDisassemblyRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result != null && result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterCostOfDisassemblyRepository.EditAsync(result);

@@ -131,7 +131,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterMaterialTypeRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result != null && result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterMaterialTypeRepository.EditAsync(result);

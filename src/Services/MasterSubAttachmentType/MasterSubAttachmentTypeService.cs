@@ -105,7 +105,7 @@ namespace DriveQuote.Services
                     IsActive = x.IsActive,
                     IsDelete = x.IsDelete,
                     EditingBy = x.EditingBy,
-                    EditingByName = _userRepository.Query().Where(x => x.Id == subAttachmentTypeData.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
+                    EditingByName = _userRepository.Query().Where(w => w.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
                     MasterAttachmentTypeId = x.MasterAttachmentTypeId,
                     Type = x.Type,
                     AttachmentType = x.MasterAttachmentType.Type,

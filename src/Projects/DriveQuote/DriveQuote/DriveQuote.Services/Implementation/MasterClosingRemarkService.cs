@@ -159,7 +159,7 @@ namespace DriveQuote.Services
                             IsActive = x.IsActive,
                             IsDelete = x.IsDelete,
                             EditingBy = x.EditingBy,
-                            EditingByName = _userRepository.Query().Where(x => x.Id == closingRemarkData.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
+                            EditingByName = _userRepository.Query().Where(w => w.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
                             CreatedBy = x.CreatedBy,
                             CreatedDate = x.CreatedDate,
                             ModifiedBy = x.ModifiedBy,
@@ -171,7 +171,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var closingRemarkData = _masterClosingRemarkRepository.GetById(id);
-            if (closingRemarkData.EditingBy == userid)
+            if (closingRemarkData != null && closingRemarkData.EditingBy == userid)
             {
                 closingRemarkData.EditingBy = null;
                 await _masterClosingRemarkRepository.EditAsync(closingRemarkData);
