@@ -44,6 +44,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
     {
         var branch = _mapper.Map<MasterBranch>(editBranchVM);
         branch.ModifiedBy = userid;
+        branch.ModifiedDate = DateTime.Now;
 
         var currentData = await GetDataById(editBranchVM.Id);
         if (currentData != null)
@@ -106,7 +107,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
             MasterRegionId = x.MasterRegionId,
             Name = x.Name,
             EditingBy = x.EditingBy,
-            EditingByName = _userRepository.Query().Where(x => x.Id == branch.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
+            EditingByName = _userRepository.Query().Where(u => u.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
             RegionName = x.MasterRegion.Name,
             CreatedBy = x.CreatedBy,
             CreatedDate = x.CreatedDate,
@@ -137,7 +138,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
     public async Task CancelEditingById(int id, int userid)
     {
         var branch = _masterBranchRepository.GetById(id);
-        var editingBy = branch.EditingBy;
+        var editingBy = branch?.EditingBy;
         if (editingBy == userid)
         {
             branch.EditingBy = null;
@@ -150,6 +151,16 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
     {
         var dateFormatConverter = new DateFormatConverter();
         var query = _masterBranchRepository.Query().Include(m => m.MasterRegion).Where(w => w.IsDelete == false);
+
+        if (userId.HasValue)
+        {
+            var currentEmployee = _employeeRepository.Query().Where(e => e.UserId == userId).Select(e => e.Id);
+            var employeeId = currentEmployee.FirstOrDefault();
+
+            query = query.Include(m => m.MappingEmployeeBranch)
+                .Where(w => w.MappingEmployeeBranch.Any(e => e.MasterEmployeeId == employeeId));
+        }
+
         var count = query.Count();
         var result = query.OrderByDescending(x => x.Id).Skip((int)(pageNumber - 1) * (pageSize)).Take(pageSize);
         var query2 = result.Select(x => new ViewBranchVM()

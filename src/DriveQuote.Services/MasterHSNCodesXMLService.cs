@@ -37,6 +37,7 @@ namespace DriveQuote.Services
         {
             var mastermasterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(editMasterHSNCodesXMLVM);
             mastermasterHSNCodesXML.ModifiedBy = userid;
+            mastermasterHSNCodesXML.ModifiedDate = DateTime.Now;
             var Data = await GetDataById(editMasterHSNCodesXMLVM.Id);
 
             if (Data != null)
@@ -106,14 +107,15 @@ namespace DriveQuote.Services
             }
             var data = new MasterHSNCodesXMLVM();
             data = _mapper.Map<MasterHSNCodesXMLVM>(result);
-            data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (data != null)
+                data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return await Task.FromResult(data);
 
         }
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterHSNCodesXMLRepository.GetById(id);
-            if(result.EditingBy == userid)
+            if(result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterHSNCodesXMLRepository.EditAsync(result);

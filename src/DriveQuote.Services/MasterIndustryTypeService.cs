@@ -65,6 +65,7 @@ namespace DriveQuote.Services
         {
             var industryType = _mapper.Map<EditMasterIndustryTypeVM, MasterIndustryType>(editMasterIndustryTypeVM);
             industryType.ModifiedBy = userid;
+            industryType.ModifiedDate = DateTime.Now;
             var existingData = await GetDataById(editMasterIndustryTypeVM.Id);
             if (existingData is not null)
             {
@@ -105,17 +106,18 @@ namespace DriveQuote.Services
             }
             var vmResult = new MasterIndustryTypeVM();
             vmResult = _mapper.Map<MasterIndustryTypeVM>(result);
-            vmResult.EditingByName = _userRepository.Query()
-                    .Where(x => x.Id == result.EditingBy)
-                    .Select(x => x.FirstName + " " + x.LastName)
-                    .FirstOrDefault();
+            if (vmResult != null)
+                vmResult.EditingByName = _userRepository.Query()
+                        .Where(x => x.Id == result.EditingBy)
+                        .Select(x => x.FirstName + " " + x.LastName)
+                        .FirstOrDefault();
             return await Task.FromResult(vmResult);
         }
 
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _industryTypeRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _industryTypeRepository.EditAsync(result);

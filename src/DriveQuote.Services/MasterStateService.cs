@@ -38,6 +38,7 @@ namespace DriveQuote.Services
     {
       MasterState state = this._mapper.Map<EditMasterStateVM, MasterState>(editMasterStateVM);
       state.ModifiedBy = userid;
+      state.ModifiedDate = new DateTime?(DateTime.Now);
       MasterStateVM dataById = await this.GetDataById(editMasterStateVM.Id);
       if ((object) dataById != null)
       {
@@ -116,7 +117,7 @@ namespace DriveQuote.Services
         IsActive = x.IsActive,
         IsDelete = x.IsDelete,
         EditingBy = x.EditingBy,
-        EditingByName = this._userRepository.Query().Where<User>(x1 => (int?) x1.Id == StateData.EditingBy).Select<User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault<string>(),
+        EditingByName = this._userRepository.Query().Where<User>(x1 => (int?) x1.Id == x.EditingBy).Select<User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault<string>(),
         MasterCountryId = x.MasterCountryId,
         SapCode = x.SapCode,
         Name = x.Name,
@@ -131,7 +132,7 @@ namespace DriveQuote.Services
     public async Task CancelEditingById(int id, int userid)
     {
       MasterState masterState = this._masterStateRepository.GetById(id);
-      int? editingBy = masterState.EditingBy;
+      int? editingBy = masterState?.EditingBy;
       int num = userid;
       if (editingBy.GetValueOrDefault() == num & editingBy.HasValue)
       {

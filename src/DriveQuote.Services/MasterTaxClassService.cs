@@ -79,7 +79,8 @@ namespace DriveQuote.Services
             MasterTaxClassVM resultVM = new MasterTaxClassVM();
             resultVM = _mapper.Map<MasterTaxClassVM>(result);
 
-            resultVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (resultVM != null)
+                resultVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
 
             return await Task.FromResult(resultVM);
         }
@@ -87,7 +88,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             MasterTaxClass result = _masterTaxClassRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterTaxClassRepository.EditAsync(result);
@@ -108,6 +109,7 @@ namespace DriveQuote.Services
         {
             MasterTaxClass taxClass = _mapper.Map<MasterTaxClass>(editMasterTaxClassVM);
             taxClass.ModifiedBy = userid;
+            taxClass.ModifiedDate = DateTime.Now;
             
             var result = await GetDataById(editMasterTaxClassVM.Id);
             if(result != null)

@@ -52,6 +52,7 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
     {
         var transporter = _mapper.Map<MasterTransporterTerm>(editMasterTransporterTermsVM);
         transporter.ModifiedBy = userid;
+        transporter.ModifiedDate = DateTime.Now;
         var transporterdata = await GetDataById(editMasterTransporterTermsVM.Id);
         if (transporterdata != null)
         {
@@ -100,7 +101,8 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
         }
         var data = new MasterTransporterTermsVM();
         data = _mapper.Map<MasterTransporterTermsVM>(result);
-        data.EditingByName = _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+        if (data != null)
+            data.EditingByName = _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
         return await Task.FromResult(data);
 
     }
@@ -114,7 +116,7 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
     public async Task CancelEditingById(int id, int userid)
     {
         var result = _masterTransporterTermsRepository.GetById(id);
-        if (result.EditingBy == userid)
+        if (result?.EditingBy == userid)
         {
             result.EditingBy = default;
             await _masterTransporterTermsRepository.EditAsync(result);

@@ -24,7 +24,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userId)
         {
             var data = _seedingCustomerCategoryRepository.GetById(id);
-            if (data.EditingBy == userId)
+            if (data?.EditingBy == userId)
             {
                 data.EditingBy = null;
                 await _seedingCustomerCategoryRepository.EditAsync(data);
@@ -66,13 +66,15 @@ namespace DriveQuote.Services
                 IsActive = x.IsActive,
                 IsDelete = x.IsDelete,
                 EditingBy = x.EditingBy,
-                EditingByName = _userRepository.Query().Where(x => x.Id == customerCategory.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault()
+                EditingByName = _userRepository.Query().Where(u => u.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault()
             }).FirstOrDefault());
         }
 
         public async Task Modify(EditSeedingCustomerCategoryVM seedingCustomerCategoryVM, int? userId)
         {
             var customerCategory = _mapper.Map<SeedingCustomerCategory>(seedingCustomerCategoryVM);
+            customerCategory.ModifiedBy = userId;
+            customerCategory.ModifiedDate = DateTime.Now;
 
             // bind field from database
             var customerCategoryDB = await GetDataById(seedingCustomerCategoryVM.Id);

@@ -36,6 +36,7 @@ namespace DriveQuote.Services
         {
             var coverLetter = _mapper.Map<MasterCoverLetter>(editMasterCoverLetterVM);
             coverLetter.ModifiedBy = userid;
+            coverLetter.ModifiedDate = DateTime.Now;
             var existData = await GetDataById(editMasterCoverLetterVM.Id);
             if (existData != null)
             {
@@ -76,10 +77,11 @@ namespace DriveQuote.Services
                 }
             }
             var mastercoverletterVM = _mapper.Map<MasterCoverLetterVM>(result);
-            mastercoverletterVM.EditingByName = await _userRepository.Query()
-                .Where(x => x.Id ==(int?)result.EditingBy)
-                .Select(x => x.FirstName + " " + x.LastName)
-                .FirstOrDefaultAsync();
+            if (mastercoverletterVM != null)
+                mastercoverletterVM.EditingByName = await _userRepository.Query()
+                    .Where(x => x.Id ==(int?)result.EditingBy)
+                    .Select(x => x.FirstName + " " + x.LastName)
+                    .FirstOrDefaultAsync();
             return mastercoverletterVM;
             
         }
@@ -87,7 +89,7 @@ namespace DriveQuote.Services
         {
             
             var existData = _masterCoverLetterRepository.GetById(id);
-            if (existData.EditingBy == userid)
+            if (existData?.EditingBy == userid)
             {
                 existData.EditingBy = null;
                 await _masterCoverLetterRepository.EditAsync(existData);
@@ -97,7 +99,7 @@ namespace DriveQuote.Services
         public async Task<ViewByEffectiveFromCoverLetterVM> GetByEffectiveDate()
         {
             ViewByEffectiveFromCoverLetterVM result = new ViewByEffectiveFromCoverLetterVM();
-            var coverLetter = GetAllData().Result.OrderByDescending(y => y.EffectiveFrom).FirstOrDefault();
+            var coverLetter = GetAllData().Result.Where(x => Convert.ToDateTime(x.EffectiveFrom) <= DateTime.Now).OrderByDescending(y => y.EffectiveFrom).FirstOrDefault();
             if (coverLetter != null)
             {
                 result.CoverLetter = coverLetter.CoverLetter;

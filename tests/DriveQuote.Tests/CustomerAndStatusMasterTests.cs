@@ -26,6 +26,7 @@ namespace DriveQuote.Tests
             await New<SeedingCustomerCategoryService>().Modify(new EditSeedingCustomerCategoryVM { Id = id, DiscountUnit = 12.5m, IsActive = true }, editor.Id);
             var stored = Stored<SeedingCustomerCategory>(id);
             Assert.Equal(("D", "Dealer", 12.5m, (int?)4), (stored.Code, stored.Value, stored.DiscountUnit, stored.CreatedBy));
+            await MissingIdIsNull(New<SeedingCustomerCategoryService>());
         }
 
         [Fact]

@@ -35,6 +35,7 @@ namespace DriveQuote.Tests
         {
             await Add(new MasterCoverLetter { CoverLetter = "December", EffectiveFrom = December });
             await Add(new MasterCoverLetter { CoverLetter = "January", EffectiveFrom = January });
+            await Add(new MasterCoverLetter { CoverLetter = "Later", EffectiveFrom = Today.AddDays(2) });
 
             Assert.Equal("January", (await New<MasterCoverLetterService>().GetByEffectiveDate()).CoverLetter);
         }
@@ -82,6 +83,7 @@ namespace DriveQuote.Tests
             await Discount("Normal", 0, 50, December);
             await Discount("Normal", 5, 15, January);
             await Discount("Normal", 0, 99, Today.AddYears(1), active: false);
+            await Discount("Normal", 20, 30, Today.AddDays(2));
 
             var inside = await New<MasterDiscountService>().CheckDiscountValidRange(15, "N");
             Assert.Equal((true, 5m, 15m), (inside.IsValidDiscount, inside.Min, inside.Max));

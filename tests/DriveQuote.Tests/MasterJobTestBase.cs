@@ -22,6 +22,16 @@ namespace DriveQuote.Tests
 
         protected static string Tag(string text) => text + "-" + Guid.NewGuid().ToString("N")[..8];
 
+        /// <summary>GetDataById of an id that has no row returns null, and CancelEditingById of it does nothing.</summary>
+        protected static async Task MissingIdIsNull(params dynamic[] services)
+        {
+            foreach (var service in services)
+            {
+                Assert.Null((object?)await service.GetDataById(-1, 1));
+                await service.CancelEditingById(-1, 1);
+            }
+        }
+
         /// <summary>
         /// Create, GetAllData (newest first, dates formatted), Modify (keeps the creator), GetAllDataByPagination,
         /// GetDataById with the editing lock and CancelEditingById. Returns the id of the first row made.

@@ -43,6 +43,7 @@ namespace DriveQuote.Tests
 
             Assert.Equal(new[] { b1, b2 }, Ids(New<MasterBranchService>().GetDataByRegionIds(new[] { r1, r2 })));
             Assert.Equal(b2, Assert.Single(await New<MasterBranchService>().GetAllData(employee.UserId)).Id);
+            Assert.Equal(b2, Assert.Single((await New<MasterBranchService>().GetAllDataByPagination(1, 10, employee.UserId)).Items).Id);
         }
 
         [Fact]
@@ -65,6 +66,9 @@ namespace DriveQuote.Tests
             var states = New<MasterStateService>().GetDataByCountryId(country).Select(x => x.Value);
             Assert.Equal(new[] { "Delhi", "Goa (30)" }, states.Order());
         }
+
+        [Fact]
+        public Task AMissingStateOrCategoryIsNull() => MissingIdIsNull(New<MasterStateService>(), New<MasterCategoryService>());
 
         [Fact]
         public Task MaintainsCountries() => MaintainsMaster<MasterCountryService, MasterCountry>(n => new CreateMasterCountryVM { Name = n },

@@ -49,8 +49,16 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
-        public Task MaintainsGSTTerms() => MaintainsMaster<MasterGSTTermsService, MasterGSTTerm>(n => new CreateMasterGSTTermsVM { Term = n },
-            (id, n) => new EditMasterGSTTermsVM { Id = id, Term = n }, x => x.Term);
+        public async Task MaintainsGSTTerms()
+        {
+            var id = await MaintainsMaster<MasterGSTTermsService, MasterGSTTerm>(n => new CreateMasterGSTTermsVM { Term = n },
+                (id, n) => new EditMasterGSTTermsVM { Id = id, Term = n }, x => x.Term);
+            Assert.NotNull(Stored<MasterGSTTerm>(id).ModifiedDate);
+        }
+
+        [Fact]
+        public Task AMissingTaxClassPaymentTermBindingOrHSNCodeIsNull() =>
+            MissingIdIsNull(New<MasterTaxClassService>(), New<MasterPaymentTermBindingService>(), New<MasterHSNCodesXMLService>());
 
         [Fact]
         public Task MaintainsSalesTaxes() => MaintainsMaster<MasterSalesTaxService, MasterSalesTax>(n => new CreateMasterSalesTaxVM { Type = n },

@@ -49,6 +49,7 @@ namespace DriveQuote.Services
         {
             var discount = _mapper.Map<EditMasterDiscountVM, MasterDiscount>(editMasterDiscountVM);
             discount.ModifiedBy = userid;
+            discount.ModifiedDate = DateTime.Now;
             var myResult = await GetDataById(editMasterDiscountVM.Id);
             if (myResult != null)
             {
@@ -142,7 +143,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterDiscountRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterDiscountRepository.EditAsync(result);
@@ -160,7 +161,7 @@ namespace DriveQuote.Services
         public Task<DiscountValidRangeVM> CheckDiscountValidRange(decimal discount, string seedingOrderTypeValue)
         {
             var result = new DiscountValidRangeVM();
-            var seedingResult = _masterDiscountRepository.Query().Where(x => x.SeedingQuotationTypeValue.Substring(0, 1) == seedingOrderTypeValue && x.IsActive && !x.IsDelete).OrderByDescending(x => x.EffectiveFrom).FirstOrDefault();
+            var seedingResult = _masterDiscountRepository.Query().Where(x => x.SeedingQuotationTypeValue.Substring(0, 1) == seedingOrderTypeValue && x.IsActive && !x.IsDelete && x.EffectiveFrom <= DateTime.Now).OrderByDescending(x => x.EffectiveFrom).FirstOrDefault();
             if (seedingResult != null)
             {
                 if (discount >= seedingResult.Min && discount <= seedingResult.Max)

@@ -65,6 +65,7 @@ namespace DriveQuote.Services
         {
             var masterstatus = _mapper.Map<EditMasterStatusVM, MasterStatus>(editMasterStatusVM);
             masterstatus.ModifiedBy = userid;
+            masterstatus.ModifiedDate = DateTime.Now;
 
             if (editMasterStatusVM.IsClosingStatus)
             {
@@ -165,7 +166,8 @@ namespace DriveQuote.Services
             }
 
             data = _mapper.Map<MasterStatusVM>(result);
-            data.EditingByName = await _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync();
+            if (data != null)
+                data.EditingByName = await _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync();
 
             return data;
         }
@@ -174,7 +176,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var data = _masterStatusRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data?.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _masterStatusRepository.EditAsync(data);

@@ -39,6 +39,7 @@ namespace DriveQuote.Services
         {
             var paymentTermBinding = _mapper.Map<EditMasterPaymentTermBindingVM, MasterPaymentTermBinding>(editMasterPaymentTermBindingVM);
             paymentTermBinding.ModifiedBy = userid;
+            paymentTermBinding.ModifiedDate = DateTime.Now;
             var paymentTerm = await GetDataById(editMasterPaymentTermBindingVM.Id);
             if (paymentTerm != null)
             {
@@ -85,7 +86,7 @@ namespace DriveQuote.Services
                 IsActive = x.IsActive,
                 IsDelete = x.IsDelete,
                 EditingBy = x.EditingBy,
-                EditingByName = _userRepository.Query().Where(x => x.Id == paymentTermData.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
+                EditingByName = _userRepository.Query().Where(u => u.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
                 MinDiscountRange = x.MinDiscountRange,
                 MaxDiscountRange = x.MaxDiscountRange,
                 MasterPaymentTermId = x.MasterPaymentTermId,
@@ -100,7 +101,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var paymentTermData = _masterPaymentTermBindingRepository.GetById(id);
-            if (paymentTermData.EditingBy == userid)
+            if (paymentTermData?.EditingBy == userid)
             {
                 paymentTermData.EditingBy = null;
                 await _masterPaymentTermBindingRepository.EditAsync(paymentTermData);

@@ -35,6 +35,7 @@ namespace PeldaTec.Services
         {
             var gstTerms = _mapper.Map<EditMasterGSTTermsVM, MasterGSTTerm>(editMasterGSTTermsVM);
             gstTerms.ModifiedBy = userid;
+            gstTerms.ModifiedDate = DateTime.Now;
             var result = await GetDataById(editMasterGSTTermsVM.Id);
             if (result != null) { gstTerms.CreatedBy = result.CreatedBy; gstTerms.CreatedDate = result.CreatedDate; }
             await _masterGSTTermRepository.EditAsync(gstTerms);
@@ -78,7 +79,7 @@ namespace PeldaTec.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterGSTTermRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterGSTTermRepository.EditAsync(result);

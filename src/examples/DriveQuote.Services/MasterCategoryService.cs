@@ -34,6 +34,7 @@ namespace DriveQuote.Services
         {
             var category = _mapper.Map<MasterCategory>(editMasterCategoryVM);
             category.ModifiedBy = userid;
+            category.ModifiedDate = DateTime.Now;
             var result = await GetDataById(editMasterCategoryVM.Id);
             if (result != null)
             {
@@ -97,7 +98,8 @@ namespace DriveQuote.Services
                 }
             }
             master = _mapper.Map<MasterCategoryVM>(result);
-            master.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x=> x.FirstName+" "+x.LastName).FirstOrDefault();
+            if (master != null)
+                master.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x=> x.FirstName+" "+x.LastName).FirstOrDefault();
             return await Task.FromResult(master);
         }
 
@@ -105,7 +107,7 @@ namespace DriveQuote.Services
         {
 
             var result = _masterCategoryRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterCategoryRepository.EditAsync(result);
