@@ -44,7 +44,6 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
     {
         var branch = _mapper.Map<MasterBranch>(editBranchVM);
         branch.ModifiedBy = userid;
-        branch.ModifiedDate = DateTime.Now;
 
         var currentData = await GetDataById(editBranchVM.Id);
         if (currentData != null)

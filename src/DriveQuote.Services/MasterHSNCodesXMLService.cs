@@ -37,7 +37,6 @@ namespace DriveQuote.Services
         {
             var mastermasterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(editMasterHSNCodesXMLVM);
             mastermasterHSNCodesXML.ModifiedBy = userid;
-            mastermasterHSNCodesXML.ModifiedDate = DateTime.Now;
             var Data = await GetDataById(editMasterHSNCodesXMLVM.Id);
 
             if (Data != null)

@@ -65,7 +65,6 @@ namespace DriveQuote.Services
         {
             var industryType = _mapper.Map<EditMasterIndustryTypeVM, MasterIndustryType>(editMasterIndustryTypeVM);
             industryType.ModifiedBy = userid;
-            industryType.ModifiedDate = DateTime.Now;
             var existingData = await GetDataById(editMasterIndustryTypeVM.Id);
             if (existingData is not null)
             {

@@ -38,7 +38,6 @@ namespace DriveQuote.Services
     {
       MasterState state = this._mapper.Map<EditMasterStateVM, MasterState>(editMasterStateVM);
       state.ModifiedBy = userid;
-      state.ModifiedDate = new DateTime?(DateTime.Now);
       MasterStateVM dataById = await this.GetDataById(editMasterStateVM.Id);
       if ((object) dataById != null)
       {

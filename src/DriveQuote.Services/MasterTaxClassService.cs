@@ -109,7 +109,6 @@ namespace DriveQuote.Services
         {
             MasterTaxClass taxClass = _mapper.Map<MasterTaxClass>(editMasterTaxClassVM);
             taxClass.ModifiedBy = userid;
-            taxClass.ModifiedDate = DateTime.Now;
             
             var result = await GetDataById(editMasterTaxClassVM.Id);
             if(result != null)

@@ -52,7 +52,6 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
     {
         var transporter = _mapper.Map<MasterTransporterTerm>(editMasterTransporterTermsVM);
         transporter.ModifiedBy = userid;
-        transporter.ModifiedDate = DateTime.Now;
         var transporterdata = await GetDataById(editMasterTransporterTermsVM.Id);
         if (transporterdata != null)
         {

@@ -74,7 +74,6 @@ namespace DriveQuote.Services
         {
             var customerCategory = _mapper.Map<SeedingCustomerCategory>(seedingCustomerCategoryVM);
             customerCategory.ModifiedBy = userId;
-            customerCategory.ModifiedDate = DateTime.Now;
 
             // bind field from database
             var customerCategoryDB = await GetDataById(seedingCustomerCategoryVM.Id);

@@ -36,7 +36,6 @@ namespace DriveQuote.Services
         {
             var coverLetter = _mapper.Map<MasterCoverLetter>(editMasterCoverLetterVM);
             coverLetter.ModifiedBy = userid;
-            coverLetter.ModifiedDate = DateTime.Now;
             var existData = await GetDataById(editMasterCoverLetterVM.Id);
             if (existData != null)
             {

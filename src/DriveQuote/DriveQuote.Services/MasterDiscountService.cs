@@ -49,7 +49,6 @@ namespace DriveQuote.Services
         {
             var discount = _mapper.Map<EditMasterDiscountVM, MasterDiscount>(editMasterDiscountVM);
             discount.ModifiedBy = userid;
-            discount.ModifiedDate = DateTime.Now;
             var myResult = await GetDataById(editMasterDiscountVM.Id);
             if (myResult != null)
             {

@@ -65,7 +65,6 @@ namespace DriveQuote.Services
         {
             var masterstatus = _mapper.Map<EditMasterStatusVM, MasterStatus>(editMasterStatusVM);
             masterstatus.ModifiedBy = userid;
-            masterstatus.ModifiedDate = DateTime.Now;
 
             if (editMasterStatusVM.IsClosingStatus)
             {

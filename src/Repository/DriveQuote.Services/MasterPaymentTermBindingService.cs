@@ -39,7 +39,6 @@ namespace DriveQuote.Services
         {
             var paymentTermBinding = _mapper.Map<EditMasterPaymentTermBindingVM, MasterPaymentTermBinding>(editMasterPaymentTermBindingVM);
             paymentTermBinding.ModifiedBy = userid;
-            paymentTermBinding.ModifiedDate = DateTime.Now;
             var paymentTerm = await GetDataById(editMasterPaymentTermBindingVM.Id);
             if (paymentTerm != null)
             {

@@ -34,7 +34,6 @@ namespace DriveQuote.Services
         {
             var category = _mapper.Map<MasterCategory>(editMasterCategoryVM);
             category.ModifiedBy = userid;
-            category.ModifiedDate = DateTime.Now;
             var result = await GetDataById(editMasterCategoryVM.Id);
             if (result != null)
             {
