@@ -106,14 +106,15 @@ namespace DriveQuote.Services
             }
             var data = new MasterHSNCodesXMLVM();
             data = _mapper.Map<MasterHSNCodesXMLVM>(result);
-            data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (data != null)
+                data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return await Task.FromResult(data);
 
         }
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterHSNCodesXMLRepository.GetById(id);
-            if(result.EditingBy == userid)
+            if(result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterHSNCodesXMLRepository.EditAsync(result);

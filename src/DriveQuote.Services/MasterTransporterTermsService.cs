@@ -100,7 +100,8 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
         }
         var data = new MasterTransporterTermsVM();
         data = _mapper.Map<MasterTransporterTermsVM>(result);
-        data.EditingByName = _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+        if (data != null)
+            data.EditingByName = _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
         return await Task.FromResult(data);
 
     }
@@ -114,7 +115,7 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
     public async Task CancelEditingById(int id, int userid)
     {
         var result = _masterTransporterTermsRepository.GetById(id);
-        if (result.EditingBy == userid)
+        if (result?.EditingBy == userid)
         {
             result.EditingBy = default;
             await _masterTransporterTermsRepository.EditAsync(result);

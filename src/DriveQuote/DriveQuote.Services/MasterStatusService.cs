@@ -165,7 +165,8 @@ namespace DriveQuote.Services
             }
 
             data = _mapper.Map<MasterStatusVM>(result);
-            data.EditingByName = await _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync();
+            if (data != null)
+                data.EditingByName = await _userRepository.Query().Where(x => x.Id == result!.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync();
 
             return data;
         }
@@ -174,7 +175,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var data = _masterStatusRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data?.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _masterStatusRepository.EditAsync(data);
