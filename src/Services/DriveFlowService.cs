@@ -87,6 +87,9 @@ namespace PeldaTec.Services
             detail.MasterPriorityId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].MasterPriorityId;
             detail.Comment = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].Comment;
             detail.ToEmployeeId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToEmployeeId;
+            detail.ToUserBranchId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToUserBranchId;
+            detail.ToUserDepartmentId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToUserDepartmentId;
+            detail.ToUserSubDepartmentId = driveFlowHeader.Details[driveFlowHeader.Details.Count - 1].ToUserSubDepartmentId;
             detail.FromEmployeeId = userId.Value;
             var fromEmployee = _mappingDriveFlowEmployeeRepository.Find(y => y.MasterEmployeeId == userId.Value);
             if (fromEmployee != null)
@@ -203,6 +206,7 @@ namespace PeldaTec.Services
                 {
                     var parallelDetail = new DriveFlowDetail
                     {
+                        DriveFlowHeaderId = flow.Id,
                         FromEmployeeId = detail.FromEmployeeId,
                         ToEmployeeId = ParallelapproveData.ToEmployeeId,
                         FromUserDepartmentId = detail.FromUserDepartmentId,
@@ -233,7 +237,7 @@ namespace PeldaTec.Services
                 }
                 else
                 {
-                    flow.WaitingUserId = detail.ToEmployeeId;
+                    flow.WaitingUserId ??= detail.ToEmployeeId;
                     flow.MasterBranchId = detail.ToUserBranchId;
                     flow.MasterSubDepartmentId = detail.ToUserSubDepartmentId;
                 }
@@ -247,6 +251,7 @@ namespace PeldaTec.Services
                     editFlowHeaderVM.PipelineApproval = true;
                     var parallelDetail = new DriveFlowDetail
                     {
+                        DriveFlowHeaderId = flow.Id,
                         FromEmployeeId = PipelineapproveData.FromEmployeeId,
                         ToEmployeeId = PipelineapproveData.ToEmployeeId,
                         FromUserDepartmentId = PipelineapproveData.FromUserDepartmentId,
@@ -393,6 +398,7 @@ namespace PeldaTec.Services
             {
 
                 var wiatingId = driveflowdetail[driveflowdetail.Count() - 1];
+                wiatingEmpID = wiatingId.ToEmployeeId ?? 0;
 
             }
             else
@@ -460,7 +466,7 @@ namespace PeldaTec.Services
                 await _driveFlowRepository.EditAsync(lockedFlow);
                 await _driveFlowRepository.SaveAsync();
             }
-            else if ((flow.CreatedBy != userId || flow.WaitingUserId != userId) && flow.EditingBy != null && IsView == false)
+            else if ((flow.CreatedBy != userId || flow.WaitingUserId != userId) && flow.EditingBy != null && flow.EditingBy != userId && IsView == false)
             {
                 throw new AppValidationException("Valid.CanNotEdit", flow.ModuleName, flow.RefId);
             }
@@ -471,7 +477,7 @@ namespace PeldaTec.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var driveFlows = _driveFlowRepository.GetById(id);
-            if (driveFlows.EditingBy == userid)
+            if (driveFlows?.EditingBy == userid)
             {
                 driveFlows.EditingBy = null;
                 await _driveFlowRepository.EditAsync(driveFlows);
@@ -793,7 +799,7 @@ namespace PeldaTec.Services
             if (driveflow != null && driveflow.Details.Where(x => x.IsClosed != true && x.MasterStatusId != 5).ToList().Count != 0)
             {
                 approvalResponse.Scope = driveflow?.Details?.FirstOrDefault(x => x.IsClosed != true && x.MasterStatusId != 5)?.Scope;
-                if (approvalResponse.Scope == null && driveflow?.Details?.Where(x => x.IsClosed != true && x.MasterStatusId != 5).ToList().Count == 0)
+                if (approvalResponse.Scope == null && driveflow?.Details?.Where(x => x.IsClosed != true && x.MasterStatusId != 5).ToList().Count != 0)
                 {
                     var lastScopeData = _driveFlowDetailRepository.FindAll(x => x.DriveFlowHeaderId == driveflow.Id).OrderByDescending(x => x.Id).FirstOrDefault();
                     approvalResponse.NextApprover = lastScopeData?.FromEmployeeId;
@@ -826,7 +832,7 @@ namespace PeldaTec.Services
                                          DocumentNo = driveflow.DocumentNo,
 
                                      }).ToListAsync();
-            var DriveFlows = new PaginationResult<ViewDriveFlowHeaderVM>(driveFlowVM.OrderByDescending(x => x.Id).ToList(), driveFlowVM.Count);
+            var DriveFlows = driveFlowVM.OrderByDescending(x => x.Id).ToPaginationResult(pageNumber, pageSize);
             DriveFlows.Data.ForEach(x =>
             {
                 x.IsInbox = false;
@@ -883,7 +889,7 @@ namespace PeldaTec.Services
                                            IsConverted = driveflow.IsConverted,
                                            IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true
                                        }).ToListAsync();
-                var DriveFlows = new PaginationResult<ViewDriveFlowHeaderVM>(driveFlow.OrderByDescending(x => x.Id).ToList(), driveFlow.Count);
+                var DriveFlows = driveFlow.OrderByDescending(x => x.Id).ToPaginationResult(pageNumber, pageSize);
                 return DriveFlows;
             }
             return null;
@@ -928,7 +934,7 @@ namespace PeldaTec.Services
                         await _driveFlowReminderRepository.SaveAsync();
 
                     }
-                    else
+                    else if (item.EndByDate != null || !(item.FollowUpCount > 0))
                     {
                         item.IsActive = false;
                         await _driveFlowReminderRepository.EditAsync(item);
@@ -947,7 +953,7 @@ namespace PeldaTec.Services
                         await _driveFlowReminderRepository.SaveAsync();
                     }
 
-                    if (item.FollowUpCount != null && item.FollowUpCount > 0)
+                    if (item.EndByDate == null && item.FollowUpCount != null && item.FollowUpCount > 0)
                     {
                         item.NextReminderDate = item.NextReminderDate.AddDays(item.FollowUpCount ?? 1);
 

@@ -89,6 +89,7 @@ namespace DriveQuote.Tests
             Assert.Equal((int)FlowStatus.Pending, stored.MasterStatusId);
             var detail = Assert.Single(Details(flow.Id));
             Assert.Equal((creator, away, place.Branch, place.Department), (detail.FromEmployeeId, detail.ToEmployeeId, detail.FromUserBranchId, detail.FromUserDepartmentId));
+            Assert.Equal(((int?)place.Branch, (int?)place.SubDepartment), (detail.ToUserBranchId, detail.ToUserSubDepartmentId));
             var attachment = Assert.Single(await NewService().GetAttachment(flow.Id));
             Assert.EndsWith(".jpg", attachment.FileName);
         }
@@ -98,13 +99,14 @@ namespace DriveQuote.Tests
             var place = await Place();
             var creator = await Person(place, "Asha");
             var first = await Person(place, "Ravi");
-            var second = await Person(place, "Meena");
+            var standIn = await Person(place, "Kiran");
+            var second = await Person(place, "Meena", standIn);
             var flow = await CreateFlow(place, creator, first);
 
             var view = await NewService().GetDataById(flow.Id, first, true);
             await NewService().Modify(Forward(flow.Id, second, place), new(), first, view);
 
-            Assert.Equal(second, Get<DriveFlowHeader>(flow.Id).WaitingUserId);
+            Assert.Equal(standIn, Get<DriveFlowHeader>(flow.Id).WaitingUserId);
             var forwarded = Details(flow.Id).Last();
             Assert.Equal((first, second, "forwarded", "Module"), (forwarded.FromEmployeeId, forwarded.ToEmployeeId, forwarded.Comment, forwarded.Scope));
 
@@ -116,11 +118,12 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
-        public async Task GetDataByIdTakesTheEditingLockForTheCreatorUntilHeCancelsIt()
+        public async Task GetDataByIdTakesTheEditingLockForTheCreatorOrTheWaitingUserUntilHeCancelsIt()
         {
             var place = await Place();
             var creator = await Person(place, "Asha");
-            var flow = await CreateFlow(place, creator, await Person(place, "Ravi"));
+            var worker = await Person(place, "Ravi");
+            var flow = await CreateFlow(place, creator, worker);
 
             var view = await NewService().GetDataById(flow.Id, creator, false);
 
@@ -129,8 +132,14 @@ namespace DriveQuote.Tests
             Assert.Single(view.Attachments);
             Assert.Equal(creator, Get<DriveFlowHeader>(flow.Id).EditingBy);
             Assert.Equal(flow.DocumentNo, Get<DriveFlowHeader>(flow.Id).DocumentNo);
+            await NewService().GetDataById(flow.Id, creator, false);
+            await Assert.ThrowsAsync<PeldaTec.Services.Common.AppValidationException>(() => NewService().GetDataById(flow.Id, worker, false));
             await NewService().CancelEditingById(flow.Id, creator);
+            await NewService().CancelEditingById(-1, creator);
             Assert.Null(Get<DriveFlowHeader>(flow.Id).EditingBy);
+
+            Assert.Equal(worker, (await NewService().GetDataById(flow.Id, worker, false)).WaitingUserId);
+            Assert.Equal(worker, Get<DriveFlowHeader>(flow.Id).EditingBy);
         }
         [Fact]
         public async Task UpdateStatusClosesTheFlowWithTheClosingStatusAndRemarkAndReturnsItToTheCreator()
@@ -194,6 +203,22 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
+        public async Task AnEmployeeWithoutAFlowMappingOpensAndUpdatesAFlowWithoutABranch()
+        {
+            var place = await Place();
+            var user = await Add(new User { UserName = "Nina" + Guid.NewGuid().ToString("N") });
+            await Add(new MasterEmployee { Id = user.Id, UserId = user.Id, Name = "Nina" });
+            var flow = await NewService().AddDriveFlowAsync(new CreateDriveFlowHeaderVM { ToUserId = await Person(place, "Ravi"), Priority = place.Priority }, user.Id, "API-2", new());
+
+            var edit = new EditDriveFlowHeaderVM { Id = flow.Id, Priority = place.Priority, Comment = "mine", DocumentNo = "API-2", MasterStatusId = 1 };
+            await NewService().UpdateDriveFlowHeader(edit, user.Id, new(), await NewService().GetDataById(flow.Id, user.Id, true));
+
+            var updated = Get<DriveFlowHeader>(flow.Id);
+            Assert.Equal(((int?)user.Id, (int?)null), (updated.WaitingUserId, updated.MasterBranchId));
+            Assert.Null(Details(flow.Id)[0].FromUserBranchId);
+        }
+
+        [Fact]
         public async Task AddAsyncOpensAFlowFromAnOemTransferWithItsAttachmentLog()
         {
             var place = await Place();
@@ -224,6 +249,9 @@ namespace DriveQuote.Tests
             Assert.DoesNotContain(await NewService().GetByFilter(filter, 0, creator), x => x.Id == flow.Id);
             Assert.DoesNotContain(await NewService().GetByFilter(new ViewFlowByFilterVM { Status = 2 }, 0, worker), x => x.Id == flow.Id);
             Assert.Contains((await NewService().GetByFilterPagination(1, 10, filter, 0, worker)).Items, x => x.Id == flow.Id && x.IsReassignment);
+            await CreateFlow(place, creator, worker);
+            Assert.Single((await NewService().GetAllDataByPagination(0, 2, 1, creator, true)).Items);
+            Assert.Single((await NewService().GetByFilterPagination(2, 1, filter, 0, worker)).Items);
         }
 
         [Fact]
@@ -256,7 +284,7 @@ namespace DriveQuote.Tests
             var approved = await NewService().ChangeApprovalStatus(flow.Id, creator, "approved", "ok");
             var rejected = await NewService().ChangeApprovalStatus(flow.Id, approver, "Rejected", "no");
 
-            Assert.Equal(((int?)approver, 2), (approved.WaitingUserId, approved.FinalApprovalCount));
+            Assert.Equal(((int?)approver, 2, (int?)creator), (approved.WaitingUserId, approved.FinalApprovalCount, approved.NextApprover));
             Assert.Equal((int?)approver, rejected.WaitingUserId);
             await Assert.ThrowsAsync<Exception>(() => NewService().ChangeApprovalStatus(-1, creator, "Approved", ""));
         }
@@ -332,7 +360,7 @@ namespace DriveQuote.Tests
             var due = new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = Details(flow.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "any news?", NextReminderDate = DateTime.Today, EndByDate = DateTime.Today.AddDays(9), FollowUpCount = 2 };
             await reminders.Create(due, creator);
             await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = flow.Id, UserId = due.UserId, IsActive = true, Message = "later", NextReminderDate = DateTime.Today.AddDays(1) }, creator);
-            await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = neverModified.Id, UserId = Details(neverModified.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "new", NextReminderDate = DateTime.Today }, creator);
+            await reminders.Create(new CreateDriveFlowReminderVM { DriveFlowHeaderId = neverModified.Id, UserId = Details(neverModified.Id)[0].ToEmployeeId.Value, IsActive = true, Message = "new", NextReminderDate = DateTime.Today, EndAfterCount = 3, FollowUpCount = 1 }, creator);
 
             var notifications = await NewService().SendFlowReminderNotification();
             var sent = Assert.Single(notifications, x => x.FlowHeaderId == flow.Id);
@@ -342,7 +370,9 @@ namespace DriveQuote.Tests
             Assert.Equal(("Meena", 0), (fresh.WaitingFor, fresh.WaitingNumberOfDays));
             Assert.DoesNotContain(await NewService().SendFlowReminderNotification(), x => x.FlowHeaderId == flow.Id);
             var stored = _fixture.NewUnitOfWork().GetRepository<DriveFlowReminder>().Find(x => x.DriveFlowHeaderId == flow.Id && x.Message == "any news?");
-            Assert.True(stored.NextReminderDate > DateTime.Today && !stored.IsReminderSent && stored.CreatedBy == creator);
+            Assert.True(stored.NextReminderDate == DateTime.Today.AddDays(2) && !stored.IsReminderSent && stored.CreatedBy == creator);
+            var counted = _fixture.NewUnitOfWork().GetRepository<DriveFlowReminder>().Find(x => x.DriveFlowHeaderId == neverModified.Id);
+            Assert.Equal((true, (int?)2, DateTime.Today.AddDays(1)), (counted.IsActive, counted.EndAfterCount, counted.NextReminderDate));
             await reminders.UpdateReminderSentById(stored.Id);
             Assert.True(Get<DriveFlowReminder>(stored.Id).IsReminderSent);
         }
@@ -355,9 +385,9 @@ namespace DriveQuote.Tests
         {
         }
 
-        private async Task<int> ApplicationFlow(Site place, int creator, int to)
+        private async Task<int> ApplicationFlow(Site place, int creator, int to, int status = 1)
         {
-            var id = (await CreateFlow(place, creator, to, application: (await Add(new MasterApplication { MasterStatusId = 1 })).Id)).Id;
+            var id = (await CreateFlow(place, creator, to, application: (await Add(new MasterApplication { MasterStatusId = status })).Id)).Id;
             var headers = _fixture.NewUnitOfWork().GetRepository<DriveFlowHeader>();
             var header = headers.GetById(id);
             header.ModifiedDate = DateTime.Now;
@@ -386,6 +416,8 @@ namespace DriveQuote.Tests
             Assert.Equal(new[] { own, signers, oem.Id }, page.Items.Select(x => x.Id).Order());
             Assert.Equal(3, page.TotalItems);
             Assert.Single((await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, false, 2, 1)).Items);
+            await ApplicationFlow(place, creator, creator, 2);
+            Assert.Equal(new[] { own, signers, oem.Id }, (await NewService().GetPendingFlowsWithPaginationAsync(standIn, 1, true, 1, 10)).Items.Select(x => x.Id).Order());
             var common = new CommonService(_fixture.NewUnitOfWork(), _fixture.Mapper);
             Assert.Equal((0, signer), (common.GetOutOfOfficeUserWithType(standIn, 1), common.GetOutOfOfficeUserWithType(standIn, 2)));
         }

@@ -23,8 +23,8 @@ namespace PeldaTec.Services
             if (editFlowHeaderVM.ToUserId == null)
             {
                 flowHeader.WaitingUserId = FromEmployee.Id;
-                flowHeader.MasterBranchId = _entity.MasterBranchId == null ? _mapping.MasterBranchId.Value : _entity.MasterBranchId.Value;
-                flowHeader.MasterSubDepartmentId = _entity.MasterSubDepartmentId == null ? _mapping.MasterSubDepartmentId : _entity.MasterSubDepartmentId.Value;
+                flowHeader.MasterBranchId = _entity.MasterBranchId == null ? _mapping?.MasterBranchId : _entity.MasterBranchId.Value;
+                flowHeader.MasterSubDepartmentId = _entity.MasterSubDepartmentId == null ? _mapping?.MasterSubDepartmentId : _entity.MasterSubDepartmentId.Value;
             }
             else
             {

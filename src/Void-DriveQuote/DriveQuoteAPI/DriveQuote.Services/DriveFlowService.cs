@@ -52,9 +52,12 @@ namespace PeldaTec.Services
             {
                 location = _mappingDriveFlowEmployeeRepository.Find(x => x.MasterEmployeeId == FromEmployeeId 
                 && !x.IsDelete && x.IsActive);
-                detail.FromUserBranchId = location.MasterBranchId ?? 0;
-                detail.FromUserSubDepartmentId = location.MasterSubDepartmentId;
-                detail.FromUserDepartmentId = _subDepartmentRepository.GetById(location.MasterSubDepartmentId).MasterDepartmentId;
+                if (location != null)
+                {
+                    detail.FromUserBranchId = location.MasterBranchId ?? 0;
+                    detail.FromUserSubDepartmentId = location.MasterSubDepartmentId;
+                    detail.FromUserDepartmentId = _subDepartmentRepository.GetById(location.MasterSubDepartmentId).MasterDepartmentId;
+                }
             }
             detail.Description = createDriveFlowHeaderVM.Description;
             detail.CreatedDate = DateTime.Now;
@@ -94,18 +97,18 @@ namespace PeldaTec.Services
             if (IsInbox??false)
             {
                 driveFLowheaderDatas = driveFLowheaderDatas.Where(x =>
-                     x.Application.MasterStatusId != statusId
-                    || x.Application.MasterStatusId == statusId
-                        && x.WaitingUserId == (authUserId)
+                     (x.Application?.MasterStatusId != statusId
+                    || x.Application?.MasterStatusId == statusId
+                    || x.Application?.MasterStatusId == parallelStatusId)
+                        && (x.WaitingUserId == (authUserId)
                     || x.WaitingUserId == (oOFDriveQuoteUserData)
-                    || x.WaitingUserId == (oOFSignatureUserData)
-                    || x.Application.MasterStatusId == parallelStatusId)
+                    || x.WaitingUserId == (oOFSignatureUserData)))
                 .ToList();
             }
             else
             {
                 driveFLowheaderDatas = driveFLowheaderDatas.Where(x =>
-                     x.Application.MasterStatusId == statusId
+                     x.Application?.MasterStatusId == statusId
                     && (x.WaitingUserId == (authUserId)
                     || x.WaitingUserId == (oOFDriveQuoteUserData)
                     || x.WaitingUserId == (oOFSignatureUserData)))
