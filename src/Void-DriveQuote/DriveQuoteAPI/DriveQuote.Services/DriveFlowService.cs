@@ -97,9 +97,9 @@ namespace PeldaTec.Services
             if (IsInbox??false)
             {
                 driveFLowheaderDatas = driveFLowheaderDatas.Where(x =>
-                     (x.Application?.MasterStatusId != statusId
-                    || x.Application?.MasterStatusId == statusId
-                    || x.Application?.MasterStatusId == parallelStatusId)
+                     (x.Application.MasterStatusId != statusId
+                    || x.Application.MasterStatusId == statusId
+                    || x.Application.MasterStatusId == parallelStatusId)
                         && (x.WaitingUserId == (authUserId)
                     || x.WaitingUserId == (oOFDriveQuoteUserData)
                     || x.WaitingUserId == (oOFSignatureUserData)))
@@ -108,7 +108,7 @@ namespace PeldaTec.Services
             else
             {
                 driveFLowheaderDatas = driveFLowheaderDatas.Where(x =>
-                     x.Application?.MasterStatusId == statusId
+                     x.Application.MasterStatusId == statusId
                     && (x.WaitingUserId == (authUserId)
                     || x.WaitingUserId == (oOFDriveQuoteUserData)
                     || x.WaitingUserId == (oOFSignatureUserData)))
