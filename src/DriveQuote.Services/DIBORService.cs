@@ -87,7 +87,8 @@ namespace DriveQuote.Services
                 }
             }
             var response = _mapper.Map<DIBORByIdVM>(result);
-            response.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (response != null)
+                response.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return response;
         }
         public async Task<PaginationResult<DIBORVM>> GetAllDataByPagination(int pageNumber, int pageSize)
@@ -108,7 +109,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userId)
         {
             var dIBOR = _dIBORRepository.GetById(id);
-            if (dIBOR.EditingBy == userId)
+            if (dIBOR?.EditingBy == userId)
             {
                 dIBOR.EditingBy = null;
                 await _dIBORRepository.EditAsync(dIBOR);

@@ -78,7 +78,7 @@ namespace DriveQuote.Services
 
             var mainGroup3Val = DIBRQueryableVal.Where(x => x.Id == dIBViewDetailsVM.ParamMainGroup3 && !x.IsDelete).AsEnumerable().DistinctBy(s => s.DIBES + s.DIBESNo).Select(a => a.DIBES + a.DIBESNo).FirstOrDefault();
 
-            var F20 = dIBORVal.GBRR;
+            var F20 = dIBORVal?.GBRR;
             if (dIBViewDetailsVM.ParamMainGroup2 != "")
                 F20 = F20 + " " + dIBViewDetailsVM.ParamMainGroup2;
             F20 = F20 + " " + mainGroup3Val;
@@ -160,7 +160,7 @@ namespace DriveQuote.Services
             {
                 dIBRVM.DIBSNA = CalculateDIBSNA(dIBRVM.I, dIBRVM.DIBSPRM);
             }
-            if (dIBRVM.PM != null)
+            if (dIBRVM.PM != null && dIBRVM.DIBSNA != null)
             {
                 dIBRVM.DIBSMA = CalculateDIBSMA(dIBRVM.PM, dIBRVM.EFF, dIBRVM.DIBSNA);
             }
@@ -244,7 +244,7 @@ namespace DriveQuote.Services
             {
                 dIBRVM.DIBSNA = CalculateDIBSNA(dIBRVM.I, dIBRVM.DIBSPRM);
             }
-            if (dIBRVM.PM != null)
+            if (dIBRVM.PM != null && dIBRVM.DIBSNA != null)
             {
                 dIBRVM.DIBSMA = CalculateDIBSMA(dIBRVM.PM, dIBRVM.EFF, dIBRVM.DIBSNA);
             }
@@ -276,7 +276,8 @@ namespace DriveQuote.Services
             }
             var model = new DIBRByIdVM();
             model = _mapper.Map<DIBRByIdVM>(result);
-            model.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (model != null)
+                model.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return model;
         }
 
@@ -298,7 +299,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userId)
         {
             var dibrById = _dIBRRepository.GetById(id);
-            if (dibrById.EditingBy == userId)
+            if (dibrById?.EditingBy == userId)
             {
                 dibrById.EditingBy = null;
                 await _dIBRRepository.EditAsync(dibrById);

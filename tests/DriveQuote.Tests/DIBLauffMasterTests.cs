@@ -59,6 +59,7 @@ namespace DriveQuote.Tests
             var result = await Service().GetDataById(row.Id, 5);
             Assert.Equal(row.PartNO, result.LauffMaster_None.PartNO);
             Assert.Equal(5, _fixture.Get<DIBLauffMaster>(row.Id).EditingBy);
+            Assert.NotNull(_fixture.Get<DIBLauffMaster>(row.Id).EditedDT);
         }
 
         [Fact]
@@ -84,6 +85,7 @@ namespace DriveQuote.Tests
             var clerk = await _fixture.Add(new User { UserName = "clerk" + tag });
             var forAdmin = (await Service(admin.Id).GetAllDataByPagination(1, 1000)).Items.Where(x => x.PartNo.EndsWith(tag)).ToList();
             Assert.Equal(2, forAdmin.Count);
+            Assert.True((await Service(admin.Id).GetAllDataByPagination(1, 1)).TotalItems > 1);
             Assert.All(forAdmin, x => Assert.False(x.IsDelete));
             Assert.All((await Service(clerk.Id).GetAllDataByPagination(1, 1000)).Items, x => Assert.True(x.IsDelete));
         }
@@ -120,6 +122,39 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
+        public async Task FilterAndBrakePartsKeepToTheRequestedFrameSize()
+        {
+            var tag = Tag();
+            await _fixture.Add(new DIBOR { DIBES = "DRK", DIBESNo = tag, MotorFlange = 120 });
+            await _fixture.Add(new DIBLauffMaster { FrameSize = "O" + tag, Type = "RS", Flange = 135, PartNO = "O" + tag });
+            var rs = await _fixture.Add(new DIBLauffMaster { FrameSize = "K" + tag, Type = "RS", Flange = 135, PartNO = "K" + tag });
+            var vm = new DIBViewDetailsPartListVM { FrameSize = "K" + tag, BreakAccessory = "SR", DIBES = "DRK", DIBESNo = tag, BreakFlangeThickness = "15" };
+            Assert.Equal(rs.PartNO, Assert.Single(await Service().GetPartList(vm)).PartNO);
+            Assert.Equal(rs.Id.ToString(), await Service().GetFramSize(vm));
+
+            await _fixture.Add(new DIBLauffMaster { FrameSize = "K" + tag, Type = "TB", Flange = 90, PartNO = "T" + tag });
+            await _fixture.Add(new DIBPartMaster { PartNumber = "T" + tag, IsActive = true });
+            var filter = new ViewDIBLauffMasterByFilterVM { FrameSize = "K" + tag, Type = "TB", Flange = 90 };
+            Assert.Equal("T" + tag, Assert.Single((await Service().GetByFilterPagination(1, 10, filter)).Items).PartNo);
+        }
+
+        [Fact]
+        public async Task MissingRecordsReadAsNothing()
+        {
+            var tag = Tag();
+            Assert.Null(await Service().GetDIBLauffMasterById(0, 5));
+            Assert.Null((await Service().GetDataById(0, 5)).LauffMaster_None);
+            var gone = await _fixture.Add(new DIBLauffMaster { PartNO = "G" + tag, IsDelete = true });
+            Assert.Null((await Service().GetDataById(gone.Id, 5)).LauffMaster_None);
+            Assert.Equal(" R37 ", await Service().GetDIBGroupIdWeek(new DIBViewDetailsPartListVM { ParamMainGroup2 = "R37" }));
+            var vm = new DIBViewDetailsPartListVM { FrameSize = "N" + tag };
+            Assert.Null(await Service().GetFramSize(vm));
+            (vm.BreakAccessory, vm.DIBES, vm.DIBESNo) = ("SR", "DRN", tag);
+            Assert.Empty(await Service().GetPartList(vm));
+            Assert.Null(await Service().GetFramSize(vm));
+        }
+
+        [Fact]
         public async Task GroupIdWeekJoinsGearUnitMainGroup2AndMotor()
         {
             var tag = Tag();
@@ -135,7 +170,7 @@ namespace DriveQuote.Tests
             foreach (var row in new DIBLauffMaster[] {
                 new() { Type = "BR", Rectifier136 = "BGE" }, new() { Type = "BR", Rectifier136 = "BG", PartNO = "BR-BG" }, new() { Type = "FC", TerminalBox = "0", HRPosition = 33 },
                 new() { Type = "TB", TerminalBox = "0", CableEntry = "Normal" }, new() { Type = "TB", TerminalBox = "90", CableEntry = "Normal", PartNO = "TB-90" },
-                new() { Type = "BFC" }, new() { Type = "B" }, new() { Type = "/HR" }, new() { Type = "BV", Voltage550 = 230 }, new() { Type = "NFC" },
+                new() { Type = "BFC" }, new() { Type = "B" }, new() { Type = "B", PartNO = "B-gone", IsDelete = true }, new() { Type = "/HR" }, new() { Type = "BV", Voltage550 = 230 }, new() { Type = "NFC" },
                 new() { Type = "BM", Flange = 120, TF = "NA", TW = "NA", IP = "NA", PartNO = "BM-NA" }, new() { Type = "BM", Flange = 120, TF = "TF", TW = "NA", IP = "NA", PartNO = "BM-TF" },
                 new() { Type = "NBM", Flange = 120, TF = "NA", TW = "NA", IP = "NA" } })
             {

@@ -106,6 +106,15 @@ namespace DriveQuote.Tests
             x => x.Value, paged: false);
 
         [Fact]
+        public async Task MissingIdsReadAsNothing()
+        {
+            Assert.Null(await new DIBORService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetDataById(0, 5));
+            Assert.Null(await new DIBMotorPriceService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetDataById(0, 5));
+            Assert.Null(await new ConfigureDIBTagService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetDataById(0, 5));
+            Assert.Null(await new DIBRService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetDataById(0, 5));
+        }
+
+        [Fact]
         public async Task TheCurrencyInEffectIsTheLatestNotInTheFuture()
         {
             var service = new MasterCurrencyService(_fixture.NewUnitOfWork(), _fixture.Mapper);

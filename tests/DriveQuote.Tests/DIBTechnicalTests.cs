@@ -37,6 +37,14 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
+        public async Task RatioRowWithPowerButNoRatioIsSavedWithoutTorque()
+        {
+            var tag = Tag();
+            await new DIBRService(_fixture.NewUnitOfWork(), _fixture.Mapper).Create(new CreateDIBRVM { DIBES = "DRQ", DIBESNo = tag, PM = 0.75m }, 1);
+            Assert.Null((await new DIBRService(_fixture.NewUnitOfWork(), _fixture.Mapper).GetAllData()).Single(x => x.DIBESNo == tag).DIBSMA);
+        }
+
+        [Fact]
         public async Task RpmChoicesCarryTheirCombosPriceAndOptions()
         {
             var tag = Tag();

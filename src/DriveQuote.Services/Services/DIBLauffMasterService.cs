@@ -17,7 +17,7 @@ namespace DriveQuote.Services
             var week = _dIBRRepository.FindAll(
                 x => x.Id == dIBViewDetailsPartListVM.ParamMainGroup3 && x.IsDelete == false).Select(x => x.DIBES + x.DIBESNo).FirstOrDefault();
 
-            var dibGroupID_Week = await Task.FromResult(groupDIB.GBRR + " " + dIBViewDetailsPartListVM.ParamMainGroup2 + " " + week);
+            var dibGroupID_Week = await Task.FromResult(groupDIB?.GBRR + " " + dIBViewDetailsPartListVM.ParamMainGroup2 + " " + week);
 
             return dibGroupID_Week;
         }

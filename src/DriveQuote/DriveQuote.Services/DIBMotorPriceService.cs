@@ -89,14 +89,15 @@ namespace DriveQuote.Services
                 }
             }
             var data = _mapper.Map<DIBMotorPriceByIdVM>(result);
-            data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (data != null)
+                data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return data;
         }
 
         public async Task CancelEditingById(int id, int userId)
         {
             var dIBMotorPrice = _dIBMotorPriceRepository.GetById(id);
-            if (dIBMotorPrice.EditingBy == userId)
+            if (dIBMotorPrice?.EditingBy == userId)
             {
                 dIBMotorPrice.EditingBy = null;
                 await _dIBMotorPriceRepository.EditAsync(dIBMotorPrice);

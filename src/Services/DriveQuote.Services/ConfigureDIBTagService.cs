@@ -77,7 +77,8 @@ namespace DriveQuote.Services
             }
 
             var configureDIBTag = _mapper.Map<ConfigureDIBTagByIdVM>(result);
-            configureDIBTag.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName)?.FirstOrDefault();
+            if (configureDIBTag != null)
+                configureDIBTag.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName)?.FirstOrDefault();
 
             return await Task.FromResult(configureDIBTag);
         }
@@ -123,7 +124,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _configureDIBTagRepository.GetById(id);
-            if (result.EditingBy == userid)
+            if (result?.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _configureDIBTagRepository.EditAsync(result);

@@ -116,18 +116,18 @@ namespace DriveQuote.Services
             {
                 result.DIBPartMaster_None = new ViewDIBLauffDataVm();
             }
-            result.LauffMaster_None = await GetLauffMasterNoById(LauffMasterId.PartNo);
+            result.LauffMaster_None = await GetLauffMasterNoById(LauffMasterId?.PartNo);
 
-            if(userid != null )
+            if(userid != null && result.LauffMaster_None != null)
             {
                 if(result.LauffMaster_None.EditingBy == null)
                 {
                     if (data != null)
                     {
                         data.EditingBy = userid;
+                        data.EditedDT = DateTime.UtcNow;
                         await _dIBLauffMasterRepository.EditAsync(data);
                         await _dIBLauffMasterRepository.SaveAsync();
-                        data.EditedDT = DateTime.UtcNow;
                     }
                 }
             }
@@ -159,10 +159,10 @@ namespace DriveQuote.Services
                     string dIBR = dIBViewDetailsPartListVM.DIBES + dIBViewDetailsPartListVM.DIBESNo;
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                    var dIBRFlange = ((Convert.ToDecimal(dIBOR.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness)).CompareTo(Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)) < 0)
+                    var dIBRFlange = ((Convert.ToDecimal(dIBOR?.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness)).CompareTo(Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)) < 0)
                                     ? Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)
-                                    : (Convert.ToDecimal(dIBOR.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness));
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "RS" && x.Flange == Convert.ToInt32(dIBRFlange));
+                                    : (Convert.ToDecimal(dIBOR?.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness));
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "RS" && x.Flange == Convert.ToInt32(dIBRFlange));
                 }
 
                 else if(dIBViewDetailsPartListVM.BreakAccessory == "BM")
@@ -170,8 +170,8 @@ namespace DriveQuote.Services
                     string dIBR = dIBViewDetailsPartListVM.DIBES + dIBViewDetailsPartListVM.DIBESNo;
 
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
-                    var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                    var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
                 }
 
                 else
@@ -180,9 +180,9 @@ namespace DriveQuote.Services
 
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                    var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
+                    var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
 
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
 
                 }
 
@@ -202,24 +202,24 @@ namespace DriveQuote.Services
                 {
                     if (dIBViewDetailsPartListVM.BreakAccessory == "SR" && dIBViewDetailsPartListVM.BreakSRVoltage == "EU Voltage (550V AC)")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage550 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage550 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
 
                     }
                     if (dIBViewDetailsPartListVM.BreakAccessory == "SR" && dIBViewDetailsPartListVM.BreakSRVoltage == "US Voltage (575V AC)")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage575 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage575 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
 
                     }
                     if (dIBViewDetailsPartListVM.BreakAccessory == "BM")
                     {
                         var dIBMotorData = (await _dIBMotorDataRepository.GetByConditionAsync(x => x.DIBES == dIBViewDetailsPartListVM.DIBES && x.DIBESNo == dIBViewDetailsPartListVM.DIBESNo)).FirstOrDefault();
 
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Voltage550 == Convert.ToInt16(dIBMotorData.BrakeVoltage));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Voltage550 == Convert.ToInt16(dIBMotorData?.BrakeVoltage));
 
                     }
                     if (dIBViewDetailsPartListVM.BreakAccessory == "BR")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier && x.Type == "BR");
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier && x.Type == "BR");
                     }
                 }
             }
@@ -229,9 +229,9 @@ namespace DriveQuote.Services
 
                 var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
+                var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
 
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
 
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TF))
                 {
@@ -250,25 +250,25 @@ namespace DriveQuote.Services
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.HrPosition))
             {
-                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "RD" && x.HRPosition == Convert.ToInt16(dIBViewDetailsPartListVM.HrPosition));
+                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "RD" && x.HRPosition == Convert.ToInt16(dIBViewDetailsPartListVM.HrPosition));
             }
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TbCableEntry))
             {
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
 
-                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "FC" && x.HRPosition.ToString() == dIBViewDetailsPartListVM.HrPosition);
+                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "FC" && x.HRPosition.ToString() == dIBViewDetailsPartListVM.HrPosition);
 
 
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "TB" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.CableEntry == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[1]);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "TB" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.CableEntry == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[1]);
             }
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.Break_rectifier))
             {
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier && x.Type == "BR");
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier && x.Type == "BR");
             }
 
-            return lauffMasterData.FirstOrDefault().Id.ToString();
+            return lauffMasterData.FirstOrDefault()?.Id.ToString();
         }
 
         public async Task<List<DIBLauffMasterVM>> GetPartList(DIBViewDetailsPartListVM dIBViewDetailsPartListVM)
@@ -290,10 +290,10 @@ namespace DriveQuote.Services
                     string dIBR = dIBViewDetailsPartListVM.DIBES + dIBViewDetailsPartListVM.DIBESNo;
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                    var dIBRFlange = ((Convert.ToDecimal(dIBOR.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness)).CompareTo(Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)) < 0)
+                    var dIBRFlange = ((Convert.ToDecimal(dIBOR?.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness)).CompareTo(Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)) < 0)
                                     ? Convert.ToDecimal(dIBViewDetailsPartListVM.LIAFlange)
-                                    : (Convert.ToDecimal(dIBOR.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness));
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "RS" && x.Flange == Convert.ToInt32(dIBRFlange));
+                                    : (Convert.ToDecimal(dIBOR?.MotorFlange) + Convert.ToDecimal(dIBViewDetailsPartListVM.BreakFlangeThickness));
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "RS" && x.Flange == Convert.ToInt32(dIBRFlange));
                 }
 
                 else if(dIBViewDetailsPartListVM.BreakAccessory == "BM")
@@ -301,8 +301,8 @@ namespace DriveQuote.Services
                     string dIBR = dIBViewDetailsPartListVM.DIBES + dIBViewDetailsPartListVM.DIBESNo;
 
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
-                    var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                    var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
                 }
 
                 else
@@ -311,47 +311,47 @@ namespace DriveQuote.Services
 
                     var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                    var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
+                    var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
 
-                    lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                    lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
 
                 }
 
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TF))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.TF == dIBViewDetailsPartListVM.TF);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.TF == dIBViewDetailsPartListVM.TF);
                 }
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.IP))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.IP == dIBViewDetailsPartListVM.IP);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.IP == dIBViewDetailsPartListVM.IP);
                 }
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TW))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.TW == dIBViewDetailsPartListVM.TW);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.TW == dIBViewDetailsPartListVM.TW);
                 }
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.BreakVDC))
                 {
                     if (dIBViewDetailsPartListVM.BreakAccessory == "SR" && dIBViewDetailsPartListVM.BreakSRVoltage == "EU Voltage (550V AC)")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage550 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage550 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
 
                     }
                     if (dIBViewDetailsPartListVM.BreakAccessory == "SR" && dIBViewDetailsPartListVM.BreakSRVoltage == "US Voltage (575V AC)")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage575 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == dIBViewDetailsPartListVM.HRHF && x.Voltage575 == Convert.ToInt16(dIBViewDetailsPartListVM.BreakVDC));
 
                     }
                     if (dIBViewDetailsPartListVM.BreakAccessory == "BM")
                     {
                         var dIBMotorData = (await _dIBMotorDataRepository.GetByConditionAsync(x => x.DIBES == dIBViewDetailsPartListVM.DIBES && x.DIBESNo == dIBViewDetailsPartListVM.DIBESNo)).FirstOrDefault();
 
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BV" && x.Voltage550 == Convert.ToInt16(dIBMotorData.BrakeVoltage));
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BV" && x.Voltage550 == Convert.ToInt16(dIBMotorData?.BrakeVoltage));
 
                     }
 
                     if (dIBViewDetailsPartListVM.BreakAccessory == "BR")
                     {
-                        lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BR" && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier);
+                        lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BR" && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier);
                     }
                 }
             }
@@ -361,41 +361,41 @@ namespace DriveQuote.Services
 
                 var dIBOR = (await _dIBORRepository.GetByConditionAsync(x => x.DIBES + x.DIBESNo == dIBR)).FirstOrDefault();
 
-                var dIBRFlange = Convert.ToDecimal(dIBOR.MotorFlange);
+                var dIBRFlange = Convert.ToDecimal(dIBOR?.MotorFlange);
 
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.Flange == Convert.ToInt32(dIBRFlange));
 
 
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TF))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.TF == dIBViewDetailsPartListVM.TF);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.TF == dIBViewDetailsPartListVM.TF);
                 }
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.IP))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.IP == dIBViewDetailsPartListVM.IP);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.IP == dIBViewDetailsPartListVM.IP);
                 }
                 if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TW))
                 {
-                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "BM" && x.TW == dIBViewDetailsPartListVM.TW);
+                    lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BM" && x.TW == dIBViewDetailsPartListVM.TW);
                 }
             }
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.HrPosition))
             {
-                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "RD" && x.HRPosition == Convert.ToInt16(dIBViewDetailsPartListVM.HrPosition));
+                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "RD" && x.HRPosition == Convert.ToInt16(dIBViewDetailsPartListVM.HrPosition));
             }
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.TbCableEntry))
             {
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
-                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == x.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.HRPosition.ToString() == dIBViewDetailsPartListVM.HrPosition);
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "TB" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.CableEntry == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[1]);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
+                lauffMasterData = lauffMasterData.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.HRPosition.ToString() == dIBViewDetailsPartListVM.HrPosition);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "FC" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0]);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "TB" && x.TerminalBox == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[0] && x.CableEntry == dIBViewDetailsPartListVM.TbCableEntry.Split('/')[1]);
             }
 
             if (!string.IsNullOrEmpty(dIBViewDetailsPartListVM.Break_rectifier))
             {
-                lauffMasterData = data.Where(x => x.FrameSize == x.FrameSize && x.Type == "BR" && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier);
+                lauffMasterData = data.Where(x => x.FrameSize == dIBViewDetailsPartListVM.FrameSize && x.Type == "BR" && x.Rectifier136 == dIBViewDetailsPartListVM.Break_rectifier);
             }
 
             return (lauffMasterData.GroupBy(x => new { x.LauffNo, x.PartNO })
@@ -423,7 +423,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id,int userid)
         {
             var query = _dIBLauffMasterRepository.GetById(id);
-            if (query.EditingBy == userid)
+            if (query?.EditingBy == userid)
             {
                 query.EditingBy = null;
                 await _dIBLauffMasterRepository.EditAsync(query);
@@ -500,7 +500,7 @@ namespace DriveQuote.Services
             {
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalItems = data.Count,
+                TotalItems = count,
                 Items = data.OrderBy(x => x.Id).ToList()
             };
         }
@@ -508,10 +508,11 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewDIBLauffMasterVM>> GetByFilterPagination(int pageNumber, int pageSize, ViewDIBLauffMasterByFilterVM dIBLauffMasterByFilterVM)
         {
             var data = await GetAllData();
+            var rows = await _dIBLauffMasterRepository.GetAllDataAsync();
 
             if(dIBLauffMasterByFilterVM.FrameSize != null)
             {
-                data = data.FindAll(x => x.FramSize == dIBLauffMasterByFilterVM.FrameSize);
+                data = data.FindAll(x => rows.Any(r => r.PartNO == x.PartNo && r.FrameSize == dIBLauffMasterByFilterVM.FrameSize));
             }
             if (dIBLauffMasterByFilterVM.PartNo != null)
             {
@@ -519,11 +520,11 @@ namespace DriveQuote.Services
             }
             if (dIBLauffMasterByFilterVM.Type != null)
             {
-                data = data.FindAll(x => x.Type == dIBLauffMasterByFilterVM.Type);
+                data = data.FindAll(x => rows.Any(r => r.PartNO == x.PartNo && r.Type == dIBLauffMasterByFilterVM.Type));
             }
             if (dIBLauffMasterByFilterVM.Flange != null)
             {
-                data = data.FindAll(x => x.Flange == dIBLauffMasterByFilterVM.Flange);
+                data = data.FindAll(x => rows.Any(r => r.PartNO == x.PartNo && r.Flange == dIBLauffMasterByFilterVM.Flange));
             }
 
             IEnumerable<ViewDIBLauffMasterVM> query = data.OrderBy(x => x.Id);

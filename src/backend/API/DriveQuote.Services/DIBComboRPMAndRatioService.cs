@@ -148,13 +148,14 @@ namespace DriveQuote.Services
                 }
             }
             var data = _mapper.Map<DIBComboRPMAndRatioByIdVM>(result);
-            data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            if (data != null)
+                data.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             return data;
         }
         public async Task CancelEditingById(int id, int userId)
         {
             var result = _dIBComboRPMAndRatioRepository.GetById(id);
-            if (result.EditingBy == userId)
+            if (result?.EditingBy == userId)
             {
                 result.EditingBy = null;
                 await _dIBComboRPMAndRatioRepository.EditAsync(result);
