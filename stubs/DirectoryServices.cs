@@ -2,7 +2,8 @@
 // Domain.GetComputerDomain, DirectoryEntry, DirectorySearcher, SearchScope and FindOne as
 // UserService calls them. No directory is asked. A bind succeeds only for an account listed in
 // the environment variable DRIVEQUOTE_DIRECTORY_ACCOUNTS ("user:password;user2:password2";
-// user names compared without regard to case); for every other account FindOne finds nothing.
+// user names compared without regard to case); for every other account FindOne throws
+// DirectoryServicesCOMException, as the directory does when it refuses a bind.
 
 namespace System.DirectoryServices.ActiveDirectory
 {
@@ -40,6 +41,14 @@ namespace System.DirectoryServices
         public string Password { get; set; }
     }
 
+    /// <summary>The error of a directory operation, such as a refused bind.</summary>
+    public class DirectoryServicesCOMException : System.Runtime.InteropServices.COMException
+    {
+        public DirectoryServicesCOMException(string message) : base(message)
+        {
+        }
+    }
+
     public class SearchResult
     {
         internal SearchResult(string path) => Path = path;
@@ -57,7 +66,7 @@ namespace System.DirectoryServices
         public DirectoryEntry SearchRoot { get; set; }
         public SearchScope SearchScope { get; set; } = SearchScope.Subtree;
 
-        /// <summary>Binds with the entry's account: a result when the account is listed with that password, else null.</summary>
+        /// <summary>Binds with the entry's account: a result when the account is listed with that password, else the bind is refused.</summary>
         public SearchResult? FindOne()
         {
             var accounts = Environment.GetEnvironmentVariable(AccountsVariable) ?? "";
@@ -71,7 +80,7 @@ namespace System.DirectoryServices
                     return new SearchResult(SearchRoot.Path);
                 }
             }
-            return null;
+            throw new DirectoryServicesCOMException("The user name or password is incorrect.");
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Contract.Common
         Task<byte[]> CreateZipFiles(ZipAttachmentVM zipAttachments, string zipPath, string FilePath, string VirtualPath);
         Task<AttachmentToFlowVM> addFlowConversionFile(StringBuilder sb, string FolderPath, string FolderName, string moduleName, string DocNo, int? userId, int headerId, string fileName = null);
         Task<AttachmentToFlowVM> addFlowConversionFilePdf(byte[] filebytes, string FolderPath, string FolderName, string moduleName, string DocNo, int? userId, int headerId, string fileName = null);
-        Task<int> GetOutOfOfficeUser(int employeeId);
+        Task<int> GetOutOfOfficeUser(int employeeId, HashSet<int>? visited = null);
         int GetOutOfOfficeUserWithType(int? employeeId, int type);
         Task<int> GetDesignationofUser(int employeeId);
         Task<DateTime> AddDaysToDate(DateTime date, int days);

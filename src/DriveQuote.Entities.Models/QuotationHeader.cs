@@ -40,6 +40,33 @@ namespace DriveQuote.Entities.Models
         public ICollection<QuotationAttachment> QuotationAttachments { get; set; }
         public ICollection<QuotationXMLTechData> QuotationXMLTechDatas { get; set; }
         public ICollection<QuotationApprovalHistory> approvalHistory { get; set; }
-        public QuotationApprovedDiscountLog? ApprovedDiscountLog { get; set; }
+
+        private QuotationApprovedDiscountLog? _approvedDiscountLog;
+
+        /// <summary>
+        /// The latest approved-discount log: the one an approval sets, else the newest of ApprovedDiscountLogs. A log set
+        /// goes into ApprovedDiscountLogs in place of the one set before it and of the stored log of its key; the
+        /// quotation's other logs stay.
+        /// </summary>
+        [NotMapped]
+        public QuotationApprovedDiscountLog? ApprovedDiscountLog
+        {
+            get => _approvedDiscountLog ?? ApprovedDiscountLogs.MaxBy(x => x.CreatedDate);
+            set
+            {
+                foreach (var replaced in ApprovedDiscountLogs.Where(x => x == _approvedDiscountLog || (value != null && value.Id != 0 && x.Id == value.Id)).ToList())
+                {
+                    ApprovedDiscountLogs.Remove(replaced);
+                }
+                _approvedDiscountLog = value;
+                if (value != null)
+                {
+                    ApprovedDiscountLogs.Add(value);
+                }
+            }
+        }
+
+        /// <summary>The approved-discount logs of the quotation, one for each type approved.</summary>
+        public ICollection<QuotationApprovedDiscountLog> ApprovedDiscountLogs { get; set; } = new List<QuotationApprovedDiscountLog>();
     }
 }

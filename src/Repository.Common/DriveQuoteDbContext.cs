@@ -46,10 +46,8 @@ namespace Repository.Common
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
 
-            // A quotation's latest approved discounts are logged through it (the log takes its key);
-            // its earlier logs (one for each type approved) stay in the table.
-            modelBuilder.Entity<QuotationHeader>().HasOne(x => x.ApprovedDiscountLog).WithOne().HasForeignKey<QuotationApprovedDiscountLog>(x => x.QuotationHeaderId);
-            modelBuilder.Entity<QuotationApprovedDiscountLog>().HasIndex(x => x.QuotationHeaderId).IsUnique(false);
+            // A quotation keeps a log of its approved discounts for each type approved (the log takes its key).
+            modelBuilder.Entity<QuotationHeader>().HasMany(x => x.ApprovedDiscountLogs).WithOne().HasForeignKey(x => x.QuotationHeaderId);
         }
     }
 }

@@ -1,11 +1,13 @@
 using Entities.ViewModel;
+using System.Text.RegularExpressions;
 
 namespace Services.Common
 {
     public static class Search
     {
         /// <summary>
-        /// The Dynamic LINQ where-string of the filters: each column must equal its value.
+        /// The Dynamic LINQ where-string of the filters: each column must equal its value (a null value: be null).
+        /// A key that is not a plain column name is refused.
         /// </summary>
         public static string WhereString(PaginationBy search)
         {
@@ -13,7 +15,12 @@ namespace Services.Common
             {
                 return "true";
             }
-            return string.Join(" && ", search.Filters.Select(f => $"{f.Key} == \"{f.Value.Replace("\\", "\\\\").Replace("\"", "\\\"")}\""));
+            var key = search.Filters.Keys.FirstOrDefault(k => !Regex.IsMatch(k, "^[A-Za-z_][A-Za-z0-9_]*$"));
+            if (key != null)
+            {
+                throw new ArgumentException($"The filter '{key}' is not a column name.");
+            }
+            return string.Join(" && ", search.Filters.Select(f => f.Value == null ? $"{f.Key} == null" : $"{f.Key} == \"{f.Value.Replace("\\", "\\\\").Replace("\"", "\\\"")}\""));
         }
     }
 }

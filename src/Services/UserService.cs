@@ -30,7 +30,15 @@ namespace Services
                 var domainNetBios = Domain.GetComputerDomain().Name;
                 var searcher = new DirectorySearcher(new DirectoryEntry("LDAP://" + domainNetBios, username, password));
                 searcher.SearchScope = SearchScope.OneLevel;
-                var result = searcher.FindOne();
+                SearchResult result;
+                try
+                {
+                    result = searcher.FindOne();
+                }
+                catch (DirectoryServicesCOMException)
+                {
+                    return null;
+                }
 
                 if (result != null)
                 {

@@ -105,13 +105,19 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
-        public async Task OutOfOfficeChainOfTwoLeadsToTheEmployeeWhoIsIn()
+        public async Task OutOfOfficeChainOfTwoLeadsToTheEmployeeWhoIsInAndEndsWhereItTurnsBack()
         {
             var inOffice = await AddEmployee(1);
             var deputy = await AddEmployee(1, inOffice);
             var away = await AddEmployee(1, deputy);
 
             Assert.Equal(inOffice, await NewService().GetOutOfOfficeUser(away));
+
+            var employees = _fixture.NewUnitOfWork().GetRepository<MasterEmployee>();
+            var first = employees.GetById(inOffice)!;
+            (first.IsCOPSOutOfOffice, first.OutOfOfficeUserId) = (true, deputy);
+            await employees.SaveAsync();
+            Assert.Equal(deputy, await NewService().GetOutOfOfficeUser(inOffice));
         }
 
         [Fact]

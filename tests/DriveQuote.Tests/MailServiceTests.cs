@@ -1,6 +1,8 @@
 using System.Buffers;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using DriveQuote.Entities.ViewModel;
 using Entities.Models;
 using Microsoft.AspNetCore.Http;
@@ -22,11 +24,11 @@ namespace DriveQuote.Tests
         /// <summary>Keeps each message the SMTP listener receives.</summary>
         private class Inbox : MessageStore
         {
-            public List<MimeMessage> Messages { get; } = new();
+            public List<(MimeMessage Message, bool Encrypted)> Messages { get; } = new();
 
             public override Task<SmtpResponse> SaveAsync(ISessionContext context, IMessageTransaction transaction, ReadOnlySequence<byte> buffer, CancellationToken cancellationToken)
             {
-                Messages.Add(MimeMessage.Load(new MemoryStream(buffer.ToArray())));
+                Messages.Add((MimeMessage.Load(new MemoryStream(buffer.ToArray())), context.Pipe.IsSecure));
                 return Task.FromResult(SmtpResponse.Ok);
             }
         }
@@ -51,21 +53,36 @@ namespace DriveQuote.Tests
             return _fixture.NewUnitOfWork().GetRepository<EmailLogDetails>().Find(x => x.Subject == subject);
         }
 
+        /// <summary>A certificate for 127.0.0.1, made for the listener; the client trusts this one alone.</summary>
+        private static X509Certificate2 TrustedCertificate()
+        {
+            var request = new CertificateRequest("CN=127.0.0.1", RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            request.CertificateExtensions.Add(names.Build());
+            var certificate = X509CertificateLoader.LoadPkcs12(request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)).Export(X509ContentType.Pfx), null);
+#pragma warning disable SYSLIB0014
+            ServicePointManager.ServerCertificateValidationCallback = (_, received, _, _) => received?.GetCertHashString() == certificate.GetCertHashString();
+#pragma warning restore SYSLIB0014
+            return certificate;
+        }
+
         [Fact]
-        public async Task SendsTheMailWithTheAttachmentsWithinTheSizeAndLogsIt()
+        public async Task SendsTheMailEncryptedWithTheAttachmentsWithinTheSizeAndLogsIt()
         {
             var port = FreePort();
             var inbox = new Inbox();
             var provider = new SmtpServer.ComponentModel.ServiceProvider();
             provider.Add(inbox);
             using var stop = new CancellationTokenSource();
-            var server = new SmtpServer.SmtpServer(new SmtpServerOptionsBuilder().ServerName("localhost").Endpoint(e => e.Endpoint(new IPEndPoint(IPAddress.Loopback, port))).Build(), provider);
+            var server = new SmtpServer.SmtpServer(new SmtpServerOptionsBuilder().ServerName("localhost").Endpoint(e => e.Endpoint(new IPEndPoint(IPAddress.Loopback, port)).Certificate(TrustedCertificate())).Build(), provider);
             var running = server.StartAsync(stop.Token);
 
             var log = await Send(new MailRequest { ToEmail = "buyer@plant.example", Body = "<p>Offer</p>", Attachments = new() { File("small.pdf", 10), File("large.pdf", 11) } }, Settings(port, "@plant.example"));
 
             stop.Cancel();
-            var mail = Assert.Single(inbox.Messages);
+            var (mail, encrypted) = Assert.Single(inbox.Messages);
+            Assert.True(encrypted);
             Assert.Equal("buyer@plant.example", mail.To.Mailboxes.Single().Address);
             Assert.Equal(log.Subject, mail.Subject);
             Assert.Equal("small.pdf", ((MimePart)Assert.Single(mail.Attachments)).FileName);

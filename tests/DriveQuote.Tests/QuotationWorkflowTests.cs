@@ -52,7 +52,7 @@ namespace DriveQuote.Tests
         }
 
         private QuotationHeader Quote(int id) => _fixture.NewContext().Set<QuotationHeader>().Include(x => x.QuotationDetails).Include(x => x.approvalHistory)
-            .Include(x => x.ApprovedDiscountLog).ThenInclude(x => x.ApprovedDiscountLogDetails).Single(x => x.Id == id);
+            .Include(x => x.ApprovedDiscountLogs).ThenInclude(x => x.ApprovedDiscountLogDetails).Single(x => x.Id == id);
 
         private Task<ApprovalResponseVM> Act(QuotationHeader quote, MasterEmployee by, ApprovalEvent approvalEvent, string type = "PP") =>
             NewService().ChangeStatusInQuotationApprovalProcess(new QuotationApprovalHistoryVM { QuotationHeaderId = quote.Id, SeedingQuotationTypeValue = type, SeedingApprovalEventValue = approvalEvent.ToString(), Remarks = "seen" }, by.UserId);
@@ -143,7 +143,7 @@ namespace DriveQuote.Tests
             await Act(quote, lead, ApprovalEvent.Approve);
             await Act(quote, lead, ApprovalEvent.Approve, "SD");
 
-            var logs = _fixture.NewContext().Set<QuotationApprovedDiscountLog>().Include(x => x.ApprovedDiscountLogDetails).Where(x => x.QuotationHeaderId == quote.Id).ToList();
+            var logs = Quote(quote.Id).ApprovedDiscountLogs;
             Assert.Equal(new[] { "PP", "SD" }, logs.Select(x => x.SeedingQuotationTypeValue).OrderBy(x => x));
             Assert.All(logs, x => Assert.Equal(2, x.ApprovedDiscountLogDetails.Count));
         }

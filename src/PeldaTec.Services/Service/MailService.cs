@@ -121,11 +121,11 @@ namespace PeldaTec.Services
                     }
 
                     SmtpClient smtp = new SmtpClient();
-                    smtp.EnableSsl = false;
+                    smtp.EnableSsl = true;
                     smtp.Host = _mailSettings.Server;
                     smtp.Port = _mailSettings.Port;
                     smtp.Credentials = new System.Net.NetworkCredential(_mailSettings.UserName, _mailSettings.Password);
-                    smtp.EnableSsl = false;
+                    smtp.EnableSsl = true;
                     smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
                     smtp.Send(email);
                 }

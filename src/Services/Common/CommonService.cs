@@ -180,7 +180,11 @@ namespace Services.Common
             return _mapper.Map<AttachmentToFlowVM>(flowAttachment);
         }
 
-        public async Task<int> GetOutOfOfficeUser(int employeeId)
+        /// <summary>
+        /// The employee who takes the work: the stand-ins followed while each is out of office, ending before the
+        /// chain turns back to one it has passed (visited: those passed, left out by callers).
+        /// </summary>
+        public async Task<int> GetOutOfOfficeUser(int employeeId, HashSet<int>? visited = null)
         {
             
             var list = _employeeRepository.GetById(employeeId);
@@ -188,9 +192,10 @@ namespace Services.Common
             {
                 if (list.OutOfOfficeUserId != null)
                 {
-                    if (employeeId != list.OutOfOfficeUserId.Value)
+                    visited ??= new HashSet<int>();
+                    if (visited.Add(employeeId) && !visited.Contains(list.OutOfOfficeUserId.Value))
                     {
-                        return await GetOutOfOfficeUser(list.OutOfOfficeUserId.Value);
+                        return await GetOutOfOfficeUser(list.OutOfOfficeUserId.Value, visited);
                     }
                 }
 
