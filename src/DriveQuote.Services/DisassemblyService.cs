@@ -53,7 +53,7 @@ namespace DriveQuote.Services
                 {
                     disassembly.IsSelfApproved = true;
                 }
-                disassembly.WaitingEmployeeId = disassembly.IsSelfApproved ? await _commonService.GetOutOfOfficeUser(Employee.DisassemblyApprovalUserId.Value) : Employee.Id;
+                disassembly.WaitingEmployeeId = disassembly.IsSelfApproved && Employee.DisassemblyApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(Employee.DisassemblyApprovalUserId.Value) : Employee.Id;
                 disassembly.ApproverHistory = new List<DisassemblyApprovalHistory>();
                 DisassemblyApprovalHistory data = new DisassemblyApprovalHistory
                 {
@@ -102,7 +102,7 @@ namespace DriveQuote.Services
                 disassembly.IsSelfApproved = result.IsSelfApproved;
                 disassembly.SeedingApprovalStatusValue = result.SeedingApprovalStatusValue;
             }
-            disassembly.WaitingEmployeeId = result.IsSelfApproved ? await _commonService.GetOutOfOfficeUser(_employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault().DisassemblyApprovalUserId.Value) : Employee.Id;
+            disassembly.WaitingEmployeeId = result?.IsSelfApproved == true && Employee.DisassemblyApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(Employee.DisassemblyApprovalUserId.Value) : Employee.Id;
             await _disassemblyRepository.EditAsync(disassembly);
             await _disassemblyRepository.SaveAsync();
             if (editDisassemblyVM.DisassemblyAttachmentList != null)
@@ -289,15 +289,18 @@ namespace DriveQuote.Services
         })
         .FirstOrDefault();
 
-            result.Inbox = GetInboxFlag(userId, result.ApproverHistory);
-            result.Outbox = GetOutboxFlag(userId, result.ApproverHistory);
+            if (result != null)
+            {
+                result.Inbox = GetInboxFlag(userId, result.ApproverHistory);
+                result.Outbox = GetOutboxFlag(userId, result.ApproverHistory);
+            }
 
             return result;
         }
         public async Task CancelEditingById(int id, int userid)
         {
             DisassemblyHeader disassemblyHeader = _disassemblyRepository.GetById(id);
-            if (disassemblyHeader.EditingBy == userid)
+            if (disassemblyHeader?.EditingBy == userid)
             {
                 disassemblyHeader.EditingBy = null;
                 await _disassemblyRepository.EditAsync(disassemblyHeader);
@@ -593,7 +596,7 @@ namespace DriveQuote.Services
                 {
                     orders = orders.Where(w => w.DocumentNo.ToLower().Contains(disassemblyByFilterVM.Search.ToLower())
                   || w.SeedingDisassemblyCategoryValue.ToString().ToLower().Contains(disassemblyByFilterVM.Search.ToLower())
-                  || w.OrderToCompanyName.ToLower().Contains(disassemblyByFilterVM.Search.ToLower())
+                  || w.OrderToCompanyName?.ToLower().Contains(disassemblyByFilterVM.Search.ToLower()) == true
                   || w.DocumentCreatorId.ToString().ToLower().Contains(disassemblyByFilterVM.Search.ToLower())
                   || w.SeedingApprovalStatusValue.ToLower().Contains(disassemblyByFilterVM.Search.ToLower())).ToList();
                 }

@@ -75,7 +75,7 @@ namespace PeldaTec.Services
             int? from_id = null;
 
 
-            from_id = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.IsActive).FirstOrDefault().MasterEmployeeId;
+            from_id = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.IsActive).FirstOrDefault()?.MasterEmployeeId;
 
             var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == createComplaintVM.MasterPlantId && x.MasterComplaintTypeId == createComplaintVM.MasterComplaintTypeId && x.IsActive).FirstOrDefault();
             if (maComAdmin != null)
@@ -141,7 +141,7 @@ namespace PeldaTec.Services
                     {
 
                         var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == editComplaintVM.MasterPlantId && x.MasterComplaintTypeId == editComplaintVM.MasterComplaintTypeId && x.IsActive).FirstOrDefault();
-                        ma_id = maComAdmin.MasterEmployeeId;
+                        ma_id = maComAdmin?.MasterEmployeeId;
 
                     }
 
@@ -235,7 +235,7 @@ namespace PeldaTec.Services
                 {
 
                     var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == editComplaintVM.MasterPlantId && x.MasterComplaintTypeId == editComplaintVM.MasterComplaintTypeId && x.IsActive).FirstOrDefault();
-                    ma_id = maComAdmin.MasterEmployeeId;
+                    ma_id = maComAdmin?.MasterEmployeeId;
 
                 }
 
@@ -353,7 +353,7 @@ namespace PeldaTec.Services
 
                     if (item.FromEmployeeId == e.Id)
                     { 
-                    outBoxResults.Add(item);
+                    outBoxResults.Add(_mapper.Map<ComplaintVM, ComplaintVM>(item));
                     }
                 }
 
@@ -406,7 +406,7 @@ namespace PeldaTec.Services
             var results = new ComplaintByIdVM();
             results.Complaint = data;
 
-            if (results.Complaint.MasterComplaintTypeId > 0) { 
+            if (results.Complaint?.MasterComplaintTypeId > 0) { 
                 results.ComplaintType = _masterComplaintTypeRepository.Query().Where(x => x.Id == results.Complaint.MasterComplaintTypeId).FirstOrDefault().Type;            
             }
 
@@ -415,7 +415,7 @@ namespace PeldaTec.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var data = _complaintRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data?.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _complaintRepository.EditAsync(data);
@@ -569,8 +569,8 @@ namespace PeldaTec.Services
                     dataComplaint.IsSelfApproved = true;
                     ma_id = dataComplaint.MasterComplaintAdministratorId ?? null;
                     var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == dataComplaint.MasterPlantId && x.MasterComplaintTypeId == dataComplaint.MasterComplaintTypeId).FirstOrDefault();
-                    ma_id = maComAdmin.MasterEmployeeId;
-                    dataComplaint.WaitingEmployeeId = ma_id;
+                    ma_id = maComAdmin?.MasterEmployeeId ?? ma_id;
+                    dataComplaint.WaitingEmployeeId = ma_id ?? dataComplaint.WaitingEmployeeId;
                     dataComplaint.MasterComplaintAdministratorId = ma_id;
                     
                     results.SeedingApprovalEventValue = SeedingApprovalEventValue.Trim().ToLower();
@@ -591,6 +591,8 @@ namespace PeldaTec.Services
                 await _complaintRepository.SaveAsync();
 
             }
+            if (dataComplaint == null)
+                return results;
             results.IsEventCompleted = true;
             results.IsEmail = dataComplaint.IsEmail;
             results.DocumentNumber = dataComplaint.DocumentNo;

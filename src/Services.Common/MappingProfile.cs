@@ -329,6 +329,7 @@ namespace Services.Common
             CreateMap<EditComplaintVM, Complaint>();
             CreateMap<ComplaintAttachmentVM, ComplaintAttachment>();
             CreateMap<Complaint, ComplaintVM>();
+            CreateMap<ComplaintVM, ComplaintVM>();
             CreateMap<ComplaintHistory, HistoryVM>();
             CreateMap<CreateDisassemblyHeaderVM, DisassemblyHeader>();
             CreateMap<EditDisassemblyHeaderVM, DisassemblyHeader>();

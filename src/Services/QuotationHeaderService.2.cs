@@ -96,10 +96,11 @@ namespace DriveQuote.Services
 
                     var obj = quotationRequestEntity;
                     //out of office user grt waiting employee id if any
-                    var waitingEmp = await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value);
+                    var waitingEmp = check.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value) : check.Id;
                     obj.WaitingEmployeePP = waitingEmp;
                     obj = null;
-                    quotationRequestEntity.SeedingApprovalStatusPP = seedingApprovalStatusValue;
+                    quotationRequestEntity.SeedingApprovalStatusPP = ApprovalStatus.Pending.ToString();
+                    seedingApprovalStatusValue = ApprovalStatus.Pending.ToString();
                 }
                 else
                 {
@@ -136,7 +137,7 @@ namespace DriveQuote.Services
 
                     var obj = quotationRequestEntity;
                     //out of office user grt waiting employee id if any 
-                    var waitingEmp = await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value);
+                    var waitingEmp = check.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value) : check.Id;
                     obj.WaitingEmployeeSD = waitingEmp;
                     obj = null;
                     quotationRequestEntity.SeedingApprovalStatusSD = ApprovalStatus.Pending.ToString();

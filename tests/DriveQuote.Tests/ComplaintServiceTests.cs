@@ -132,6 +132,21 @@ namespace DriveQuote.Tests
             Assert.DoesNotContain(await NewService().GetAllData(admin.UserId), x => x.Id == complaint.Id);
             Assert.Contains((await NewService().GetAllDataByPagination(1, 50, reviewer.UserId, true)).Items, x => x.Id == complaint.Id);
             Assert.DoesNotContain((await NewService().GetAllDataByPagination(1, 50, reviewer.UserId, false)).Items, x => x.Id == complaint.Id);
+            Assert.Contains((await NewService().GetAllDataByPagination(1, 50, maker.UserId, true)).Items, x => x.Id == complaint.Id);
+        }
+
+        [Fact]
+        public async Task WithoutAnAdministratorForItsPlantAndTypeItStaysWithItsSenderOrReceiver()
+        {
+            var (maker, reviewer) = (await Employee(), await Employee());
+            var complaint = await NewService().Create(NewComplaint(selfApproved: true), maker.UserId, new());
+            await NewService().Modify(Edit(complaint.Id, "Submitted", toUserId: reviewer.Id), maker.UserId, new());
+            Assert.Equal(reviewer.Id, Stored(complaint.Id).WaitingEmployeeId);
+            await NewService().Modify_V1(Edit(complaint.Id, "Created", selfApproved: true), maker.UserId, new());
+            Assert.Equal(maker.Id, Stored(complaint.Id).WaitingEmployeeId);
+
+            var approved = await NewService().ChangeApprovalStatus(complaint.Id, maker.UserId, "Approve", null);
+            Assert.Equal((true, (int?)maker.Id), (approved.IsEventCompleted, Stored(complaint.Id).WaitingEmployeeId));
         }
 
         [Fact]

@@ -188,6 +188,8 @@ namespace DriveQuote.Tests
             Assert.Equal((engineer.Id, "Opened"), (stored.WaitingUserId, stored.SeedingCopsStatusValue));
             Assert.Equal(new[] { (creator.Id, creator.Id), (manager.Id, engineer.Id), (engineer.Id, engineer.Id) },
                 stored.History.OrderBy(x => x.Id).Select(x => (x.FromEmployeeId, x.ToEmployeeId)));
+            Assert.Equal(created.Id, Assert.Single((await NewService().GetAllDataByPagination(1, 50, engineer.Id, true)).Items).Id);
+            Assert.Equal(created.Id, Assert.Single((await NewService().GetAllDataByPagination(1, 50, manager.Id, false)).Items).Id);
         }
 
         [Fact]
@@ -220,6 +222,7 @@ namespace DriveQuote.Tests
             Assert.Equal((false, true), (Stored(created.Id).IsFlowAssigned, Stored(created.Id).OrderNumberList.Single(x => x.OrderNumber == "A").IsFlowAssigned == true));
             await NewService().ConvertToFlow(created.Id, new() { "B" });
             Assert.Equal((true, "Pending"), (Stored(created.Id).IsFlowAssigned, Stored(created.Id).SeedingCopsStatusValue));
+            Assert.Equal((creator.Id, creator.Id, "Pending"), Stored(created.Id).History.OrderBy(x => x.Id).Select(x => (x.FromEmployeeId, x.ToEmployeeId, x.SeedingCopsStatusValue)).Last());
 
             var module = await Add(new Modules { Name = "Drive Flow " + Guid.NewGuid() });
             await NewService().ConvertToCopsHistory(created.DocumentNo, " " + module.Name.ToUpper(), 42);

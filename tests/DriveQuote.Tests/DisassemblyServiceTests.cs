@@ -89,6 +89,19 @@ namespace DriveQuote.Tests
         }
 
         [Fact]
+        public async Task WithoutAnApproverOrOrderCompanyItWaitsOnItsMakerAndIsFoundBySearch()
+        {
+            var maker = await Employee(Next());
+            await Configure(maker.MasterDesignationId, 1000);
+            var vm = new CreateDisassemblyHeaderVM { SeedingDisassemblyCategoryValue = _category, TotalCost = 50 };
+
+            var id = (await NewService().Create(vm, maker.UserId, new(), "N-" + Next())).Id;
+
+            Assert.Equal((maker.Id, true), (Stored(id).WaitingEmployeeId!.Value, Stored(id).IsSelfApproved));
+            Assert.Contains(await NewService().GetByFilter(new ViewDisassemblyByFilterVM { Search = "waiting" }), x => x.Id == id);
+        }
+
+        [Fact]
         public async Task RejectionSendsItBackToItsMakerWhoMayCloseIt()
         {
             var lead = await Employee(Next());

@@ -35,6 +35,8 @@ namespace DriveQuote.Tests
             var requested = Assert.Single(await service.GetPendingApprovalByQuotationTypeData("TENDER", manager.Id));
             Assert.Equal((quote.Id, "Sam", "Acme", false), (requested.Id, requested.CreatedBy, requested.CustomerName, requested.ProposedRatesApproved));
             Assert.Empty(await service.GetPendingApprovalByQuotationTypeData("TENDER", seller.Id));
+            var own = await Add(new QuotationHeader { SeedingQuotationTypeValue = "OWN", CreatedBy = seller.Id, MasterCustomerId = customer.Id, SeedingApprovalStatusPP = "Requested", SeedingApprovalStatusSD = "Approved" });
+            Assert.Equal(own.Id, Assert.Single(await service.GetPendingApprovalByQuotationTypeData("OWN", seller.Id)).Id);
 
             var byId = await service.GetByIdByQuotationTypeData(quote.Id, "TENDER");
             Assert.Equal(("OEM", "Retrofit", 100m), (byId.SeedingCustomerCategoryCode, byId.NatureOfProjectValue, byId.GrandTotalList.Sum(x => x.TotalLineAmount!.Value)));

@@ -102,6 +102,23 @@ namespace DriveQuote.Tests
             Assert.Equal(DateTime.Now.AddDays(30).Date, approved.ExpiryDate!.Value.Date);
             Assert.Equal(12, Assert.Single(approved.QuotationDetails).ApprovedPercentage);
             Assert.Equal("Gear", Assert.Single(approved.ApprovedDiscountLog!.ApprovedDiscountLogDetails).ItemDescription);
+
+            await Configure(("Parts", 1, null, false, false));
+            var mixed = await NewService().CreateQuotationHeader(new CreateQuotationHeaderVM { SeedingQuotationTypeValue = "Mixed", Validity = 30 }, new(), new() { new() { SeedingOrderTypeValue = "Parts" } }, "Q-" + Guid.NewGuid().ToString("N")[..8], creator.UserId);
+            Assert.Equal("Pending", Quote(mixed.Id).SeedingApprovalStatusPP);
+        }
+
+        [Fact]
+        public async Task WithoutAnApproverTheQuotationWaitsOnItsCreator()
+        {
+            await Configure(("Parts", 1, null, false, false));
+            var creator = await Employee(1);
+            var quote = await CreateQuote(creator);
+            Assert.Equal(creator.Id, quote.WaitingEmployeePP);
+
+            var details = new List<QuotationDetailVM> { new() { Id = quote.QuotationDetails.Single().Id, SeedingOrderTypeValue = "PP" } };
+            await NewService().EditAsync(new EditQuotationHeaderVM { Id = quote.Id, QuoteNumber = quote.QuoteNumber, SeedingQuotationTypeValue = "Parts", QuotationDetails = details }, creator.UserId!.Value, details, new());
+            Assert.Equal(((int?)creator.Id, 1), (Quote(quote.Id).WaitingEmployeePP, Quote(quote.Id).QuotationDetails.Count));
         }
 
         [Fact]
@@ -300,7 +317,15 @@ namespace DriveQuote.Tests
 
             var page = await NewService().GetAllDataByPagination(1, 10, creator.UserId);
             var listed = Assert.Single(page.Items);
-            Assert.Equal((mine.QuoteNumber, "Approved", true), (listed.QuoteNumber, listed.ApprovalStatus, listed.IsSelfApproved));
+            Assert.Equal((mine.QuoteNumber, "Approved", true, true), (listed.QuoteNumber, listed.ApprovalStatus, listed.IsSelfApproved, listed.IsApproved));
+            using (var context = _fixture.NewContext())
+            {
+                var stored = context.Set<QuotationHeader>().Find(mine.Id)!;
+                (stored.SeedingApprovalStatusPP, stored.SeedingApprovalStatusSD) = ("Approved", "Rejected");
+                context.SaveChanges();
+            }
+            var rejected = Assert.Single((await NewService().GetAllDataByPagination(1, 10, creator.UserId)).Items);
+            Assert.Equal(("Rejected", true, false), (rejected.ApprovalStatus, rejected.IsRejected, rejected.IsApproved));
 
             var filter = new ViewQuotationByFilterVM { QuoteNumber = mine.QuoteNumber };
             Assert.Equal(mine.Id, Assert.Single(await NewService().GetByFilter(filter)).Id);
@@ -335,7 +360,8 @@ namespace DriveQuote.Tests
             await Add(new MasterSparePartList { PartNumber = part + "'", IsDelete = true });
             var spare = Assert.Single(await NewService().GetSparePartData(new() { new() { PartNumber = part, groupID = 3, quantity = 2 }, new() { PartNumber = part + "'" } }));
             Assert.Equal(("Seal", 4.5m), (spare.ItemDescription, spare.Price!.Value));
-            Assert.Equal(new[] { 3, 0 }, spare.SpareGroupsIDs);
+            Assert.Equal(new[] { 3 }, spare.SpareGroupsIDs);
+            Assert.Equal(new[] { 2 }, spare.QuantityForPartItems);
         }
 
         [Fact]

@@ -352,9 +352,9 @@ namespace DriveQuote.Services
                         Remarks = data.Remarks
                     };
                     data.History.Add(history);
+                    await _copsHeaderRepository.EditAsync(data);
+                    viewCopsHeaderVM.Add(_mapper.Map<COPSHeader, ViewCopsHeaderVM>(data));
                 }
-                await _copsHeaderRepository.EditAsync(data);
-                viewCopsHeaderVM.Add(_mapper.Map<COPSHeader, ViewCopsHeaderVM>(data));
             }
             await _copsHeaderRepository.SaveAsync();
             return viewCopsHeaderVM;
@@ -569,7 +569,7 @@ namespace DriveQuote.Services
         {
 
             var data = _copsHeaderRepository.GetById(id);
-            if (data.EditingBy == userid)
+            if (data?.EditingBy == userid)
             {
                 data.EditingBy = null;
                 await _copsHeaderRepository.EditAsync(data);
@@ -616,16 +616,16 @@ namespace DriveQuote.Services
             result.IsFlowAssigned = true;
             result.SeedingCopsStatusValue = CopsStatus.Pending.ToString();
             result.History = new List<COPSHistory>();
-            FOCApprovalHistory history = new()
+            COPSHistory history = new()
             {
                 FromEmployeeId = result.FlowCreatorId,
                 ToEmployeeId = result.FlowCreatorId,
-                SeedingApprovalEventValue = ApprovalEvent.Submitted.ToString(),
-                SeedingApprovalStatusValue = CopsStatus.Pending.ToString(),
+                SeedingCopsStatusValue = CopsStatus.Pending.ToString(),
                 CreatedBy = _employeeRepository.Find(x => x.Id == result.FlowCreatorId).UserId,
                 CreatedDate = DateTime.Now,
 
             };
+            result.History.Add(history);
             await _copsHeaderRepository.EditAsync(result);
             await _copsHeaderRepository.SaveAsync();
         }
@@ -775,6 +775,10 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewCopsHeaderVM>> GetAllDataByPagination(int pageNumber,
         int pageSize, int? userId, bool? IsInbox)
         {
+            if (userId != null)
+            {
+                return (await GetAllData(userId)).Where(x => IsInbox == null || (IsInbox.Value ? x.IsInbox : x.IsOutbox) == true).ToPaginationResult(pageNumber, pageSize);
+            }
             return await _copsHeaderRepository
                  .Query()
                  .Include(x => x.History)

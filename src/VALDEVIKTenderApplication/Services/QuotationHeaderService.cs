@@ -279,9 +279,9 @@ namespace DriveQuote.Services
                 }
                 if (x.SeedingApprovalStatusPP == ApprovalStatus.Pending.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Pending.ToString())
                     return ApprovalStatus.Pending.ToString();
-                else if (x.SeedingApprovalStatusPP == ApprovalStatus.Rejected.ToString())
+                else if (x.SeedingApprovalStatusPP == ApprovalStatus.Rejected.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Rejected.ToString())
                 {
-                    if (x.SeedingApprovalStatusPP == ApprovalStatus.Rejected.ToString())
+                    if (x.SeedingApprovalStatusPP == ApprovalStatus.Rejected.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Rejected.ToString())
                         return ApprovalStatus.Rejected.ToString();
                 }
                 return ApprovalStatus.Approved.ToString();
@@ -327,7 +327,7 @@ namespace DriveQuote.Services
                 if (ApprovalStatus.Closed.ToString() == SeedingApprovalStatusValue)
                     return true;
             }
-            return false;
+            return getApprovalStatus(new QuotationHeader { SeedingApprovalStatusPP = SeedingAprovalStatusPP, SeedingApprovalStatusSD = SeedingAprovalStatusSD, IsClosed = IsClosed, IsSelfApproved = isselfApproved }) == SeedingApprovalStatusValue;
         }
         public static List<QuotationXMLTechDataVM> getQuotationTechData(List<QuotationXMLTechDataVM> data, int id)
         {
@@ -487,8 +487,8 @@ namespace DriveQuote.Services
 
                 foreach (var itm in sparePartList)
                 {
-                    itm.SpareGroupsIDs = partNumberList.Select(v => new { grpId = v.PartNumber == itm.PartNumber && v.groupID == null ? 0 : v.groupID }).Select(s => s.grpId.GetValueOrDefault()).ToList();
-                    itm.QuantityForPartItems = partNumberList.Select(v => new { Qty = v.PartNumber == itm.PartNumber && v.quantity == null ? 0 : v.quantity }).Select(s => s.Qty.GetValueOrDefault()).ToList();
+                    itm.SpareGroupsIDs = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { grpId = v.PartNumber == itm.PartNumber && v.groupID == null ? 0 : v.groupID }).Select(s => s.grpId.GetValueOrDefault()).ToList();
+                    itm.QuantityForPartItems = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { Qty = v.PartNumber == itm.PartNumber && v.quantity == null ? 0 : v.quantity }).Select(s => s.Qty.GetValueOrDefault()).ToList();
                 }
 
             }

@@ -47,7 +47,7 @@ namespace DriveQuote.Services
             var _master2 = _quotationHeaderRepository.FindAll(x => 
 
             (roleName == SalesRoleType.Sales.ToString() ?
-            ( x.SeedingApprovalStatusPP == ApprovalStatus.Pending.ToString() && x.CreatedBy == userId && (x.SeedingApprovalStatusPP == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusPP == ApprovalStatus.Approved.ToString()) && (x.SeedingApprovalStatusSD == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Approved.ToString()))
+            ( x.SeedingApprovalStatusPP != ApprovalStatus.Pending.ToString() && x.CreatedBy == userId && (x.SeedingApprovalStatusPP == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusPP == ApprovalStatus.Approved.ToString()) && (x.SeedingApprovalStatusSD == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Approved.ToString()))
             : roleName == SalesRoleType.AreaSalesManager.ToString() ?
             ( x.SeedingApprovalStatusPP == ApprovalStatus.Requested.ToString() )
             : roleName == SalesRoleType.TerritorySalesManager.ToString() ?

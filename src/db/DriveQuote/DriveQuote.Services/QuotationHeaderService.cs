@@ -53,7 +53,7 @@ namespace DriveQuote.Services
             }
             if (quotationHeaderVM.QuotationDetails.Any(x => x.SeedingOrderTypeValue == QuotationType.PP.ToString()))
             {
-                Quotation.WaitingEmployeePP = await _commonService.GetOutOfOfficeUser((int)employee.QuotationApprovalUserId);
+                Quotation.WaitingEmployeePP = employee?.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser((int)employee.QuotationApprovalUserId) : employee?.Id;
                 Quotation.SeedingApprovalStatusPP = ApprovalStatus.Pending.ToString();
             }
             else
@@ -64,7 +64,7 @@ namespace DriveQuote.Services
 
             if (quotationHeaderVM.QuotationDetails.Any(x => x.SeedingOrderTypeValue == QuotationType.Drive.ToString()))
             {
-                Quotation.WaitingEmployeeSD = await _commonService.GetOutOfOfficeUser((int)employee.QuotationApprovalUserId);
+                Quotation.WaitingEmployeeSD = employee?.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser((int)employee.QuotationApprovalUserId) : employee?.Id;
                 Quotation.SeedingApprovalStatusSD = ApprovalStatus.Pending.ToString();
             }
             else { 
