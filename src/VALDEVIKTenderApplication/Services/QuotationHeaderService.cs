@@ -487,8 +487,8 @@ namespace DriveQuote.Services
 
                 foreach (var itm in sparePartList)
                 {
-                    itm.SpareGroupsIDs = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { grpId = v.PartNumber == itm.PartNumber && v.groupID == null ? 0 : v.groupID }).Select(s => s.grpId.GetValueOrDefault()).ToList();
-                    itm.QuantityForPartItems = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { Qty = v.PartNumber == itm.PartNumber && v.quantity == null ? 0 : v.quantity }).Select(s => s.Qty.GetValueOrDefault()).ToList();
+                    itm.SpareGroupsIDs = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { grpId = v.groupID == null ? 0 : v.groupID }).Select(s => s.grpId.GetValueOrDefault()).ToList();
+                    itm.QuantityForPartItems = partNumberList.Where(v => v.PartNumber == itm.PartNumber).Select(v => new { Qty = v.quantity == null ? 0 : v.quantity }).Select(s => s.Qty.GetValueOrDefault()).ToList();
                 }
 
             }
