@@ -5,16 +5,13 @@ using DriveQuote.Contracts;
 using DriveQuote.Entities.Models;
 using Contract.Common;
 using DriveQuote.Entities.ViewModel;
-using ii = System.Int32;
 using static Services.Common.ExplicitMapping;
 using System;
 using System.Linq;
 using Entities.ViewModel;
-using ecc = System.Text.Encoding;
 using Microsoft.AspNetCore.Http;
 using System.Net.Http;
 using Entities.Models;
-using static System.Guid;
 
 namespace DriveQuote.Services
 {
@@ -99,24 +96,24 @@ namespace DriveQuote.Services
         public async Task<DIBLauffMasterByIdVM> GetDataById(int id , int? userid = null)
         {
             var data = await GetById(id);
-            var partlist = _dIBPartMasterRepository.GetById(id);
+            var partMaster = _dIBPartMasterRepository.GetById(id);
 
-            var LauffMasterId = _mapper.Map<DIBLauffMaster, ViewDIBLauffDataVm>(data);
+            var lauffMaster = _mapper.Map<DIBLauffMaster, ViewDIBLauffDataVm>(data);
             var result = new DIBLauffMasterByIdVM();
-            if (partlist != null)
+            if (partMaster != null)
             {
                 result.DIBPartMaster_None = new ViewDIBLauffDataVm
                 {
-                    Id = partlist.Id,
-                    PartNo = partlist.PartNumber,
-                    Name = partlist.PartNumber,
+                    Id = partMaster.Id,
+                    PartNo = partMaster.PartNumber,
+                    Name = partMaster.PartNumber,
                 };
             }
             else
             {
                 result.DIBPartMaster_None = new ViewDIBLauffDataVm();
             }
-            result.LauffMaster_None = await GetLauffMasterNoById(LauffMasterId?.PartNo);
+            result.LauffMaster_None = await GetLauffMasterNoById(lauffMaster?.PartNo);
 
             if(userid != null && result.LauffMaster_None != null)
             {
@@ -435,7 +432,6 @@ namespace DriveQuote.Services
         {
             IEnumerable<DIBLauffMaster> query = (await _dIBLauffMasterRepository.GetAllDataAsync()).OrderBy(x => x.Id);
             var count = query.Count();
-            var totalPageCount = (int)Math.Ceiling((double)count / pageSize);
             query = query.Skip((pageNumber - 1) * pageSize).Take(pageSize);
 
             var BreakAtFlangeSR = await _dIBRRepository.GetByConditionAsync(x => x.BreakAccessory == "SR");
@@ -529,7 +525,6 @@ namespace DriveQuote.Services
 
             IEnumerable<ViewDIBLauffMasterVM> query = data.OrderBy(x => x.Id);
             var count = query.Count();
-            var totalPageCount = (int)Math.Ceiling((double)count / pageSize);
             query = query.Skip((pageNumber - 1) * pageSize).Take(pageSize);
 
             return new PaginationResult<ViewDIBLauffMasterVM>
