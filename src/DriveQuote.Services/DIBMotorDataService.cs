@@ -99,14 +99,14 @@ namespace DriveQuote.Services
         }
         public async Task Create(CreateDIBMotorDataVM dIBMotorDataVM,int? userid)
         {
-            var dIBLauff = _mapper.Map<DIBMotorData>(dIBMotorDataVM);
-            dIBLauff.CreatedBy = userid;
-            dIBLauff.CreatedDate = DateTime.Now;
-            await _dIBMotorDataRepository.AddAsync(dIBLauff);
+            var dIBMotorData = _mapper.Map<DIBMotorData>(dIBMotorDataVM);
+            dIBMotorData.CreatedBy = userid;
+            dIBMotorData.CreatedDate = DateTime.Now;
+            await _dIBMotorDataRepository.AddAsync(dIBMotorData);
             await _dIBMotorDataRepository.SaveAsync();
 
             //Update MotorSpeed and MotorPower in DIBR table
-            if (dIBLauff.MotorType != null)
+            if (dIBMotorData.MotorType != null)
             {
                 await UpdateDIBR(dIBMotorDataVM.MotorType,dIBMotorDataVM.MotorSpeed,dIBMotorDataVM.MotorPower);
             }
@@ -129,17 +129,17 @@ namespace DriveQuote.Services
 
         public async Task Modify(EditDIBMotorDataVM dIBMotorDataVM, int? userid)
         {
-            var dIBLauff = _mapper.Map<DIBMotorData>(dIBMotorDataVM);
-            dIBLauff.ModifiedBy = userid;
+            var dIBMotorData = _mapper.Map<DIBMotorData>(dIBMotorDataVM);
+            dIBMotorData.ModifiedBy = userid;
 
-            var olddIBLauff = await GetById(dIBMotorDataVM.Id);
-            if (olddIBLauff != null)
+            var oldDIBMotorData = await GetById(dIBMotorDataVM.Id);
+            if (oldDIBMotorData != null)
             {
-                dIBLauff.CreatedBy = olddIBLauff.CreatedBy;
-                dIBLauff.CreatedDate = olddIBLauff.CreatedDate;
+                dIBMotorData.CreatedBy = oldDIBMotorData.CreatedBy;
+                dIBMotorData.CreatedDate = oldDIBMotorData.CreatedDate;
             }
 
-            await _dIBMotorDataRepository.EditAsync(dIBLauff);
+            await _dIBMotorDataRepository.EditAsync(dIBMotorData);
             await _dIBMotorDataRepository.SaveAsync();
 
             if (dIBMotorDataVM.MotorType != null)

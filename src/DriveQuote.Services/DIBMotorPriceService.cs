@@ -65,11 +65,11 @@ namespace DriveQuote.Services
 
             dIBMotorPrice.ModifiedBy = userid;
 
-            var existingUser = await GetById(dIBMotorPriceVM.Id);
-            if (existingUser != null)
+            var existingMotorPrice = await GetById(dIBMotorPriceVM.Id);
+            if (existingMotorPrice != null)
             {
-                dIBMotorPrice.CreatedBy = existingUser.CreatedBy;
-                dIBMotorPrice.CreatedDate = existingUser.CreatedDate;
+                dIBMotorPrice.CreatedBy = existingMotorPrice.CreatedBy;
+                dIBMotorPrice.CreatedDate = existingMotorPrice.CreatedDate;
             }
 
             await _dIBMotorPriceRepository.EditAsync(dIBMotorPrice);

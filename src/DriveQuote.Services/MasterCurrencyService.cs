@@ -109,11 +109,10 @@ namespace DriveQuote.Services {
             var currency = _mapper.Map<EditMasterCurrencyVM, MasterCurrency>(editMasterCurrencyVM);
             currency.ModifiedBy = userid;
 
-            var hotelId = editMasterCurrencyVM.Id;
-            var oldPerson = await GetDataById(hotelId);
-            if (oldPerson != null) {
-                currency.CreatedBy = oldPerson.CreatedBy;
-                currency.CreatedDate = oldPerson.CreatedDate;
+            var oldCurrency = await GetDataById(editMasterCurrencyVM.Id);
+            if (oldCurrency != null) {
+                currency.CreatedBy = oldCurrency.CreatedBy;
+                currency.CreatedDate = oldCurrency.CreatedDate;
             }
 
             await _masterCurrencyRepository.EditAsync(currency);
