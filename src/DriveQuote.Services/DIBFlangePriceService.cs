@@ -109,13 +109,13 @@ namespace DriveQuote.Services
                 e => e.FrameSize.ToLower().Contains(dIBFlangePriceByFilterVM.FrameSize.Trim().ToLower())).WhereIf(dIBFlangePriceByFilterVM.B5FlangeRingTanNo != null,
                 e => e.B5FlangeRingTanNo.Equals(dIBFlangePriceByFilterVM.B5FlangeRingTanNo));
                 
-            var projects = query.Where(w => w.IsDelete == false);
-            int count = projects.Count();
-            projects = projects.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize);
-            var query1= _mapper.Map<List<DIBFlangePrice>, List<DIBFlangePriceVM>>(projects.ToList());
+            var dIBFlangePrices = query.Where(w => w.IsDelete == false);
+            int count = dIBFlangePrices.Count();
+            dIBFlangePrices = dIBFlangePrices.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize);
+            var dIBFlangePriceVMs= _mapper.Map<List<DIBFlangePrice>, List<DIBFlangePriceVM>>(dIBFlangePrices.ToList());
             return new PaginationResult<DIBFlangePriceVM>
             {
-                Items = query1,
+                Items = dIBFlangePriceVMs,
                 PageNumber = pageNumber,
                 PageSize = pageSize,
                 TotalItems = count

@@ -252,20 +252,20 @@ namespace DriveQuote.Services
         {
             var dIBR = _dIBRRepository.FindAll(x => x.Id == MainGroup3Id && x.IsDelete == false).Select(s => s.DIBES + s.DIBESNo).FirstOrDefault();
 
-            var result = _dIBMORepository.FindAll(x => x.FrameSize == dIBR && x.IsDelete == false).FirstOrDefault();
+            var dIBMO = _dIBMORepository.FindAll(x => x.FrameSize == dIBR && x.IsDelete == false).FirstOrDefault();
 
-            List<CPriceVM> rs = new List<CPriceVM>();
+            List<CPriceVM> result = new List<CPriceVM>();
 
-            if (result != null)
+            if (dIBMO != null)
             {
-                rs.Add(new CPriceVM
+                result.Add(new CPriceVM
                 {
                     CValue = "/C",
-                    CPrice = result.C,
+                    CPrice = dIBMO.C,
                 });
             }
 
-            return await Task.FromResult(rs);
+            return await Task.FromResult(result);
         }
 
         public async Task Create(CreateDIBMOVM dIBMOVM, int? userid)
