@@ -67,8 +67,7 @@ namespace DriveQuote.Services
 
             if (userId != null && result != null)
             {
-                var editByUser = result.EditingBy;
-                if (editByUser == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userId;
                     _configureDIBTagRepository.Edit(result);

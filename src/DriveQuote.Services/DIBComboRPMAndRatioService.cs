@@ -103,11 +103,7 @@ namespace DriveQuote.Services
             decimal? result = null;
             if (dIBFlangePrice != null && NonBrake != null && dIBMotorPriceExtraPrice != null && masterCurrency != null)
             {
-                decimal? x = dIBFlangePrice + NonBrake;
-                decimal? y = x + dIBMotorPriceExtraPrice;
-                decimal? z = y * masterCurrency.MultiplicationFactor;
-                decimal? w = z / masterCurrency.LocalExchangeRate;
-                result = w + dIBGBRRAndStageFinalPrice;
+                result = (dIBFlangePrice + NonBrake + dIBMotorPriceExtraPrice) * masterCurrency.MultiplicationFactor / masterCurrency.LocalExchangeRate + dIBGBRRAndStageFinalPrice;
             }
             return result;
         }

@@ -22,14 +22,12 @@ namespace DriveQuote.Services
         }
         public async Task<List<DIBORVM>> GetAllData()
         {
-            var result = new List<DIBORVM>();
             var models = _dIBORRepository.FindAll(x => !x.IsDelete);
             return await Task.FromResult(_mapper.Map<List<DIBORVM>>(models).ToList());
         }
 
         public async Task<List<MainGroup1VM>> GetMainGroup1()
         {
-            var result = new List<MainGroup1VM>();
             var models = _dIBORRepository.FindAll(x => !x.IsDelete);
 
             return await Task.FromResult(_mapper.Map<List<MainGroup1VM>>(models).ToList());
@@ -48,7 +46,6 @@ namespace DriveQuote.Services
         }
         public async Task<List<GearBoxVM>> GetGearBox(int MainGroup1Id)
         {
-            var result = new List<GearBoxVM>();
             var models = _dIBORRepository.FindAll(x => x.Id == MainGroup1Id && !x.IsDelete).AsEnumerable().DistinctBy(x => x.SpecialityGB);
             return await Task.FromResult(_mapper.Map<List<GearBoxVM>>(models).ToList());
         }

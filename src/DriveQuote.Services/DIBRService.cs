@@ -44,7 +44,7 @@ namespace DriveQuote.Services
 
             var data = _dIBRRepository.FindAll(x => x.Description + x.DescValue == dIBOR.GBRR + " " + MainGroup2 && x.DIBES + x.DIBESNo == MainGroup3Val && !x.IsDelete).ToList();
             var rpmList = _mapper.Map<List<DIBRRPMVM>>(data);
-            var Combo = dIBOR.GBRR; ;
+            var Combo = dIBOR.GBRR;
             if (MainGroup2 != null)
                 Combo = Combo + " " + MainGroup2;
             Combo = Combo + " " + MainGroup3Val;
@@ -83,7 +83,7 @@ namespace DriveQuote.Services
                 F20 = F20 + " " + dIBViewDetailsVM.ParamMainGroup2;
             F20 = F20 + " " + mainGroup3Val;
             var dIBRpmVal = DIBRQueryableVal.Where(x => x.RId == dIBViewDetailsVM.Rpm).FirstOrDefault();
-            var dIBMGBRPVal = DIBRQueryableVal.Where(x => x.F20 == F20 && x.DIBSNA == dIBRpmVal.DIBSNA).FirstOrDefault(); ;
+            var dIBMGBRPVal = DIBRQueryableVal.Where(x => x.F20 == F20 && x.DIBSNA == dIBRpmVal.DIBSNA).FirstOrDefault();
             var DIBMOVal = DIBMOQueryableVal.Where(x => x.FrameSize == mainGroup3Val && !x.IsDelete).FirstOrDefault();
             var DIBMotorDataValMotorType = DIBMotorDataQueryableVal.Where(x => x.MotorType == mainGroup3Val && !x.IsDelete).FirstOrDefault();
             var DIBMotorDataValBreakVoltage = DIBMotorDataQueryableVal.Where(x => x.Id == dIBViewDetailsVM.BrakeVoltage && !x.IsDelete).FirstOrDefault();
