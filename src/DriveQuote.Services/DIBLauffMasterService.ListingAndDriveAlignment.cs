@@ -45,7 +45,7 @@ namespace DriveQuote.Services
                 .WhereIf(!String.IsNullOrEmpty(dIBLauffMasterByFilterVM.FrameSize), e => e.FrameSize.ToLower().Contains(dIBLauffMasterByFilterVM.FrameSize.Trim().ToLower()))
                 .Where(w => w.IsDelete == false);
 
-            var dIBLauffMasterPaging = dIBLauffMaster.Count();
+            var totalCount = dIBLauffMaster.Count();
 
             var dIBLauffMasterVM = _mapper.Map<List<ViewDIBLauffMasterVM>>(dIBLauffMaster.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).ToList());
 
@@ -54,7 +54,7 @@ namespace DriveQuote.Services
                 Items = dIBLauffMasterVM,
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalItems = dIBLauffMasterPaging
+                TotalItems = totalCount
             };
         }
 
