@@ -84,9 +84,9 @@ public class ConfigureEmailTemplateService : BaseService<ConfigureEmailTemplate>
     public async Task<bool> IsTemplateActive( string module, string templateName)
     {
         var moduleId = _moduleRepository.Find(x => x.Name == module).Id;
-        var actaiveTemplate = _configureEmailTemplateRepository.Query().Where(x => x.ModulesId == moduleId && x.EmailTemplateName == templateName && x.IsActive).FirstOrDefault();
+        var activeTemplate = _configureEmailTemplateRepository.Query().Where(x => x.ModulesId == moduleId && x.EmailTemplateName == templateName && x.IsActive).FirstOrDefault();
 
-        if (actaiveTemplate != null && actaiveTemplate.Id > 0)
+        if (activeTemplate != null && activeTemplate.Id > 0)
         {
             return true;
         }

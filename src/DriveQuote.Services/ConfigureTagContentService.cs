@@ -26,9 +26,9 @@ namespace DriveQuote.Services
         {
             var query = new List<ConfigureTagContentVM>();
 
-            var ConfigureTagContent = _configureTagContentRepository.FindAll(x => !x.IsDelete);
+            var tagContents = _configureTagContentRepository.FindAll(x => !x.IsDelete);
 
-            return await Task.FromResult(_mapper.Map<List<ConfigureTagContentVM>>(ConfigureTagContent).OrderBy(x => x.Tag).ToList());
+            return await Task.FromResult(_mapper.Map<List<ConfigureTagContentVM>>(tagContents).OrderBy(x => x.Tag).ToList());
         }
 
         public async Task<ConfigureTagContentByIdVM> GetDataById(int id, int? userId)
@@ -43,13 +43,13 @@ namespace DriveQuote.Services
                     _configureTagContentRepository.Save();
                 }
             }
-            var results = _mapper.Map<ConfigureTagContentByIdVM>(result);
-            if (results != null)
-                results.EditingByName = _userRepository.Query()
+            var tagContentVM = _mapper.Map<ConfigureTagContentByIdVM>(result);
+            if (tagContentVM != null)
+                tagContentVM.EditingByName = _userRepository.Query()
                  .Where(x => x.Id == result.EditingBy)
                  .Select(x => x.FirstName + " " + x.LastName)
                  .FirstOrDefault();
-            return await Task.FromResult(results);
+            return await Task.FromResult(tagContentVM);
         }
 
         public async Task Create(CreateConfigureTagContentVM createConfigureTagContentVM, int? userid, string FilePath)

@@ -134,14 +134,14 @@ namespace DriveQuote.Services
 
         public List<SelectionDataVM> GetDataByAmendmentTypeId(int amendmentTypeId)
         {
-            var masterBank = _masterAmendmentTypeDetailRepository.FindAll(w => w.IsDelete == false && w.IsActive == true && w.MasterAmendmentTypeId == amendmentTypeId)
+            var amendmentTypeDetails = _masterAmendmentTypeDetailRepository.FindAll(w => w.IsDelete == false && w.IsActive == true && w.MasterAmendmentTypeId == amendmentTypeId)
                                      .Select(x => new SelectionDataVM()
                                      {
                                          Id = x.Id,
                                          Value = x.Type
                                      }).ToList();
 
-            return masterBank;
+            return amendmentTypeDetails;
         }
 
         public async Task CancelEditingById(int id, int userid)

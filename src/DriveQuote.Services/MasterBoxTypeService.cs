@@ -44,11 +44,11 @@ namespace DriveQuote.Services
             var BoxType = _mapper.Map<EditMasterBoxTypeVM, MasterBoxType>(masterBoxTypeVM);
 
             BoxType.ModifiedBy = userid;
-            var selectedUser = await GetDataById(masterBoxTypeVM.Id);
-            if (selectedUser != null)
+            var selectedBoxType = await GetDataById(masterBoxTypeVM.Id);
+            if (selectedBoxType != null)
             {
-                BoxType.CreatedBy = selectedUser.CreatedBy;
-                BoxType.CreatedDate = selectedUser.CreatedDate;
+                BoxType.CreatedBy = selectedBoxType.CreatedBy;
+                BoxType.CreatedDate = selectedBoxType.CreatedDate;
             }
 
             await _masterBoxTypeRepository.EditAsync(BoxType);

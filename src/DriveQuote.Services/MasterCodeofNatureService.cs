@@ -37,11 +37,11 @@ namespace DriveQuote.Services
             //Map ViewModel to Model (automapper)
             MasterCodeofNature codeofNature = _mapper.Map<MasterCodeofNature>(masterCodeofNatureVM);
             codeofNature.ModifiedBy = userid;
-            var musicalStaff = await GetDataById(masterCodeofNatureVM.Id);
-            if (musicalStaff != null)
+            var existingData = await GetDataById(masterCodeofNatureVM.Id);
+            if (existingData != null)
             {
-                codeofNature.CreatedBy = musicalStaff.CreatedBy;
-                codeofNature.CreatedDate = musicalStaff.CreatedDate;
+                codeofNature.CreatedBy = existingData.CreatedBy;
+                codeofNature.CreatedDate = existingData.CreatedDate;
             }
             await _masterCodeofNatureRepository.EditAsync(codeofNature);
             await _masterCodeofNatureRepository.SaveAsync();

@@ -101,13 +101,13 @@ namespace DriveQuote.Services
                 }
             }
 
-            var mccfc = new MasterComplaintCodeForCauseVM();
-            mccfc = _mapper.Map<MasterComplaintCodeForCauseVM>(result);
-            if (mccfc != null)
+            var complaintCodeForCauseVM = new MasterComplaintCodeForCauseVM();
+            complaintCodeForCauseVM = _mapper.Map<MasterComplaintCodeForCauseVM>(result);
+            if (complaintCodeForCauseVM != null)
             {
-                mccfc.EditingByName = _userRepository.Query().Where(x => x.Id == (int?)result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+                complaintCodeForCauseVM.EditingByName = _userRepository.Query().Where(x => x.Id == (int?)result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             }
-            return await Task.FromResult(mccfc);
+            return await Task.FromResult(complaintCodeForCauseVM);
         }
 
 

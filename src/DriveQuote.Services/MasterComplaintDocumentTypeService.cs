@@ -24,23 +24,23 @@ namespace DriveQuote.Services
         }
         public async Task Create(CreateMasterComplaintDocumentTypeVM masterComplaintDocumentTypeVM, int? userid)
         {
-            var MasterComplaintDocumentType = _mapper.Map<CreateMasterComplaintDocumentTypeVM, MasterComplaintDocumentType>(masterComplaintDocumentTypeVM);
-            MasterComplaintDocumentType.CreatedDate = DateTime.Now;
-            MasterComplaintDocumentType.CreatedBy = userid;
-            await _masterComplaintDocumentTypeRepository.AddAsync(MasterComplaintDocumentType);
+            var complaintDocumentType = _mapper.Map<CreateMasterComplaintDocumentTypeVM, MasterComplaintDocumentType>(masterComplaintDocumentTypeVM);
+            complaintDocumentType.CreatedDate = DateTime.Now;
+            complaintDocumentType.CreatedBy = userid;
+            await _masterComplaintDocumentTypeRepository.AddAsync(complaintDocumentType);
             await _masterComplaintDocumentTypeRepository.SaveAsync();
         }
         public async Task Modify(EditMasterComplaintDocumentTypeVM masterComplaintDocumentTypeVM, int? userid)
         {
-            var ComplaintDocumentType = _mapper.Map<EditMasterComplaintDocumentTypeVM, MasterComplaintDocumentType>(masterComplaintDocumentTypeVM);
-            ComplaintDocumentType.ModifiedBy = userid;
+            var complaintDocumentType = _mapper.Map<EditMasterComplaintDocumentTypeVM, MasterComplaintDocumentType>(masterComplaintDocumentTypeVM);
+            complaintDocumentType.ModifiedBy = userid;
             var data = await GetDataById(masterComplaintDocumentTypeVM.Id);
             if (data != null)
             {
-                ComplaintDocumentType.CreatedBy = data.CreatedBy;
-                ComplaintDocumentType.CreatedDate = data.CreatedDate;
+                complaintDocumentType.CreatedBy = data.CreatedBy;
+                complaintDocumentType.CreatedDate = data.CreatedDate;
             }
-            await _masterComplaintDocumentTypeRepository.EditAsync(ComplaintDocumentType);
+            await _masterComplaintDocumentTypeRepository.EditAsync(complaintDocumentType);
             await _masterComplaintDocumentTypeRepository.SaveAsync();
         }
 
@@ -70,12 +70,12 @@ namespace DriveQuote.Services
                     _masterComplaintDocumentTypeRepository.Save();
                 }
             }
-            var ZonalState = _mapper.Map<MasterComplaintDocumentTypeVM>(result);
-            if (result != null && ZonalState != null)
+            var complaintDocumentTypeVM = _mapper.Map<MasterComplaintDocumentTypeVM>(result);
+            if (result != null && complaintDocumentTypeVM != null)
             {
-                ZonalState.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+                complaintDocumentTypeVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             }
-            return await Task.FromResult(ZonalState);
+            return await Task.FromResult(complaintDocumentTypeVM);
         }
         public async Task CancelEditingById(int id, int userid)
         {

@@ -31,10 +31,10 @@ namespace DriveQuote.Services
         /// <returns></returns>
         public async Task Create(CreateMasterMaterialTypeVM createMasterMaterialTypeVM, int? userid)
         {
-            var masterPricePPoundModel = _mapper.Map<CreateMasterMaterialTypeVM, MasterMaterialType>(createMasterMaterialTypeVM);
-            masterPricePPoundModel.CreatedBy = userid;
-            masterPricePPoundModel.CreatedDate = DateTime.Now;
-            await _masterMaterialTypeRepository.AddAsync(masterPricePPoundModel);
+            var materialType = _mapper.Map<CreateMasterMaterialTypeVM, MasterMaterialType>(createMasterMaterialTypeVM);
+            materialType.CreatedBy = userid;
+            materialType.CreatedDate = DateTime.Now;
+            await _masterMaterialTypeRepository.AddAsync(materialType);
             await _masterMaterialTypeRepository.SaveAsync();
         }
         /// <summary>

@@ -101,12 +101,12 @@ namespace DriveQuote.Services
                 _masterRejectionRepository.Save();
             }
 
-            var editingBy = new MasterRejectionVM();
+            var masterRejectionVM = new MasterRejectionVM();
 
-            editingBy = _mapper.Map<MasterRejectionVM>(masterRejectionResult);
-            if (editingBy != null)
-                editingBy.EditingByName = _userRepository.Query().Where(x => x.Id == masterRejectionResult.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
-            return await Task.FromResult(editingBy);
+            masterRejectionVM = _mapper.Map<MasterRejectionVM>(masterRejectionResult);
+            if (masterRejectionVM != null)
+                masterRejectionVM.EditingByName = _userRepository.Query().Where(x => x.Id == masterRejectionResult.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+            return await Task.FromResult(masterRejectionVM);
         }
 
         public async Task CancelEditingById(int id, int userid)

@@ -37,16 +37,16 @@ namespace DriveQuote.Services
 
         public async Task Modify(EditMasterSparePartListVM editMasterSparePartListVM, int? userid)
         {
-            var materialGroup = _mapper.Map<MasterSparePartList>(editMasterSparePartListVM);
-            materialGroup.ModifiedBy = userid;
+            var sparePartList = _mapper.Map<MasterSparePartList>(editMasterSparePartListVM);
+            sparePartList.ModifiedBy = userid;
             var entity = await GetDataById(editMasterSparePartListVM.Id);
             if (entity != null)
             {
-                materialGroup.CreatedBy = entity.CreatedBy;
-                materialGroup.CreatedDate = entity.CreatedDate;
+                sparePartList.CreatedBy = entity.CreatedBy;
+                sparePartList.CreatedDate = entity.CreatedDate;
             }
 
-            await _masterSparePartListRepository.EditAsync(materialGroup);
+            await _masterSparePartListRepository.EditAsync(sparePartList);
             await _masterSparePartListRepository.SaveAsync();
         }
 

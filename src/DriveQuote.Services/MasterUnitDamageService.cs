@@ -65,7 +65,7 @@ namespace DriveQuote.Services
         {
             var dateFormatConverter = new DateFormatConverter();
 
-            var query = _masterUnitDamageRepository.Query().Where(w => w.IsDelete == false).Count();
+            var totalItems = _masterUnitDamageRepository.Query().Where(w => w.IsDelete == false).Count();
 
             var result = _masterUnitDamageRepository.Query().Where(w => w.IsDelete == false).OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).Select(x => new ViewMasterUnitDamageVM
             {
@@ -81,7 +81,7 @@ namespace DriveQuote.Services
                 Items = result,
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalItems = query
+                TotalItems = totalItems
             });
         }
 

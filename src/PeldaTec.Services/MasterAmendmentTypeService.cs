@@ -26,10 +26,10 @@ namespace PeldaTec.Services
         }
         public async Task Create(CreateMasterAmendmentTypeVM createMasterAmendmentTypeVM, int? userid)
         {
-            var ammendmentType = _mapper.Map<CreateMasterAmendmentTypeVM, MasterAmendmentType>(createMasterAmendmentTypeVM);
-            ammendmentType.CreatedBy = userid;
-            ammendmentType.CreatedDate = DateTime.Now;
-            await _masterAmendmentTypeRepository.AddAsync(ammendmentType);
+            var amendmentType = _mapper.Map<CreateMasterAmendmentTypeVM, MasterAmendmentType>(createMasterAmendmentTypeVM);
+            amendmentType.CreatedBy = userid;
+            amendmentType.CreatedDate = DateTime.Now;
+            await _masterAmendmentTypeRepository.AddAsync(amendmentType);
             await _masterAmendmentTypeRepository.SaveAsync();
         }
         public async Task Modify(EditMasterAmendmentTypeVM editMasterAmendmentTypeVM, int? userid)

@@ -24,10 +24,10 @@ namespace PeldaTec.Services
 
         public async Task Create(CreateMasterBackupTypeVM createMasterBackupTypeVM, int? userid)
         {
-            var backupTypeVM = _mapper.Map<MasterBackupType>(createMasterBackupTypeVM);
-            backupTypeVM.CreatedBy = userid;
-            backupTypeVM.CreatedDate = DateTime.Now;
-            await _masterBackupTypeRepository.AddAsync(backupTypeVM);
+            var backupType = _mapper.Map<MasterBackupType>(createMasterBackupTypeVM);
+            backupType.CreatedBy = userid;
+            backupType.CreatedDate = DateTime.Now;
+            await _masterBackupTypeRepository.AddAsync(backupType);
             await _masterBackupTypeRepository.SaveAsync();
         }
 

@@ -27,24 +27,24 @@ namespace PeldaTec.Services
 
         public async Task Create(CreateMasterNatureRootCauseVM masterNatureRootCauseVM, int? userid)
         {
-            var natureRootCuse = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
-            natureRootCuse.CreatedDate = DateTime.Now;
-            natureRootCuse.CreatedBy = userid;
+            var natureRootCause = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
+            natureRootCause.CreatedDate = DateTime.Now;
+            natureRootCause.CreatedBy = userid;
 
-            await _masterNatureRootCauseRepository.AddAsync(natureRootCuse);
+            await _masterNatureRootCauseRepository.AddAsync(natureRootCause);
             await _masterNatureRootCauseRepository.SaveAsync();
         }
         public async Task Modify(EditMasterNatureRootCauseVM masterNatureRootCauseVM, int? userid)
         {
-            var natureRootCuse = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
-            natureRootCuse.ModifiedBy = userid;
+            var natureRootCause = _mapper.Map<MasterNatureRootCause>(masterNatureRootCauseVM);
+            natureRootCause.ModifiedBy = userid;
             var entityUpdate = await GetDataById(masterNatureRootCauseVM.Id);
             if (entityUpdate != null)
             {
-                natureRootCuse.CreatedBy = entityUpdate.CreatedBy;
-                natureRootCuse.CreatedDate = entityUpdate.CreatedDate;
+                natureRootCause.CreatedBy = entityUpdate.CreatedBy;
+                natureRootCause.CreatedDate = entityUpdate.CreatedDate;
             }
-            await _masterNatureRootCauseRepository.EditAsync(natureRootCuse);
+            await _masterNatureRootCauseRepository.EditAsync(natureRootCause);
             await _masterNatureRootCauseRepository.SaveAsync();
         }
         public async Task<List<ViewMasterNatureRootCauseVM>> GetAllData()
