@@ -87,7 +87,7 @@ namespace DriveQuote.Services
             var result = _masterCodeofNatureRepository.GetById(id);
             if (result != null && result.EditingBy == userid)
             {
-                result.EditingBy = default;
+                result.EditingBy = null;
                 await _masterCodeofNatureRepository.EditAsync(result);
                 await _masterCodeofNatureRepository.SaveAsync();
             }

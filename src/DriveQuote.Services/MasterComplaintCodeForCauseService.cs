@@ -105,7 +105,7 @@ namespace DriveQuote.Services
             complaintCodeForCauseVM = _mapper.Map<MasterComplaintCodeForCauseVM>(result);
             if (complaintCodeForCauseVM != null)
             {
-                complaintCodeForCauseVM.EditingByName = _userRepository.Query().Where(x => x.Id == (int?)result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+                complaintCodeForCauseVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             }
             return await Task.FromResult(complaintCodeForCauseVM);
         }

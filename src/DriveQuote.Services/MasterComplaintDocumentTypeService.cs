@@ -6,6 +6,7 @@ using DriveQuote.Entities.ViewModel;
 using DriveQuote.Entities;
 using DriveQuote.Services.Common;
 using Entities.Models;
+using Services.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,7 @@ using System.Threading.Tasks;
 
 namespace DriveQuote.Services
 {
-    public class MasterComplaintDocumentTypeService : global::Services.Common.BaseService<MasterComplaintDocumentType>, IMasterComplaintDocumentTypeService
+    public class MasterComplaintDocumentTypeService : BaseService<MasterComplaintDocumentType>, IMasterComplaintDocumentTypeService
     {
         private readonly IRepository<MasterComplaintDocumentType> _masterComplaintDocumentTypeRepository;
         private readonly IRepository<User> _userRepository;

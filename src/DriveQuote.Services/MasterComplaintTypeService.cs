@@ -31,8 +31,8 @@ namespace DriveQuote.Services
                 Id = x.Id,
                 IsActive = x.IsActive,
                 Type = x.Type,
-                CreatedDate = x.CreatedDate != default(DateTime?) ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
-                ModifiedDate = x.ModifiedDate != default(DateTime?) ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+                CreatedDate = x.CreatedDate != null ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+                ModifiedDate = x.ModifiedDate != null ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
             }).OrderBy(x => x.Type).ToList();
             return await Task.FromResult(complaintTypeVM);
         }

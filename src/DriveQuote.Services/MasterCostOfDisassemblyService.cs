@@ -7,6 +7,7 @@ using DriveQuote.Services.Common;
 using Entities.Models;
 using Entities.ViewModel;
 using Microsoft.EntityFrameworkCore;
+using Services.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace DriveQuote.Services
 {
-    public class MasterCostOfDisassemblyService : global::Services.Common.BaseService<MasterCostOfDisassembly>, IMasterCostOfDisassemblyService
+    public class MasterCostOfDisassemblyService : BaseService<MasterCostOfDisassembly>, IMasterCostOfDisassemblyService
     {
         private readonly IRepository<MasterCostOfDisassembly> _masterCostOfDisassemblyRepository;
         private readonly IRepository<User> _userRepository;

@@ -74,7 +74,7 @@ namespace DriveQuote.Services
             }
             var data = new MasterDocumentFinalApproverVM();
             data = _mapper.Map<MasterDocumentFinalApproverVM>(result);
-            data.EditingByName = await Task.FromResult(_userRepository.Query().Where(x => (int?)x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault());
+            data.EditingByName = await Task.FromResult(_userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault());
             return data;
         }
         public async Task CancelEditingById(int id, int userid)

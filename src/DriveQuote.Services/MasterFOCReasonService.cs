@@ -20,14 +20,14 @@ namespace DriveQuote.Services
         private readonly IRepository<MasterFOCReason> _masterFOCReasonRepository;
         private readonly IRepository<MasterEmployee> _masterEmployeeRepository;
         private readonly IRepository<MasterWarrantyType> _masterWarrantyTypeRepository;
-        private readonly IRepository<global::Entities.Models.User> _userRepository;
+        private readonly IRepository<User> _userRepository;
 
         public MasterFOCReasonService(IUnitOfWork unitOfWork, IMapper mapper) : base(unitOfWork, mapper)
         {
             this._masterFOCReasonRepository = unitOfWork.GetRepository<MasterFOCReason>();
             this._masterEmployeeRepository = unitOfWork.GetRepository<MasterEmployee>();
             this._masterWarrantyTypeRepository = unitOfWork.GetRepository<MasterWarrantyType>();
-            this._userRepository = unitOfWork.GetRepository<global::Entities.Models.User>();
+            this._userRepository = unitOfWork.GetRepository<User>();
         }
 
         public async Task Create(CreateMasterFOCReasonVM createMasterFOCReasonVM, int? userid)
@@ -138,7 +138,7 @@ namespace DriveQuote.Services
                     Name = x.Name,
                     EditingBy = x.EditingBy,
                     EditingByName = _userRepository.Query()
-                        .Where(w => (int?)w.Id == x.EditingBy)
+                        .Where(w => w.Id == x.EditingBy)
                         .Select(x => x.FirstName + " " + x.LastName)
                         .FirstOrDefault(),
                     MasterDepartmentId = x.MasterDepartmentId,

@@ -52,8 +52,8 @@ namespace DriveQuote.Services
                 Id = x.Id,
                 IsActive = x.IsActive,
                 Name = x.Name,
-                CreatedDate = x.CreatedDate != default ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
-                ModifiedDate = x.ModifiedDate != default ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+                CreatedDate = x.CreatedDate != null ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+                ModifiedDate = x.ModifiedDate != null ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
             }).OrderByDescending(x => x.Id).ToList();
             return await Task.FromResult(masterSEWFOCSupplyList);
         }
@@ -79,8 +79,8 @@ namespace DriveQuote.Services
                 Id = x.Id,
                 IsActive = x.IsActive,
                 Name = x.Name,
-                CreatedDate = x.CreatedDate != default ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
-                ModifiedDate = x.ModifiedDate != default ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+                CreatedDate = x.CreatedDate != null ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+                ModifiedDate = x.ModifiedDate != null ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
             }).ToList();
 
             // Retrieve the current page's data

@@ -35,7 +35,7 @@ namespace DriveQuote.Services
         {
             MasterSubAttachmentType subAttachmentType = _mapper.Map<MasterSubAttachmentType>(editMasterSubAttachmentTypeVM);
             subAttachmentType.ModifiedBy = userid;
-            var logUpdateData = await GetDataById((int)editMasterSubAttachmentTypeVM.Id);
+            var logUpdateData = await GetDataById(editMasterSubAttachmentTypeVM.Id);
             if (logUpdateData != null)
             {
                 subAttachmentType.CreatedBy = logUpdateData.CreatedBy;

@@ -15,12 +15,12 @@ namespace PeldaTec.Services
     public class MasterLinkService : BaseService<MasterLink>, IMasterLinkService
     {
         private readonly IRepository<MasterLink> _masterLinkRepository;
-        private readonly IRepository<global::Entities.Models.User> _userRepository;
+        private readonly IRepository<User> _userRepository;
         public MasterLinkService(IUnitOfWork unitOfWork, IMapper mapper) :
             base(unitOfWork, mapper)
         {
             _masterLinkRepository = unitOfWork.GetRepository<MasterLink>();
-            _userRepository = unitOfWork.GetRepository<global::Entities.Models.User>();
+            _userRepository = unitOfWork.GetRepository<User>();
         }
 
         public async Task Create(CreateMasterLinkVM createMasterLinkVM, int? userid, MasterLinkFileVM linkFileVM)

@@ -78,8 +78,8 @@ namespace PeldaTec.Services
             if (returnResult != null && result != null)
             {
                 returnResult.EditingByName = _userRepository.Query()
-               .Where(x => (int?)x.Id == result.EditingBy)
-               .Select<global::Entities.Models.User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+               .Where(x => x.Id == result.EditingBy)
+               .Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             }
             return await Task.FromResult(returnResult);
         }
