@@ -24,8 +24,6 @@ namespace DriveQuote.Services
 
         public async Task<List<ConfigureTagContentVM>> GetAllData()
         {
-            var query = new List<ConfigureTagContentVM>();
-
             var tagContents = _configureTagContentRepository.FindAll(x => !x.IsDelete);
 
             return await Task.FromResult(_mapper.Map<List<ConfigureTagContentVM>>(tagContents).OrderBy(x => x.Tag).ToList());
@@ -92,7 +90,6 @@ namespace DriveQuote.Services
 
         public async Task<string> GetFilePathByTag(string tag)
         {
-            var data = new ConfigureTagContentByIdVM();
             var res = await _configureTagContentRepository.FindAsync(x => x.Tag == tag);
             if (res != null)
             {

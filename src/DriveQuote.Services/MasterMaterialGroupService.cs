@@ -71,8 +71,7 @@ namespace DriveQuote.Services
             var MaterialGroup = _masterMaterialGroupRepository.GetById(id);
             if (userid != null && MaterialGroup != null)
             {
-                var userdata = MaterialGroup.EditingBy;
-                if (userdata == null)
+                if (MaterialGroup.EditingBy == null)
                 {
                     MaterialGroup.EditingBy = userid;
                     _masterMaterialGroupRepository.Edit(MaterialGroup);

@@ -91,8 +91,7 @@ namespace DriveQuote.Services
             var result = _masterOAFailureRepository.GetById(id);
             if (userid != null && result != null)
             {
-                var editingBy = result.EditingBy;
-                if (editingBy == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterOAFailureRepository.Edit(result);

@@ -83,13 +83,10 @@ namespace DriveQuote.Services
                 ModifiedDate = x.ModifiedDate != null ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
             }).ToList();
 
-            // Retrieve the current page's data
-            var items = selectedQuery;
-
             // Return the pagination result
             return await Task.FromResult(new PaginationResult<ViewMasterSEWFOCSupplyVM>
             {
-                Items = items,
+                Items = selectedQuery,
                 PageNumber = pageNumber,
                 PageSize = pageSize,
                 TotalItems = totalCount

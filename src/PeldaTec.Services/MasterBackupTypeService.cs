@@ -105,8 +105,7 @@ namespace PeldaTec.Services
             var result = _masterBackupTypeRepository.GetById(id);
             if (userid != null && result != null)
             {
-                var editingBy = result.EditingBy;
-                if (editingBy == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterBackupTypeRepository.Edit(result);

@@ -66,8 +66,7 @@ namespace PeldaTec.Services
             var result = _masterNatureRootCauseRepository.GetById(id);
             if (userid != null && result != null)
             {
-                var editBy = result.EditingBy;
-                if (editBy == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterNatureRootCauseRepository.Edit(result);
