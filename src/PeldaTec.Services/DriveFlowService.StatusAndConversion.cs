@@ -42,7 +42,7 @@ namespace PeldaTec.Services
                 {
                     df.FromUserBranchId = (int)mpmf.MasterBranchId;
                     df.FromUserSubDepartmentId = mpmf.MasterSubDepartmentId;
-                    df.FromUserDepartmentId = _subDepartmentRepository.GetById((int)mpmf.MasterSubDepartmentId).MasterDepartmentId;
+                    df.FromUserDepartmentId = _subDepartmentRepository.GetById(mpmf.MasterSubDepartmentId).MasterDepartmentId;
                 }
 
                 df.Description = dfDetails.Description;
@@ -129,11 +129,10 @@ namespace PeldaTec.Services
                 }
             }
             await _driveFlowRepository.AddAsync(dfh);
-            DriveFlowHeader dfAdded = dfh;
             try
             {
                 await _driveFlowRepository.SaveAsync();
-                return _mapper.Map<DriveFlowHeaderVM>(dfAdded);
+                return _mapper.Map<DriveFlowHeaderVM>(dfh);
             }
             catch (Exception ex)
             {

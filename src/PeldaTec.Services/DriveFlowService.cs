@@ -393,7 +393,6 @@ namespace PeldaTec.Services
                                                                     .OrderBy(x => x.Id).ToListAsync();
 
             int wiatingEmpID = 0;
-            var dateFormatConverter = new DateFormatConverter();
             if (driveflowdetail != null && driveflowdetail.Count() > 0)
             {
 
@@ -562,8 +561,6 @@ namespace PeldaTec.Services
 
             var employeeId = (await _employeeRepository.FindAsync(x => x.UserId == userId))?.Id;
 
-            var dateFormatConverter = new DateFormatConverter();
-
             var result = _driveFlowRepository.FindAll();
             if (flowByFilterVM != null)
             {
@@ -610,7 +607,7 @@ namespace PeldaTec.Services
                                         ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                         FlowType = driveflow.flowConversionType.Conversion,
                                         CreatedDate = driveflow.CreatedDate,
-                                        Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                        Status = Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString()).GetEnumDescriptionByValue(),
                                         BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                         IsConverted = driveflow.IsConverted,
                                         IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true,
@@ -728,7 +725,7 @@ namespace PeldaTec.Services
                     RefId = x.RefId,
                     Source = x.Source == null ? null : x.Source,
                     CreatedDate = new DateFormatConverter().FormatDateTime(x.CreatedDate),
-                    StatusName = ((FlowStatus)Enum.Parse<FlowStatus>(x.MasterStatusId.ToString()))
+                    StatusName = Enum.Parse<FlowStatus>(x.MasterStatusId.ToString())
                     .GetEnumDescriptionByValue(),
                     ModuleName = x.ModuleName,
                     Priority = x.Details.OrderBy(s => s.Id).Select(s => s.Priority.Name).Where(s => s != null).LastOrDefault(),
@@ -818,7 +815,6 @@ namespace PeldaTec.Services
             }
             var result = _driveFlowRepository.FindAll();
 
-            var dateFormatConverter = new DateFormatConverter();
             var driveFlowVM = await (from driveflow in result
                                      let statusId = driveflow.MasterStatusId
                                      select new ViewDriveFlowHeaderVM
@@ -884,7 +880,7 @@ namespace PeldaTec.Services
                                            ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                            FlowType = driveflow.flowConversionType.Conversion,
                                            CreatedDate = driveflow.CreatedDate,
-                                           Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                           Status = Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString()).GetEnumDescriptionByValue(),
                                            BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                            IsConverted = driveflow.IsConverted,
                                            IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true
@@ -900,7 +896,6 @@ namespace PeldaTec.Services
             List<FlowReminderNotificationVM> flowReminders = new List<FlowReminderNotificationVM>();
 
             DateTime date = DateTime.Now;
-            string d = date.ToString("yyyy-MM-dd");
 
             var driveFlowReminders = await _driveFlowReminderRepository.Query().FilterBy(x => x.IsActive == true &&
                                                                                               x.NextReminderDate.Date == date.Date
