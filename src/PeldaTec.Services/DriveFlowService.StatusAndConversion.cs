@@ -31,21 +31,21 @@ namespace PeldaTec.Services
                 data.Details = new List<DriveFlowDetail>();
                 var employeeId = _employeeRepository.Find(x => x.UserId == data.CreatedBy).Id;
                 var fromUserId = _employeeRepository.Find(x => x.UserId == userId).Id;
-                var dfDetails = _driveFlowDetailRepository.FindAll(x => x.DriveFlowHeaderId == data.Id).OrderBy(x => x.Id).LastOrDefault();
+                var lastDetail = _driveFlowDetailRepository.FindAll(x => x.DriveFlowHeaderId == data.Id).OrderBy(x => x.Id).LastOrDefault();
                 var df = new DriveFlowDetail();
-                df.MasterPriorityId = dfDetails.MasterPriorityId;
+                df.MasterPriorityId = lastDetail.MasterPriorityId;
                 df.Comment = remarks;
                 df.ToEmployeeId = employeeId;
                 df.FromEmployeeId = fromUserId;
-                var mpmf = _mappingDriveFlowEmployeeRepository.Find(x => x.MasterEmployeeId == fromUserId && x.MasterBranchId == data.MasterBranchId);
-                if (mpmf != null)
+                var fromEmployee = _mappingDriveFlowEmployeeRepository.Find(x => x.MasterEmployeeId == fromUserId && x.MasterBranchId == data.MasterBranchId);
+                if (fromEmployee != null)
                 {
-                    df.FromUserBranchId = (int)mpmf.MasterBranchId;
-                    df.FromUserSubDepartmentId = mpmf.MasterSubDepartmentId;
-                    df.FromUserDepartmentId = _subDepartmentRepository.GetById(mpmf.MasterSubDepartmentId).MasterDepartmentId;
+                    df.FromUserBranchId = (int)fromEmployee.MasterBranchId;
+                    df.FromUserSubDepartmentId = fromEmployee.MasterSubDepartmentId;
+                    df.FromUserDepartmentId = _subDepartmentRepository.GetById(fromEmployee.MasterSubDepartmentId).MasterDepartmentId;
                 }
 
-                df.Description = dfDetails.Description;
+                df.Description = lastDetail.Description;
                 df.CreatedDate = DateTime.Now;
                 df.CreatedBy = userId;
                 data.Details.Add(df);

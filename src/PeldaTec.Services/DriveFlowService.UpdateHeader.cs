@@ -39,11 +39,11 @@ namespace PeldaTec.Services
             details.Comment = editFlowHeaderVM.Comment;
             details.ToEmployeeId = flowHeader.WaitingUserId;
             details.FromEmployeeId = FromEmployee.Id;
-            var previouedetails = _driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == editFlowHeaderVM.Id && x.ToEmployeeId == FromEmployee.Id).OrderBy(x=>x.Id).Select(x => x.CreatedDate).LastOrDefault();
+            var previousDetailDate = _driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == editFlowHeaderVM.Id && x.ToEmployeeId == FromEmployee.Id).OrderBy(x=>x.Id).Select(x => x.CreatedDate).LastOrDefault();
 
-            if (previouedetails != null)
+            if (previousDetailDate != null)
             {
-                details.DocDatetime = previouedetails;
+                details.DocDatetime = previousDetailDate;
             }
             if (_mapping != null)
             {

@@ -392,12 +392,12 @@ namespace PeldaTec.Services
                                                                     .FilterBy(x => x.Scope == "Module" || x.Scope == null)
                                                                     .OrderBy(x => x.Id).ToListAsync();
 
-            int wiatingEmpID = 0;
+            int waitingEmployeeId = 0;
             if (driveflowdetail != null && driveflowdetail.Count() > 0)
             {
 
-                var wiatingId = driveflowdetail[driveflowdetail.Count() - 1];
-                wiatingEmpID = wiatingId.ToEmployeeId ?? 0;
+                var lastDetail = driveflowdetail[driveflowdetail.Count() - 1];
+                waitingEmployeeId = lastDetail.ToEmployeeId ?? 0;
 
             }
             else
@@ -444,7 +444,7 @@ namespace PeldaTec.Services
                 IsConverted = n.IsConverted,
                 ConvertedModule = n.ConvertedModule,
                 SourceName = n.Source,
-                WaitingUserId = wiatingEmpID,
+                WaitingUserId = waitingEmployeeId,
                 Description = n.Description,
                 BtnName = n.flowConversionType.Conversion,
                 IsInbox = false,
