@@ -121,9 +121,8 @@ namespace PeldaTec.Services
 
         public async Task<DriveFlowHeaderVM> Modify(EditDriveFlowHeaderVM editFlowHeaderVM, List<DriveFlowAttachmentVM> Attachments, int? userId, ViewDriveFlowHeaderByIdVM viewDriveFlowHeaderByIdVM)
         {
-            var flow = await _driveFlowRepository.Query().FilterBy(x => x.Id == editFlowHeaderVM.Id)
-              .IncludeById(x => x.Id,
-              t => t.Attachments).FirstOrDefaultAsync();
+            var flow = await _driveFlowRepository.Query().Where(x => x.Id == editFlowHeaderVM.Id)
+              .Include(t => t.Attachments).FirstOrDefaultAsync();
             flow.Details = new List<DriveFlowDetail>();
             var dateFormatConverter = new DateFormatConverter();
             if (editFlowHeaderVM != null && viewDriveFlowHeaderByIdVM != null)
@@ -388,8 +387,8 @@ namespace PeldaTec.Services
 
         public async Task<ViewDriveFlowHeaderByIdVM> GetDataById(int id, int? userId, bool IsView)
         {
-            var driveflowdetail = await _driveFlowDetailRepository.Query().FilterBy(x => x.DriveFlowHeaderId == id)
-                                                                    .FilterBy(x => x.Scope == "Module" || x.Scope == null)
+            var driveflowdetail = await _driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == id)
+                                                                    .Where(x => x.Scope == "Module" || x.Scope == null)
                                                                     .OrderBy(x => x.Id).ToListAsync();
 
             int waitingEmployeeId = 0;
@@ -407,20 +406,18 @@ namespace PeldaTec.Services
             bool reverseFlowAvailable = false;
 
 
-            var flow = await _driveFlowRepository.Query().FilterBy(i => i.Id == id)
-           .IncludeById(x => x.Id,
-
-            t => t.Details,
-            p => p.Employee,
-            p => p.flowConversionType,
-            p => p.Attachments,
-            p => p.User,
-            p => p.MasterBranch,
-            p => p.MasterStatus,
-            p => p.WaitingUser,
-            p => p.MasterSubDepartment,
-            p => p.DriveFlowConversionHistories
-            ).Select(n => new ViewDriveFlowHeaderByIdVM
+            var flow = await _driveFlowRepository.Query().Where(i => i.Id == id)
+           .Include(t => t.Details)
+           .Include(p => p.Employee)
+           .Include(p => p.flowConversionType)
+           .Include(p => p.Attachments)
+           .Include(p => p.User)
+           .Include(p => p.MasterBranch)
+           .Include(p => p.MasterStatus)
+           .Include(p => p.WaitingUser)
+           .Include(p => p.MasterSubDepartment)
+           .Include(p => p.DriveFlowConversionHistories)
+           .Select(n => new ViewDriveFlowHeaderByIdVM
             {
                 Id = n.Id,
                 ModuleName = n.ModuleName,
@@ -502,8 +499,8 @@ namespace PeldaTec.Services
 
         public async Task<List<ViewAttachmentVM>> GetAttachment(int headerId)
         {
-            var flow = await _driveFlowRepository.Query().FilterBy(i => i.Id == headerId).FirstOrDefaultAsync();
-            var attachments = _driveFlowAttachmentRepository.Query().FilterBy(i => i.DriveFlowHeaderId == headerId)
+            var flow = await _driveFlowRepository.Query().Where(i => i.Id == headerId).FirstOrDefaultAsync();
+            var attachments = _driveFlowAttachmentRepository.Query().Where(i => i.DriveFlowHeaderId == headerId)
                 .Select(n => new ViewAttachmentVM
                 {
                     Id = n.Id,
@@ -555,7 +552,7 @@ namespace PeldaTec.Services
         public async Task<List<ViewDriveFlowHeaderVM>> GetByFilter(ViewFlowByFilterVM flowByFilterVM, int PendingFlowNotificationInDays, int? userId = null)
         {
 
-            var user = await _userRepository.Query().IncludeById(x => x.Id, t => t.UserRoleMapping).ThenInclude(p => p.Role).FirstOrDefaultAsync(p => p.Id == userId);
+            var user = await _userRepository.Query().Include(t => t.UserRoleMapping).ThenInclude(p => p.Role).FirstOrDefaultAsync(p => p.Id == userId);
 
             var userrole = user.UserRoleMapping.Select(x => x.Role.RoleName).ToList();
 
@@ -566,7 +563,7 @@ namespace PeldaTec.Services
             {
                 if (flowByFilterVM.Status.HasValue)
                 {
-                    result = result.FilterBy(t => t.MasterStatusId == flowByFilterVM.Status.Value);
+                    result = result.Where(t => t.MasterStatusId == flowByFilterVM.Status.Value);
                 };
 
                 if (flowByFilterVM.FromDate != null && flowByFilterVM.FromDate != "")
@@ -710,9 +707,9 @@ namespace PeldaTec.Services
         public async Task<List<PendingApprovalNotificationVM>> PendingFlowForNotification(int? employeeId = null)
         {
             var driveFlows = await _driveFlowRepository.Query()
-                .FilterBy(p => p.WaitingUserId == employeeId && p.Status != FlowStatus.Pending && p.Status != FlowStatus.Close)
-                .FilterBy(p => p.WaitingUserId != null)
-                .FilterBy(p => p.ModuleName != null).SelectFilterBy(x => new PendingApprovalNotificationVM
+                .Where(p => p.WaitingUserId == employeeId && p.Status != FlowStatus.Pending && p.Status != FlowStatus.Close)
+                .Where(p => p.WaitingUserId != null)
+                .Where(p => p.ModuleName != null).Select(x => new PendingApprovalNotificationVM
                 {
                     ContactPerson = x.Contact == null ? "" : x.Contact.ContactPerson,
                     CountryLicenceValid = x.Country == null ? (DateTime?)null : x.Country.LicenceValidUpto,
@@ -746,7 +743,7 @@ namespace PeldaTec.Services
             ApprovalEvent approvalEvent = GlobalService.GetValueOfEnum<ApprovalEvent>(seedingApprovalEventValue);
 
             var driveflow = _driveFlowRepository.Query()
-                                                .FilterBy(x => x.Id == id)
+                                                .Where(x => x.Id == id)
                                                 .Include(x => x.Details)
                                                 .FirstOrDefault();
             if (driveflow == null)
@@ -846,7 +843,7 @@ namespace PeldaTec.Services
             {
                 if (flowByFilterVM.Status.HasValue)
                 {
-                    result = result.FilterBy(t => t.MasterStatusId == flowByFilterVM.Status.Value);
+                    result = result.Where(t => t.MasterStatusId == flowByFilterVM.Status.Value);
                 };
                 if (flowByFilterVM.FromDate != null && flowByFilterVM.FromDate != "")
                 {
@@ -897,7 +894,7 @@ namespace PeldaTec.Services
 
             DateTime date = DateTime.Now;
 
-            var driveFlowReminders = await _driveFlowReminderRepository.Query().FilterBy(x => x.IsActive == true &&
+            var driveFlowReminders = await _driveFlowReminderRepository.Query().Where(x => x.IsActive == true &&
                                                                                               x.NextReminderDate.Date == date.Date
                                                                                               ).Include(x => x.User).Include(x => x.DriveFlowHeader.Created_User).ToListAsync();
             if (driveFlowReminders != null)
