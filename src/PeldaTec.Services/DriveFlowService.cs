@@ -121,9 +121,8 @@ namespace PeldaTec.Services
 
         public async Task<DriveFlowHeaderVM> Modify(EditDriveFlowHeaderVM editFlowHeaderVM, List<DriveFlowAttachmentVM> Attachments, int? userId, ViewDriveFlowHeaderByIdVM viewDriveFlowHeaderByIdVM)
         {
-            var flow = await _driveFlowRepository.Query().FilterBy(x => x.Id == editFlowHeaderVM.Id)
-              .IncludeById(x => x.Id,
-              t => t.Attachments).FirstOrDefaultAsync();
+            var flow = await _driveFlowRepository.Query().Where(x => x.Id == editFlowHeaderVM.Id)
+              .Include(t => t.Attachments).FirstOrDefaultAsync();
             flow.Details = new List<DriveFlowDetail>();
             var dateFormatConverter = new DateFormatConverter();
             if (editFlowHeaderVM != null && viewDriveFlowHeaderByIdVM != null)
@@ -388,17 +387,16 @@ namespace PeldaTec.Services
 
         public async Task<ViewDriveFlowHeaderByIdVM> GetDataById(int id, int? userId, bool IsView)
         {
-            var driveflowdetail = await _driveFlowDetailRepository.Query().FilterBy(x => x.DriveFlowHeaderId == id)
-                                                                    .FilterBy(x => x.Scope == "Module" || x.Scope == null)
+            var driveflowdetail = await _driveFlowDetailRepository.Query().Where(x => x.DriveFlowHeaderId == id)
+                                                                    .Where(x => x.Scope == "Module" || x.Scope == null)
                                                                     .OrderBy(x => x.Id).ToListAsync();
 
-            int wiatingEmpID = 0;
-            var dateFormatConverter = new DateFormatConverter();
+            int waitingEmployeeId = 0;
             if (driveflowdetail != null && driveflowdetail.Count() > 0)
             {
 
-                var wiatingId = driveflowdetail[driveflowdetail.Count() - 1];
-                wiatingEmpID = wiatingId.ToEmployeeId ?? 0;
+                var lastDetail = driveflowdetail[driveflowdetail.Count() - 1];
+                waitingEmployeeId = lastDetail.ToEmployeeId ?? 0;
 
             }
             else
@@ -408,20 +406,18 @@ namespace PeldaTec.Services
             bool reverseFlowAvailable = false;
 
 
-            var flow = await _driveFlowRepository.Query().FilterBy(i => i.Id == id)
-           .IncludeById(x => x.Id,
-
-            t => t.Details,
-            p => p.Employee,
-            p => p.flowConversionType,
-            p => p.Attachments,
-            p => p.User,
-            p => p.MasterBranch,
-            p => p.MasterStatus,
-            p => p.WaitingUser,
-            p => p.MasterSubDepartment,
-            p => p.DriveFlowConversionHistories
-            ).Select(n => new ViewDriveFlowHeaderByIdVM
+            var flow = await _driveFlowRepository.Query().Where(i => i.Id == id)
+           .Include(t => t.Details)
+           .Include(p => p.Employee)
+           .Include(p => p.flowConversionType)
+           .Include(p => p.Attachments)
+           .Include(p => p.User)
+           .Include(p => p.MasterBranch)
+           .Include(p => p.MasterStatus)
+           .Include(p => p.WaitingUser)
+           .Include(p => p.MasterSubDepartment)
+           .Include(p => p.DriveFlowConversionHistories)
+           .Select(n => new ViewDriveFlowHeaderByIdVM
             {
                 Id = n.Id,
                 ModuleName = n.ModuleName,
@@ -445,7 +441,7 @@ namespace PeldaTec.Services
                 IsConverted = n.IsConverted,
                 ConvertedModule = n.ConvertedModule,
                 SourceName = n.Source,
-                WaitingUserId = wiatingEmpID,
+                WaitingUserId = waitingEmployeeId,
                 Description = n.Description,
                 BtnName = n.flowConversionType.Conversion,
                 IsInbox = false,
@@ -503,8 +499,8 @@ namespace PeldaTec.Services
 
         public async Task<List<ViewAttachmentVM>> GetAttachment(int headerId)
         {
-            var flow = await _driveFlowRepository.Query().FilterBy(i => i.Id == headerId).FirstOrDefaultAsync();
-            var attachments = _driveFlowAttachmentRepository.Query().FilterBy(i => i.DriveFlowHeaderId == headerId)
+            var flow = await _driveFlowRepository.Query().Where(i => i.Id == headerId).FirstOrDefaultAsync();
+            var attachments = _driveFlowAttachmentRepository.Query().Where(i => i.DriveFlowHeaderId == headerId)
                 .Select(n => new ViewAttachmentVM
                 {
                     Id = n.Id,
@@ -556,20 +552,18 @@ namespace PeldaTec.Services
         public async Task<List<ViewDriveFlowHeaderVM>> GetByFilter(ViewFlowByFilterVM flowByFilterVM, int PendingFlowNotificationInDays, int? userId = null)
         {
 
-            var user = await _userRepository.Query().IncludeById(x => x.Id, t => t.UserRoleMapping).ThenInclude(p => p.Role).FirstOrDefaultAsync(p => p.Id == userId);
+            var user = await _userRepository.Query().Include(t => t.UserRoleMapping).ThenInclude(p => p.Role).FirstOrDefaultAsync(p => p.Id == userId);
 
             var userrole = user.UserRoleMapping.Select(x => x.Role.RoleName).ToList();
 
             var employeeId = (await _employeeRepository.FindAsync(x => x.UserId == userId))?.Id;
-
-            var dateFormatConverter = new DateFormatConverter();
 
             var result = _driveFlowRepository.FindAll();
             if (flowByFilterVM != null)
             {
                 if (flowByFilterVM.Status.HasValue)
                 {
-                    result = result.FilterBy(t => t.MasterStatusId == flowByFilterVM.Status.Value);
+                    result = result.Where(t => t.MasterStatusId == flowByFilterVM.Status.Value);
                 };
 
                 if (flowByFilterVM.FromDate != null && flowByFilterVM.FromDate != "")
@@ -610,7 +604,7 @@ namespace PeldaTec.Services
                                         ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                         FlowType = driveflow.flowConversionType.Conversion,
                                         CreatedDate = driveflow.CreatedDate,
-                                        Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                        Status = Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString()).GetEnumDescriptionByValue(),
                                         BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                         IsConverted = driveflow.IsConverted,
                                         IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true,
@@ -713,9 +707,9 @@ namespace PeldaTec.Services
         public async Task<List<PendingApprovalNotificationVM>> PendingFlowForNotification(int? employeeId = null)
         {
             var driveFlows = await _driveFlowRepository.Query()
-                .FilterBy(p => p.WaitingUserId == employeeId && p.Status != FlowStatus.Pending && p.Status != FlowStatus.Close)
-                .FilterBy(p => p.WaitingUserId != null)
-                .FilterBy(p => p.ModuleName != null).SelectFilterBy(x => new PendingApprovalNotificationVM
+                .Where(p => p.WaitingUserId == employeeId && p.Status != FlowStatus.Pending && p.Status != FlowStatus.Close)
+                .Where(p => p.WaitingUserId != null)
+                .Where(p => p.ModuleName != null).Select(x => new PendingApprovalNotificationVM
                 {
                     ContactPerson = x.Contact == null ? "" : x.Contact.ContactPerson,
                     CountryLicenceValid = x.Country == null ? (DateTime?)null : x.Country.LicenceValidUpto,
@@ -728,7 +722,7 @@ namespace PeldaTec.Services
                     RefId = x.RefId,
                     Source = x.Source == null ? null : x.Source,
                     CreatedDate = new DateFormatConverter().FormatDateTime(x.CreatedDate),
-                    StatusName = ((FlowStatus)Enum.Parse<FlowStatus>(x.MasterStatusId.ToString()))
+                    StatusName = Enum.Parse<FlowStatus>(x.MasterStatusId.ToString())
                     .GetEnumDescriptionByValue(),
                     ModuleName = x.ModuleName,
                     Priority = x.Details.OrderBy(s => s.Id).Select(s => s.Priority.Name).Where(s => s != null).LastOrDefault(),
@@ -749,7 +743,7 @@ namespace PeldaTec.Services
             ApprovalEvent approvalEvent = GlobalService.GetValueOfEnum<ApprovalEvent>(seedingApprovalEventValue);
 
             var driveflow = _driveFlowRepository.Query()
-                                                .FilterBy(x => x.Id == id)
+                                                .Where(x => x.Id == id)
                                                 .Include(x => x.Details)
                                                 .FirstOrDefault();
             if (driveflow == null)
@@ -818,7 +812,6 @@ namespace PeldaTec.Services
             }
             var result = _driveFlowRepository.FindAll();
 
-            var dateFormatConverter = new DateFormatConverter();
             var driveFlowVM = await (from driveflow in result
                                      let statusId = driveflow.MasterStatusId
                                      select new ViewDriveFlowHeaderVM
@@ -850,7 +843,7 @@ namespace PeldaTec.Services
             {
                 if (flowByFilterVM.Status.HasValue)
                 {
-                    result = result.FilterBy(t => t.MasterStatusId == flowByFilterVM.Status.Value);
+                    result = result.Where(t => t.MasterStatusId == flowByFilterVM.Status.Value);
                 };
                 if (flowByFilterVM.FromDate != null && flowByFilterVM.FromDate != "")
                 {
@@ -884,7 +877,7 @@ namespace PeldaTec.Services
                                            ToUser = driveflow.Details.Where(x => x.Scope != "Module").OrderBy(x => x.Id).Select(x => x.ToUser.Name).LastOrDefault(),
                                            FlowType = driveflow.flowConversionType.Conversion,
                                            CreatedDate = driveflow.CreatedDate,
-                                           Status = (((FlowStatus)Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString())).GetEnumDescriptionByValue()),
+                                           Status = Enum.Parse<FlowStatus>(driveflow.MasterStatusId.ToString()).GetEnumDescriptionByValue(),
                                            BtnName = driveflow.Status == FlowStatus.Close ? "Reopen" : driveflow.flowConversionType.Conversion,
                                            IsConverted = driveflow.IsConverted,
                                            IsReassignment = Scope == null ? true : (Scope.ToEmployeeId == Scope.FromEmployeeId) ? false : true
@@ -900,9 +893,8 @@ namespace PeldaTec.Services
             List<FlowReminderNotificationVM> flowReminders = new List<FlowReminderNotificationVM>();
 
             DateTime date = DateTime.Now;
-            string d = date.ToString("yyyy-MM-dd");
 
-            var driveFlowReminders = await _driveFlowReminderRepository.Query().FilterBy(x => x.IsActive == true &&
+            var driveFlowReminders = await _driveFlowReminderRepository.Query().Where(x => x.IsActive == true &&
                                                                                               x.NextReminderDate.Date == date.Date
                                                                                               ).Include(x => x.User).Include(x => x.DriveFlowHeader.Created_User).ToListAsync();
             if (driveFlowReminders != null)
