@@ -32,7 +32,6 @@ namespace DriveQuote.Services
 
         public async Task<ModuleByIdVM> GetDataById(int id)
         {
-            var modulesEntity = new ModuleByIdVM(); 
             var data= _moduleRepository.GetById(id);
             var result = _mapper.Map<ModuleByIdVM>(data);
             return result;

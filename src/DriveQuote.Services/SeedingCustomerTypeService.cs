@@ -23,7 +23,6 @@ namespace DriveQuote.Services
         }
         public async Task<List<SeedingCustomerTypeVM>> GetAllData()
         {
-            List<SeedingCustomerTypeVM> data = new List<SeedingCustomerTypeVM>();
             var response = _seedingCustomerTypeRepository.FindAll(x => !x.IsDelete);
             return await Task.FromResult(_mapper.Map<List<SeedingCustomerTypeVM>>(response).ToList());
         }

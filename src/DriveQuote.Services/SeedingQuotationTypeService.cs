@@ -21,9 +21,8 @@ namespace DriveQuote.Services
         }
         public async Task<List<SeedingQuotationTypeVM>> GetAllData()
         {
-            List<SeedingQuotationTypeVM> allSeedingQuationTypeForExport = new List<SeedingQuotationTypeVM>();
-            var SeedingQUoationTypeList = _seedingQuotationTypeRepository.FindAll(x => !x.IsDelete);
-            return await Task.FromResult(_mapper.Map<List<SeedingQuotationTypeVM>>(SeedingQUoationTypeList).ToList());
+            var seedingQuotationTypeList = _seedingQuotationTypeRepository.FindAll(x => !x.IsDelete);
+            return await Task.FromResult(_mapper.Map<List<SeedingQuotationTypeVM>>(seedingQuotationTypeList).ToList());
         }
     }
 }

@@ -21,7 +21,6 @@ namespace DriveQuote.Services
         }
         public async Task<List<SeedingTextRequiredOnInvoiceVM>> GetAllData()
         {
-            List<SeedingTextRequiredOnInvoiceVM> SeedingTextRequiredOnInvoiceList = new List<SeedingTextRequiredOnInvoiceVM>();
             var SeedingTextRequiredOnInvoicedata = _seedingTextRequiredOnInvoiceRepository.FindAll(x => !x.IsDelete);
             return await Task.FromResult(_mapper.Map<List<SeedingTextRequiredOnInvoiceVM>>(SeedingTextRequiredOnInvoicedata).ToList());
         }
