@@ -20,9 +20,9 @@ namespace PeldaTec.Services
 
         public async Task<LockDataVM> Create(LockDataVM lockData, int? userId)
         {
-            var GetLockData = _mapper.Map<LockData>(lockData);
+            var newLockData = _mapper.Map<LockData>(lockData);
             var findLockData = _LockDataRepository.Find(x =>
-                                  (x.MasterEmployeeId == GetLockData.MasterEmployeeId) &&
+                                  (x.MasterEmployeeId == newLockData.MasterEmployeeId) &&
                                   x.IsActive == true);
 
             if (findLockData != null)
@@ -35,17 +35,16 @@ namespace PeldaTec.Services
             }
             else
             {
-                GetLockData.CreatedDate = DateTime.Now;
-                GetLockData.CreatedBy = userId;
-                await _LockDataRepository.AddAsync(GetLockData);
+                newLockData.CreatedDate = DateTime.Now;
+                newLockData.CreatedBy = userId;
+                await _LockDataRepository.AddAsync(newLockData);
                 await _LockDataRepository.SaveAsync();
             }
             return lockData;
         }
         public async Task<string> GetLockData(int? employeeId)
         {
-            var returnValue = _LockDataRepository.Find(x => x.IsActive && !x.IsDelete && x.MasterEmployeeId == employeeId)?.Value;
-            return returnValue;
+            return _LockDataRepository.Find(x => x.IsActive && !x.IsDelete && x.MasterEmployeeId == employeeId)?.Value;
         }
 
 

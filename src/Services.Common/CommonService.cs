@@ -42,8 +42,8 @@ namespace Services.Common
         }
         public async Task<byte[]> CreateZipFiles(ZipAttachmentVM zipAttachments, string zipPath, string FilePath, string VirtualPath)
         {
-            var filedate = zipPath + zipAttachments.DocumentNo + DateTime.Now.ToString("yyMMddHHmmssff") + ".zip";
-            using (var ziparch = ZipFile.Open(filedate, ZipArchiveMode.Update))
+            var zipFilePath = zipPath + zipAttachments.DocumentNo + DateTime.Now.ToString("yyMMddHHmmssff") + ".zip";
+            using (var ziparch = ZipFile.Open(zipFilePath, ZipArchiveMode.Update))
             {
                 foreach (var file in zipAttachments.Files)
                 {
@@ -56,7 +56,7 @@ namespace Services.Common
                     ZipFileExtensions.CreateEntryFromFile(ziparch, file.FilePath, file.FileName);
                 }
             }
-            using (FileStream fs = new FileStream(filedate, FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(zipFilePath, FileMode.Open, FileAccess.Read))
             {
                 Byte[] bytes = new Byte[fs.Length];
                 fs.Read(bytes, 0, Convert.ToInt32(fs.Length));
@@ -187,15 +187,15 @@ namespace Services.Common
         public async Task<int> GetOutOfOfficeUser(int employeeId, HashSet<int>? visited = null)
         {
             
-            var list = _employeeRepository.GetById(employeeId);
-            if (list.IsCOPSOutOfOffice)
+            var employee = _employeeRepository.GetById(employeeId);
+            if (employee.IsCOPSOutOfOffice)
             {
-                if (list.OutOfOfficeUserId != null)
+                if (employee.OutOfOfficeUserId != null)
                 {
                     visited ??= new HashSet<int>();
-                    if (visited.Add(employeeId) && !visited.Contains(list.OutOfOfficeUserId.Value))
+                    if (visited.Add(employeeId) && !visited.Contains(employee.OutOfOfficeUserId.Value))
                     {
-                        return await GetOutOfOfficeUser(list.OutOfOfficeUserId.Value, visited);
+                        return await GetOutOfOfficeUser(employee.OutOfOfficeUserId.Value, visited);
                     }
                 }
 
@@ -217,8 +217,7 @@ namespace Services.Common
 
         public async Task<int> GetDesignationofUser(int employeeId)
         {
-            var list = _employeeRepository.GetById(employeeId).MasterDesignationId;
-            return list;
+            return _employeeRepository.GetById(employeeId).MasterDesignationId;
         }
 
         #region Add Days to Date Time

@@ -42,12 +42,12 @@ namespace Services.Common
             NotificationCountVM notification = new NotificationCountVM();
             if (userId != null)
             {
-                var userid = _employeeRepository.Find(x => x.UserId == userId).Id;
+                var employeeId = _employeeRepository.Find(x => x.UserId == userId).Id;
 
                 #region PassValue for StoreProcedure
                 SortedList paramList = new SortedList();
 
-                paramList.Add("EmployeeId", userid);
+                paramList.Add("EmployeeId", employeeId);
 
                 DataSet countDataSet = _commonService.GetDataSet("GetNotificationCount", paramList, connectionString);
                 #endregion
