@@ -7,6 +7,6 @@ namespace PeldaTec.Contracts
 {
     public interface IMailService : IBaseService<EmailLogDetails>
     {
-        Task SendEmailAsync(MailRequest mailRequest, MailSettingsVM _mailSettings, MailRequestBody mailbody);
+        Task SendEmailAsync(MailRequest mailRequest, MailSettingsVM mailSettings, MailRequestBody mailbody);
     }
 }

@@ -32,7 +32,7 @@ namespace PeldaTec.Services
             _employeeRepository = unitOfWork.GetRepository<MasterEmployee>();
         }
 
-        public async Task SendEmailAsync(MailRequest mailRequest, MailSettingsVM _mailSettings, MailRequestBody mailbody)
+        public async Task SendEmailAsync(MailRequest mailRequest, MailSettingsVM mailSettings, MailRequestBody mailbody)
         {
             try
             {
@@ -43,19 +43,19 @@ namespace PeldaTec.Services
                 {
                     msg = "Skipped Email Address due to ToEmail is NULL";
                     isSent = false;
-                    await EmailLogDetails(mailRequest, _mailSettings, mailbody, msg, isSent);
+                    await EmailLogDetails(mailRequest, mailSettings, mailbody, msg, isSent);
                     return;
                 }
 
-                if (_mailSettings.DomainVerify != null && _mailSettings.DomainVerify.Contains('@'))
+                if (mailSettings.DomainVerify != null && mailSettings.DomainVerify.Contains('@'))
                 {
                     var domain = mailRequest.ToEmail.Split('@')[1];
-                    if (_mailSettings.DomainVerify.Split(',').Any(x => x.Contains(domain))) { ToEmail = mailRequest.ToEmail; }
+                    if (mailSettings.DomainVerify.Split(',').Any(x => x.Contains(domain))) { ToEmail = mailRequest.ToEmail; }
                     else
                     {
-                        msg = "Skipped Email Address due to Domain " + _mailSettings.DomainVerify + " not match with " + mailRequest.ToEmail;
+                        msg = "Skipped Email Address due to Domain " + mailSettings.DomainVerify + " not match with " + mailRequest.ToEmail;
                         isSent = false;
-                        await EmailLogDetails(mailRequest, _mailSettings, mailbody, msg, isSent);
+                        await EmailLogDetails(mailRequest, mailSettings, mailbody, msg, isSent);
                         return;
                     }
                 }
@@ -67,12 +67,12 @@ namespace PeldaTec.Services
                 List<Tuple<byte[], string, string>> attachesBytes = null;
                 if (mailRequest.Attachments != null)
                 {
-                    attachesBytes = ConvertAttachements(mailRequest, _mailSettings);
+                    attachesBytes = ConvertAttachments(mailRequest, mailSettings);
 
                 }
 
                 // send gmail
-                if (_mailSettings.Server != null && _mailSettings.Server == "smtp.gmail.com")
+                if (mailSettings.Server != null && mailSettings.Server == "smtp.gmail.com")
                 {
 
                     var builder = new BodyBuilder();
@@ -82,19 +82,19 @@ namespace PeldaTec.Services
                     {
                         attachesBytes.ForEach(x =>
                         {
-                            builder.Attachments.Add(x.Item2.ToString(), x.Item1, ContentType.Parse(x.Item3));
+                            builder.Attachments.Add(x.Item2, x.Item1, ContentType.Parse(x.Item3));
                         });
                     }
 
                     var message = new MimeMessage();
-                    message.Sender = MailboxAddress.Parse(_mailSettings.SenderEmail);
+                    message.Sender = MailboxAddress.Parse(mailSettings.SenderEmail);
                     message.Body = builder.ToMessageBody();
                     message.To.Add(MailboxAddress.Parse(ToEmail));
                     message.Subject = mailRequest.Subject;
 
                     using var smtp = new MailKit.Net.Smtp.SmtpClient();
-                    smtp.Connect(_mailSettings.Server, _mailSettings.Port, SecureSocketOptions.SslOnConnect);
-                    smtp.Authenticate(_mailSettings.UserName, _mailSettings.Password);
+                    smtp.Connect(mailSettings.Server, mailSettings.Port, SecureSocketOptions.SslOnConnect);
+                    smtp.Authenticate(mailSettings.UserName, mailSettings.Password);
                     await smtp.SendAsync(message);
                     smtp.Disconnect(true);
                 }
@@ -102,7 +102,7 @@ namespace PeldaTec.Services
                 {
                     MailMessage email = new MailMessage();
 
-                    email.From = new MailAddress(_mailSettings.SenderEmail, _mailSettings.SenderEmail, Encoding.Unicode);
+                    email.From = new MailAddress(mailSettings.SenderEmail, mailSettings.SenderEmail, Encoding.Unicode);
                     email.To.Add(new MailAddress(ToEmail, "", Encoding.Unicode));
 
                     email.Subject = mailRequest.Subject;
@@ -122,26 +122,25 @@ namespace PeldaTec.Services
 
                     SmtpClient smtp = new SmtpClient();
                     smtp.EnableSsl = true;
-                    smtp.Host = _mailSettings.Server;
-                    smtp.Port = _mailSettings.Port;
-                    smtp.Credentials = new System.Net.NetworkCredential(_mailSettings.UserName, _mailSettings.Password);
-                    smtp.EnableSsl = true;
+                    smtp.Host = mailSettings.Server;
+                    smtp.Port = mailSettings.Port;
+                    smtp.Credentials = new System.Net.NetworkCredential(mailSettings.UserName, mailSettings.Password);
                     smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
                     smtp.Send(email);
                 }
 
                 msg = "Success";
                 isSent = true;
-                await EmailLogDetails(mailRequest, _mailSettings, mailbody, msg, isSent);
+                await EmailLogDetails(mailRequest, mailSettings, mailbody, msg, isSent);
             }
             catch (Exception ex)
             {
                 bool isSent = false;
-                await EmailLogDetails(mailRequest, _mailSettings, mailbody, ex.Message, isSent);
+                await EmailLogDetails(mailRequest, mailSettings, mailbody, ex.Message, isSent);
             }
         }
 
-        private static List<Tuple<byte[], string, string>> ConvertAttachements(MailRequest mailRequest, MailSettingsVM _mailSettings)
+        private static List<Tuple<byte[], string, string>> ConvertAttachments(MailRequest mailRequest, MailSettingsVM mailSettings)
         {
             List<Tuple<byte[], string, string>> attachesBytes = new List<Tuple<byte[], string, string>>();
 
@@ -150,7 +149,7 @@ namespace PeldaTec.Services
                 foreach (IFormFile file in mailRequest.Attachments)
                 {
                     byte[] getBytes;
-                    if (file.Length <= _mailSettings.AttachmentSize)
+                    if (file.Length <= mailSettings.AttachmentSize)
                     {
                         using (var ms = new MemoryStream())
                         {
@@ -166,13 +165,13 @@ namespace PeldaTec.Services
             return attachesBytes;
         }
 
-        private async Task EmailLogDetails(MailRequest mailRequest, MailSettingsVM _mailSettings, MailRequestBody mailbody, string message, bool isEmailSent)
+        private async Task EmailLogDetails(MailRequest mailRequest, MailSettingsVM mailSettings, MailRequestBody mailbody, string message, bool isEmailSent)
         {
             var emaillog = _mapper.Map<EmailLogDetails>(mailbody);
             emaillog.Body = mailRequest.Body;
             emaillog.Subject = mailRequest.Subject;
             emaillog.IsEmailSent = isEmailSent;
-            emaillog.SenderEmail = _mailSettings.SenderEmail;
+            emaillog.SenderEmail = mailSettings.SenderEmail;
             emaillog.FromEmail = mailbody.FromEmail;
             emaillog.ToEmail = mailRequest.ToEmail;
             emaillog.Msg = message;
