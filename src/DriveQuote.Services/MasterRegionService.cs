@@ -50,10 +50,10 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewMasterRegionVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
             DateFormatConverter dateFormatConverter = new DateFormatConverter();
-            var incomingsWithTotalCount = _regionRepository.Query().Where(w => w.IsDelete == false);
-            var totalCount = incomingsWithTotalCount.Count();
+            var regions = _regionRepository.Query().Where(w => w.IsDelete == false);
+            var totalCount = regions.Count();
 
-            List<ViewMasterRegionVM> result = incomingsWithTotalCount.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).Select(x => new ViewMasterRegionVM
+            List<ViewMasterRegionVM> result = regions.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).Select(x => new ViewMasterRegionVM
             {
                 Id = x.Id,
                 IsActive = x.IsActive,
@@ -69,31 +69,31 @@ namespace DriveQuote.Services
         public async Task<MasterRegionVM> GetDataById(int id, int? userid = null)
         {
             MasterRegionVM result = new();
-            var repo = _regionRepository.GetById(id);
+            var region = _regionRepository.GetById(id);
        
-            if(userid !=null && repo!=null)
+            if(userid !=null && region!=null)
         { 
-                if(repo.EditingBy == null)
+                if(region.EditingBy == null)
             {
-                    repo.EditingBy = userid;
-                _regionRepository.Edit(repo);
+                    region.EditingBy = userid;
+                _regionRepository.Edit(region);
                 _regionRepository.Save();
             }
             }
-            result = _mapper.Map<MasterRegionVM>(repo);
+            result = _mapper.Map<MasterRegionVM>(region);
 
             if (result != null)
-                result.EditingByName =  _userRepository.Query().Where(x => x.Id == repo.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+                result.EditingByName =  _userRepository.Query().Where(x => x.Id == region.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
 
             return await Task.FromResult(result);
         }
         public async Task CancelEditingById(int id, int userid)
         {
-            var repo= _regionRepository.GetById(id);
-            if (repo.EditingBy == userid)
+            var region= _regionRepository.GetById(id);
+            if (region.EditingBy == userid)
             {
-                repo.EditingBy = null;
-                await _regionRepository.EditAsync(repo);
+                region.EditingBy = null;
+                await _regionRepository.EditAsync(region);
                 await _regionRepository.SaveAsync();
             }
         }
