@@ -38,14 +38,14 @@ namespace Services
                         leafDatas.Add(leafData);
                     });
 
-                    var level = _menuRepository.Find(x => x.Id == item.Select(x => x.ParentId).FirstOrDefault());
+                    var parentMenu = _menuRepository.Find(x => x.Id == item.Select(x => x.ParentId).FirstOrDefault());
                     ChildMenu childMenu = new ChildMenu()
                     {
                         LeafData = leafDatas,
-                        ParentId = level.ParentId,
-                        MenuName = level.Name,
-                        Icon = level.Icon,
-                        Sorting = level.Sorting
+                        ParentId = parentMenu.ParentId,
+                        MenuName = parentMenu.Name,
+                        Icon = parentMenu.Icon,
+                        Sorting = parentMenu.Sorting
                     };
                     childMenus.Add(childMenu);
                 }

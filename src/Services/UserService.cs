@@ -90,34 +90,34 @@ namespace Services
         public async Task<User> ChangePassword(int userId, string Newpassword)
         {       
 
-            User us = await _userRepository.FindAsync(x => x.Id == userId);
-            us.Password = Newpassword;
-            await _userRepository.EditAsync(us);
+            User user = await _userRepository.FindAsync(x => x.Id == userId);
+            user.Password = Newpassword;
+            await _userRepository.EditAsync(user);
             await _userRepository.SaveAsync();
 
-            return us;
+            return user;
         }
 
         public async Task UpdateProfilePhoto(int UserId, UserProfilePhotoVM userProfilePhotoVM)
         {
 
-            User ud = await _userRepository.FindAsync(x => x.Id == UserId);
+            User user = await _userRepository.FindAsync(x => x.Id == UserId);
 
-            ud.ProfilePhotoName = userProfilePhotoVM.ProfilePhotoName;
-            ud.ProfilePhotoPath = userProfilePhotoVM.ProfilePhotoPath;
+            user.ProfilePhotoName = userProfilePhotoVM.ProfilePhotoName;
+            user.ProfilePhotoPath = userProfilePhotoVM.ProfilePhotoPath;
 
-            await _userRepository.EditAsync(ud);
+            await _userRepository.EditAsync(user);
             await _userRepository.SaveAsync();
         }
 
         public async Task UpdatePageSize(int UserId, int PageSize)
         {
 
-            User ud = await _userRepository.FindAsync(x => x.Id == UserId);
+            User user = await _userRepository.FindAsync(x => x.Id == UserId);
 
-            ud.PageSize = PageSize;
+            user.PageSize = PageSize;
 
-            await _userRepository.EditAsync(ud);
+            await _userRepository.EditAsync(user);
             await _userRepository.SaveAsync();
         }
     }
