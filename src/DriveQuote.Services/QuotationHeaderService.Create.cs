@@ -36,8 +36,8 @@ namespace DriveQuote.Services
             quotationRequestEntity.CreatedDate = DateTime.Now;
             quotationRequestEntity.approvalHistory = new List<QuotationApprovalHistory>();
             
-            var check = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
-            quotationRequestEntity.DocumentCreatorId = check.Id;
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            quotationRequestEntity.DocumentCreatorId = employee.Id;
 
 			//Geeting Customer info by customer Contact Id 
 			var customerContactInfo = _customerContactInfoRepository.Find(x => x.Id == createQuotationHeaderVM.CustomerContactInformationId);
@@ -75,8 +75,8 @@ namespace DriveQuote.Services
                 {
                     CreatedBy = userId,
                     CreatedDate = DateTime.Now,
-                    FromEmployeeId = check.Id,
-                    ToEmployeeId = check.Id,
+                    FromEmployeeId = employee.Id,
+                    ToEmployeeId = employee.Id,
                     SeedingApprovalEventValue = ApprovalEvent.Created.ToString(),
                     SeedingApprovalStatusValue = seedingApprovalStatusValue,
                     SeedingQuotationTypeValue = QuotationType.Kit.ToString(),
@@ -94,18 +94,16 @@ namespace DriveQuote.Services
                         quotationRequestEntity.IsSelfApproved = true;
                     }
 
-                    var obj = quotationRequestEntity;
                     //out of office user grt waiting employee id if any
-                    var waitingEmp = check.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value) : check.Id;
-                    obj.WaitingEmployeePP = waitingEmp;
-                    obj = null;
+                    var waitingEmp = employee.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value) : employee.Id;
+                    quotationRequestEntity.WaitingEmployeePP = waitingEmp;
                     quotationRequestEntity.SeedingApprovalStatusPP = ApprovalStatus.Pending.ToString();
                     seedingApprovalStatusValue = ApprovalStatus.Pending.ToString();
                 }
                 else
                 {
 					quotationRequestEntity.IsSelfApproved = true;
-                    quotationRequestEntity.WaitingEmployeePP = check.Id;
+                    quotationRequestEntity.WaitingEmployeePP = employee.Id;
                     quotationRequestEntity.SeedingApprovalStatusPP = ApprovalStatus.Approved.ToString();
                     seedingApprovalStatusValue = ApprovalStatus.Approved.ToString();
 
@@ -116,8 +114,8 @@ namespace DriveQuote.Services
                 {
                     CreatedBy = userId,
                     CreatedDate = DateTime.Now,
-                    FromEmployeeId = check.Id,
-                    ToEmployeeId = check.Id,
+                    FromEmployeeId = employee.Id,
+                    ToEmployeeId = employee.Id,
                     SeedingApprovalEventValue = ApprovalEvent.Created.ToString(),
                     SeedingApprovalStatusValue = seedingApprovalStatusValue,
                     SeedingQuotationTypeValue = QuotationType.Parts.ToString(),
@@ -135,18 +133,16 @@ namespace DriveQuote.Services
                         quotationRequestEntity.IsSelfApproved = true;
                     }
 
-                    var obj = quotationRequestEntity;
                     //out of office user grt waiting employee id if any 
-                    var waitingEmp = check.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(check.QuotationApprovalUserId.Value) : check.Id;
-                    obj.WaitingEmployeeSD = waitingEmp;
-                    obj = null;
+                    var waitingEmp = employee.QuotationApprovalUserId != null ? await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value) : employee.Id;
+                    quotationRequestEntity.WaitingEmployeeSD = waitingEmp;
                     quotationRequestEntity.SeedingApprovalStatusSD = ApprovalStatus.Pending.ToString();
                     seedingApprovalStatusValue = ApprovalStatus.Pending.ToString();
                 }
                 else
                 {
 					quotationRequestEntity.IsSelfApproved = true;
-					quotationRequestEntity.WaitingEmployeeSD = check.Id; ;
+					quotationRequestEntity.WaitingEmployeeSD = employee.Id;
                     quotationRequestEntity.SeedingApprovalStatusSD = ApprovalStatus.Approved.ToString();
                     seedingApprovalStatusValue = ApprovalStatus.Approved.ToString();
 
@@ -157,8 +153,8 @@ namespace DriveQuote.Services
                 {
                     CreatedBy = userId,
                     CreatedDate = DateTime.Now,
-                    FromEmployeeId = check.Id,
-                    ToEmployeeId = check.Id,
+                    FromEmployeeId = employee.Id,
+                    ToEmployeeId = employee.Id,
                     SeedingApprovalEventValue = ApprovalEvent.Created.ToString(),
                     SeedingApprovalStatusValue = seedingApprovalStatusValue,
                     SeedingQuotationTypeValue = QuotationType.Sublet.ToString(),
