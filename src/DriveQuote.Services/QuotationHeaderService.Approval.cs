@@ -26,7 +26,7 @@ namespace DriveQuote.Services
             }
             var quotationDetails = _quotationDetailRepository.GetAll().Where(x => x.QuotationHeaderId == id).ToList();
             var quotationHistory = _quotationHistoryRepository.GetAll().AsNoTracking().Where(x => x.QuotationHeaderId == id).ToList();
-            var ItemIds = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
+            var orderTypeValues = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
             var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var fromStatus = ApprovalStatus.Pending.ToString();
             var toEmployee = Quotation.DocumentCreatorId;
@@ -37,18 +37,18 @@ namespace DriveQuote.Services
             var finalDesignationId = await _configureFinalApprovalService.GetFinalDesignationId(moduleId, Quotation.SeedingQuotationTypeValue);
             if (finalDesignationId != null)
             {
-                if (ItemIds.Contains(QuotationType.MainCatalog.ToString()) || ItemIds.Contains(QuotationType.Promotional.ToString()))
+                if (orderTypeValues.Contains(QuotationType.MainCatalog.ToString()) || orderTypeValues.Contains(QuotationType.Promotional.ToString()))
                 {
-                    var outOfOfficeEmployeeId = 0;
+                    var nextApproverDesignationId = 0;
                     if (employee.QuotationApprovalUserId != null)
                     {
-                        outOfOfficeEmployeeId = await _commonService.GetDesignationofUser(employee.QuotationApprovalUserId.Value);
+                        nextApproverDesignationId = await _commonService.GetDesignationofUser(employee.QuotationApprovalUserId.Value);
                     }
                     if (finalDesignationId == 0)
                     {
 
                         var isValidLimit = await _configureFinalApprovalService.IsValidApprovalLimit(moduleId, Quotation.SeedingQuotationTypeValue, employee.MasterDesignationId, Quotation.TotalAmount!.Value);
-                        if (isValidLimit == true && (employee.QuotationApprovalUserId == null || outOfOfficeEmployeeId != finalDesignationId))
+                        if (isValidLimit == true && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                         {
 
                             fromStatus = ApprovalStatus.Approved.ToString();
@@ -61,12 +61,11 @@ namespace DriveQuote.Services
                                 approvalResponseVM.IsEventCompleted = false;
                                 return approvalResponseVM;
                             }
-                            var OutOfOfficeUserId = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
-                            toEmployee = OutOfOfficeUserId;
+                            toEmployee = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
                         }
 
                     }
-                    else if (finalDesignationId == employee.MasterDesignationId && (employee.QuotationApprovalUserId == null || outOfOfficeEmployeeId != finalDesignationId))
+                    else if (finalDesignationId == employee.MasterDesignationId && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                     {
                         fromStatus = ApprovalStatus.Approved.ToString();
                     }
@@ -77,8 +76,7 @@ namespace DriveQuote.Services
                             approvalResponseVM.IsEventCompleted = false;
                             return approvalResponseVM;
                         }
-                        var OutOfOfficeUserId = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
-                        toEmployee = OutOfOfficeUserId;
+                        toEmployee = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
                     }
                 }
                 else
