@@ -142,7 +142,7 @@ namespace DriveQuote.Services
             try
             {
                 var data = await ChangeApprovalStatus(quotationHeader.Id, userId, quotationHeader.SeedingApprovalEventValuePP, quotationHeader.Remarks);
-                quotationHeader.ApprovalTemplateId = (data == null || data.approvalResponseVM == null || data.approvalResponseVM.Id == 0) ? (int?)null : data.approvalResponseVM.Id;
+                quotationHeader.ApprovalTemplateId = (data == null || data.approvalResponseVM == null || data.approvalResponseVM.Id == 0) ? null : data.approvalResponseVM.Id;
             }
             catch (Exception ex)
             {
@@ -178,16 +178,16 @@ namespace DriveQuote.Services
             const string approved = nameof(ApprovalStatus.Approved);
             const string pending = nameof(ApprovalStatus.Pending);
 
-            var is_pp_approved = quotationHeaderVM.SeedingApprovalStatusPP == approved;
-            var is_sd_approved = quotationHeaderVM.SeedingApprovalStatusSD == approved;
+            var isPPApproved = quotationHeaderVM.SeedingApprovalStatusPP == approved;
+            var isSDApproved = quotationHeaderVM.SeedingApprovalStatusSD == approved;
 
-            var is_pp_disapproved = quotationHeaderVM.SeedingApprovalStatusPP == pending;
-            var is_sd_disapproved = quotationHeaderVM.SeedingApprovalStatusSD == pending;
+            var isPPPending = quotationHeaderVM.SeedingApprovalStatusPP == pending;
+            var isSDPending = quotationHeaderVM.SeedingApprovalStatusSD == pending;
 
-            if (is_pp_approved && is_sd_disapproved) quotationHeader.SeedingApprovalStatusSD = pending;
+            if (isPPApproved && isSDPending) quotationHeader.SeedingApprovalStatusSD = pending;
 
-            if (is_pp_disapproved && is_sd_approved) quotationHeader.SeedingApprovalStatusPP = pending;
-            if (is_pp_disapproved && is_sd_disapproved)
+            if (isPPPending && isSDApproved) quotationHeader.SeedingApprovalStatusPP = pending;
+            if (isPPPending && isSDPending)
             {
                 quotationHeader.SeedingApprovalStatusPP = pending;
                  quotationHeader.IsSelfApproved = false;
@@ -218,8 +218,8 @@ namespace DriveQuote.Services
             }
 
             if (quotationHeader.SeedingQuotationTypeValue == QuotationType.STD.ToString() ||
-                ( quotationHeader.SeedingApprovalStatusPP != nameof(ApprovalStatus.Pending).ToString() &&
-                    quotationHeader.SeedingApprovalStatusSD != nameof(ApprovalStatus.Pending).ToString()
+                ( quotationHeader.SeedingApprovalStatusPP != nameof(ApprovalStatus.Pending) &&
+                    quotationHeader.SeedingApprovalStatusSD != nameof(ApprovalStatus.Pending)
                     ))
              {
                 var discountLog = await this.approvedDiscountLog(quotationHeader, userId);
