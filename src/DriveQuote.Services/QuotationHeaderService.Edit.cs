@@ -22,11 +22,11 @@ namespace DriveQuote.Services
             if (QuotationDetailVMList != null)
             {
                 var oldQuotaionDeatailsIdList = QuotationDetailVMList.Where(e => e.Id != 0 && e.Id != null).Select(x => x.Id).ToList();
-                var quotationXMLTechDataList = _quotationXMLTechDataRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !oldQuotaionDeatailsIdList.Contains((int?)x.QuotationDetailId)).ToList();
+                var quotationXMLTechDataList = _quotationXMLTechDataRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !oldQuotaionDeatailsIdList.Contains(x.QuotationDetailId)).ToList();
                 _quotationXMLTechDataRepository.DeleteRange(quotationXMLTechDataList);
                 await _quotationXMLTechDataRepository.SaveAsync();
 
-                var quotationDetailList = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !oldQuotaionDeatailsIdList.Contains((int?)x.Id)).ToList();
+                var quotationDetailList = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !oldQuotaionDeatailsIdList.Contains(x.Id)).ToList();
                 _quotationDetailRepository.DeleteRange(quotationDetailList);
                 await _quotationDetailRepository.SaveAsync();
 
@@ -36,7 +36,7 @@ namespace DriveQuote.Services
             {
                 AttachmnetIdList = quotationHeaderVM.QuotationAttachmentList.Where(e => e.Id != 0 && e.Id != null).Select(x => x.Id).ToList();
             }
-            var quotationAttachmentList = _quotationAttachmentRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !AttachmnetIdList.Contains((int?)x.Id)).ToList();
+            var quotationAttachmentList = _quotationAttachmentRepository.FindAll(x => x.QuotationHeaderId == quotationHeaderVM.Id && !AttachmnetIdList.Contains(x.Id)).ToList();
             _quotationAttachmentRepository.DeleteRange(quotationAttachmentList);
             await _quotationAttachmentRepository.SaveAsync();
 
