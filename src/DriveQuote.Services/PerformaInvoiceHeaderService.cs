@@ -27,12 +27,12 @@ namespace DriveQuote.Services
 
         public async Task<ViewPerformaInvoiceHeaderByIdVM> Create(CreatePerformaInvoiceHeaderVM createPerformaInvoiceHeaderVM, int? userId = default)
         {
-            PerformaInvoiceHeader Quotation = _mapper.Map<CreatePerformaInvoiceHeaderVM, PerformaInvoiceHeader>(createPerformaInvoiceHeaderVM);
-            Quotation.CreatedBy = userId;
-            Quotation.CreatedDate = DateTime.Now;
-            await _performaInvoiceHeaderRepository.AddAsync(Quotation);
+            PerformaInvoiceHeader performaInvoiceHeader = _mapper.Map<CreatePerformaInvoiceHeaderVM, PerformaInvoiceHeader>(createPerformaInvoiceHeaderVM);
+            performaInvoiceHeader.CreatedBy = userId;
+            performaInvoiceHeader.CreatedDate = DateTime.Now;
+            await _performaInvoiceHeaderRepository.AddAsync(performaInvoiceHeader);
             await _performaInvoiceHeaderRepository.SaveAsync();
-            return _mapper.Map<PerformaInvoiceHeader, ViewPerformaInvoiceHeaderByIdVM>(Quotation);
+            return _mapper.Map<PerformaInvoiceHeader, ViewPerformaInvoiceHeaderByIdVM>(performaInvoiceHeader);
         }
     }
 }

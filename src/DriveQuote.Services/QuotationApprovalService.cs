@@ -11,8 +11,6 @@ using System.Threading.Tasks;
 using Contract.Common;
 using Microsoft.EntityFrameworkCore;
 
-using DriveQuote.Entities.ViewModel;
-
 using static DriveQuote.Entities.Common.Common;
 using Entities.Models;
 
@@ -44,7 +42,7 @@ namespace DriveQuote.Services
         {
             var data = new List<QuotationApprovalVM>();
             var roleName = await _employeeRepository.FindOne(x => x.UserId == userId.Value).Select(x => x.SalesRoleType).FirstOrDefaultAsync();
-            var _master2 = _quotationHeaderRepository.FindAll(x => 
+            var quotationHeaders = _quotationHeaderRepository.FindAll(x => 
 
             (roleName == SalesRoleType.Sales.ToString() ?
             ( x.SeedingApprovalStatusPP != ApprovalStatus.Pending.ToString() && x.CreatedBy == userId && (x.SeedingApprovalStatusPP == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusPP == ApprovalStatus.Approved.ToString()) && (x.SeedingApprovalStatusSD == ApprovalStatus.Requested.ToString() || x.SeedingApprovalStatusSD == ApprovalStatus.Approved.ToString()))
@@ -59,7 +57,7 @@ namespace DriveQuote.Services
 
 
 
-            var _data = await (from tblh in _master2
+            var approvals = await (from tblh in quotationHeaders
                                join cre in _employeeRepository.FindAll() on tblh.CreatedBy equals cre.UserId
                                join Cust in _customerRepository.FindAll() on tblh.MasterCustomerId equals Cust.Id
 
@@ -78,7 +76,7 @@ namespace DriveQuote.Services
 
                                }).ToListAsync();
 
-            data = _data.OrderByDescending(x => x.Id).ToList();
+            data = approvals.OrderByDescending(x => x.Id).ToList();
 
             return data;
         }
@@ -110,10 +108,10 @@ namespace DriveQuote.Services
                               RejectionRemarks = tblh.RejectionRemarks,
                               SeedingApprovalStatusPP = tblh.SeedingApprovalStatusPP,
                               SeedingApprovalStatusSD = tblh.SeedingApprovalStatusSD,
-                              GrandTotalList = (from _childTable in tblh.QuotationDetails.Where(x => x.QuotationHeaderId == tblh.Id)
+                              GrandTotalList = (from detail in tblh.QuotationDetails.Where(x => x.QuotationHeaderId == tblh.Id)
                                                 select new ApprovalQuotationDetailVM()
                                                 {
-                                                    TotalLineAmount = _childTable.TotalLineAmount,
+                                                    TotalLineAmount = detail.TotalLineAmount,
                                                 }).ToList()
                           }).FirstOrDefaultAsync();
 

@@ -22,19 +22,19 @@ namespace DriveQuote.Services
         public async Task addOrModifyTechData(string QuoteNumber, int? userId = null)
         {
             int HeaderId = _quotationHeaderRepository.GetAll().Where(x => x.QuoteNumber == QuoteNumber).FirstOrDefault().Id;
-            List<QuotationDetail> _quotationHeader = _quotationDetailRepository.GetAll().Where(x => x.QuotationHeaderId == HeaderId).ToList();
-            if (_quotationHeader != null)
+            List<QuotationDetail> quotationDetails = _quotationDetailRepository.GetAll().Where(x => x.QuotationHeaderId == HeaderId).ToList();
+            if (quotationDetails != null)
             {
                 var QuotaionTechData = _quotationXMLTechDataRepository.GetAll();
                 //Delete record.
                 if (QuotaionTechData != null)
                 {
-                    var QuotaionDetailsIds = _quotationHeader.Select(x => x.Id).ToList();
+                    var QuotaionDetailsIds = quotationDetails.Select(x => x.Id).ToList();
                     var QuotaionTechDataDelete = QuotaionTechData.Where(e => !QuotaionDetailsIds.Contains(e.QuotationDetailId) && e.QuotationHeaderId == HeaderId).ToList();
                     _quotationXMLTechDataRepository.DeleteRange(QuotaionTechDataDelete);                    
                 }
 
-                foreach (var item in _quotationHeader)
+                foreach (var item in quotationDetails)
                 {
                     if (QuotaionTechData.Where(e=>e.QuotationDetailId == item.Id).FirstOrDefault()==null)
                     { 
