@@ -102,8 +102,7 @@ namespace DriveQuote.Services
         {
             if (CheckOutofOfficeUser(nextUserId))
             {
-                var mastEmployee = await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
-                return mastEmployee;
+                return await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
             }
             else
             {
@@ -119,15 +118,14 @@ namespace DriveQuote.Services
                 if (checkCommanBranch)
                 {
                     //check for own branch sastify with priority object 
-                    var Mastemployee = await CheckOwnBranchLoadCapacity(nextUserId);
-                    if (Mastemployee)
+                    var hasOwnBranchCapacity = await CheckOwnBranchLoadCapacity(nextUserId);
+                    if (hasOwnBranchCapacity)
                     {
                         return nextUserId;
                     }
                     else
                     {
-                        var mastEmployee = await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
-                        return mastEmployee;
+                        return await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
                     }
                 }
                 else
@@ -141,8 +139,7 @@ namespace DriveQuote.Services
                     }
                     else
                     {
-                        var mastEmployee = await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
-                        return mastEmployee;
+                        return await GetNextUserAsPerLoadOtherBranch(nextUserId, creatorId);
                     }
                 }
             }
@@ -545,11 +542,11 @@ namespace DriveQuote.Services
 
             if (viewCopsHeaderVM != null)
             {
-                foreach (var dept in viewCopsHeaderVM.OrderNumberList)
+                foreach (var orderNumber in viewCopsHeaderVM.OrderNumberList)
                 {
-                    var currentDeptLogs = filterLogs(userId);
-                    dept.CreatedBy = currentDeptLogs.CreatedBy;
-                    dept.CopsCreatedDate = currentDeptLogs.CreatedDate;
+                    var readerLog = ReaderLog(userId);
+                    orderNumber.CreatedBy = readerLog.CreatedBy;
+                    orderNumber.CopsCreatedDate = readerLog.CreatedDate;
                 }
                 viewCopsHeaderVM.OrderNumberList = viewCopsHeaderVM.OrderNumberList.OrderByDescending(x => x.CopsCreatedDate).ToList();
                 viewCopsHeaderVM.History = viewCopsHeaderVM.History.OrderByDescending(x => x.CreatedDate).ToList();
@@ -560,7 +557,7 @@ namespace DriveQuote.Services
         /// <summary>
         /// The log of the reader: who reads the order numbers, and when
         /// </summary>
-        private static LogUpdateVM filterLogs(int? userId)
+        private static LogUpdateVM ReaderLog(int? userId)
         {
             return new LogUpdateVM { CreatedBy = userId, CreatedDate = DateTime.Now };
         }
