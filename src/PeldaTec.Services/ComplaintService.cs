@@ -45,25 +45,25 @@ namespace PeldaTec.Services
         {
             var Complaint = _mapper.Map<CreateComplaintVM, Complaint>(createComplaintVM);
 
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             Complaint.Attachments = _mapper.Map<List<ComplaintAttachmentVM>, List<ComplaintAttachment>>(complaintAttachment);
             Complaint.CreatedDate = DateTime.Now;
             Complaint.CreatedBy = userId;
-            Complaint.FromEmployeeId = e.Id;
-            Complaint.WaitingEmployeeId = e.Id;
+            Complaint.FromEmployeeId = employee.Id;
+            Complaint.WaitingEmployeeId = employee.Id;
             Complaint.DocumentDate = DateTime.Now;
             Complaint.MasterComplaintAdministratorId = null;
             Complaint.ComplaintStatusValue = ComplaintStatus.Created.ToString();
             Complaint.History = new List<ComplaintHistory>();
-            ComplaintHistory i = new ComplaintHistory()
+            ComplaintHistory history = new ComplaintHistory()
             {
                 CreatedBy = userId,
                 CreatedDate = DateTime.Now,
-                FromEmployeeId = e.Id,
+                FromEmployeeId = employee.Id,
                 ToEmployeeId = Complaint.WaitingEmployeeId.Value,
                 SeedingComplaintStatus = Complaint.ComplaintStatusValue
             };
-            Complaint.History.Add(i);
+            Complaint.History.Add(history);
             await _complaintRepository.AddAsync(Complaint);
             await _complaintRepository.SaveAsync();
             return _mapper.Map<Complaint, ComplaintVM>(Complaint);
@@ -72,43 +72,43 @@ namespace PeldaTec.Services
         public async Task<ComplaintVM> Create_V1(CreateComplaintVM createComplaintVM, int? userId, List<ComplaintAttachmentVM> complaintAttachment)
         {
             var Complaint = _mapper.Map<CreateComplaintVM, Complaint>(createComplaintVM);
-            int? from_id = null;
+            int? administratorEmployeeId = null;
 
 
-            from_id = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.IsActive).FirstOrDefault()?.MasterEmployeeId;
+            administratorEmployeeId = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.IsActive).FirstOrDefault()?.MasterEmployeeId;
 
             var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == createComplaintVM.MasterPlantId && x.MasterComplaintTypeId == createComplaintVM.MasterComplaintTypeId && x.IsActive).FirstOrDefault();
             if (maComAdmin != null)
             {
-                from_id = maComAdmin.MasterEmployeeId;
+                administratorEmployeeId = maComAdmin.MasterEmployeeId;
 
             }
 
 
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             Complaint.Attachments = _mapper.Map<List<ComplaintAttachmentVM>, List<ComplaintAttachment>>(complaintAttachment);
             Complaint.CreatedDate = DateTime.Now;
             Complaint.CreatedBy = userId;
-            Complaint.FromEmployeeId = e.Id;
-            Complaint.WaitingEmployeeId = e.Id;
+            Complaint.FromEmployeeId = employee.Id;
+            Complaint.WaitingEmployeeId = employee.Id;
             Complaint.DocumentDate = DateTime.Now;
             Complaint.ComplaintStatusValue = ComplaintStatus.Created.ToString();
-            Complaint.MasterComplaintAdministratorId = from_id;
+            Complaint.MasterComplaintAdministratorId = administratorEmployeeId;
 
             if (createComplaintVM.IsSelfApproved)
             { 
-                Complaint.WaitingEmployeeId = from_id;
+                Complaint.WaitingEmployeeId = administratorEmployeeId;
             
                     Complaint . History = new List<ComplaintHistory>();
-                ComplaintHistory i = new ComplaintHistory()
+                ComplaintHistory history = new ComplaintHistory()
                 {
                     CreatedBy = userId,
                     CreatedDate = DateTime.Now,
-                    FromEmployeeId = e.Id,
+                    FromEmployeeId = employee.Id,
                     ToEmployeeId = Complaint.WaitingEmployeeId.Value,
                     SeedingComplaintStatus = Complaint.ComplaintStatusValue
                 };
-                Complaint.History.Add(i);
+                Complaint.History.Add(history);
                
             }
             
@@ -120,13 +120,13 @@ namespace PeldaTec.Services
 
         public async Task<ComplaintVM> Modify(EditComplaintVM editComplaintVM, int? userId, List<ComplaintAttachmentVM> complaintAttachment)
         {
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var complaintRemarkToRemove = _complaintRemarkRepository.FindAll(x => x.ComplaintId == editComplaintVM.Id).ToList();
             _complaintRemarkRepository.DeleteRange(complaintRemarkToRemove);
             Complaint data = _mapper.Map<EditComplaintVM, Complaint>(editComplaintVM);
             data.Attachments = _mapper.Map<List<ComplaintAttachmentVM>, List<ComplaintAttachment>>(complaintAttachment);
             data.ModifiedBy = userId;
-            int? FromEmployeeId = (editComplaintVM.ToUserId.HasValue ? editComplaintVM.ToUserId : e.Id);
+            int? waitingEmployeeId = (editComplaintVM.ToUserId.HasValue ? editComplaintVM.ToUserId : employee.Id);
 
             var complaints = await GetById(editComplaintVM.Id);
             if (complaints != null)
@@ -150,19 +150,19 @@ namespace PeldaTec.Services
                 data.IsSelfApproved = complaints.IsSelfApproved;
                 data.CreatedBy = complaints.CreatedBy;
                 data.CreatedDate = complaints.CreatedDate;
-                data.FromEmployeeId = e.Id;
+                data.FromEmployeeId = employee.Id;
                 data.MasterComplaintAdministratorId = ma_id;
 
-                if (data.MasterComplaintAdministratorId != null && e.Id != data.MasterComplaintAdministratorId)
+                if (data.MasterComplaintAdministratorId != null && employee.Id != data.MasterComplaintAdministratorId)
                 {
-                    FromEmployeeId = data.MasterComplaintAdministratorId;
+                    waitingEmployeeId = data.MasterComplaintAdministratorId;
                 }
 
 
 
                 if (editComplaintVM.ComplaintStatusValue == ComplaintStatus.Approved.ToString())
                 {
-                    FromEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
+                    waitingEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
 
                   data.ClosedDate =  data.ClosedDate  != null ?  data.ClosedDate  : DateTime.Now;
 
@@ -170,18 +170,18 @@ namespace PeldaTec.Services
 
             }
             
-            data.FromEmployeeId = e.Id;
-            data.WaitingEmployeeId = FromEmployeeId;
+            data.FromEmployeeId = employee.Id;
+            data.WaitingEmployeeId = waitingEmployeeId;
             data.History = new List<ComplaintHistory>();
-            ComplaintHistory i = new ComplaintHistory()
+            ComplaintHistory history = new ComplaintHistory()
             {
                 CreatedBy = userId,
                 CreatedDate = DateTime.Now,
-                FromEmployeeId = e.Id,
-                ToEmployeeId = FromEmployeeId.Value,
+                FromEmployeeId = employee.Id,
+                ToEmployeeId = waitingEmployeeId.Value,
                 SeedingComplaintStatus = data.ComplaintStatusValue
             };
-            data.History.Add(i);
+            data.History.Add(history);
 
             await _complaintRepository.EditAsync(data);
             await _complaintRepository.SaveAsync();
@@ -215,13 +215,13 @@ namespace PeldaTec.Services
 
         public async Task<ComplaintVM> Modify_V1(EditComplaintVM editComplaintVM, int? userId, List<ComplaintAttachmentVM> complaintAttachment)
         {
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var complaintRemarkToRemove = _complaintRemarkRepository.FindAll(x => x.ComplaintId == editComplaintVM.Id).ToList();
             _complaintRemarkRepository.DeleteRange(complaintRemarkToRemove);
             Complaint data = _mapper.Map<EditComplaintVM, Complaint>(editComplaintVM);
             data.Attachments = _mapper.Map<List<ComplaintAttachmentVM>, List<ComplaintAttachment>>(complaintAttachment);
             data.ModifiedBy = userId;
-            int? FromEmployeeId = e.Id;
+            int? waitingEmployeeId = employee.Id;
 
 
             var complaints = await GetById(editComplaintVM.Id);
@@ -245,17 +245,17 @@ namespace PeldaTec.Services
                 if (editComplaintVM.IsSelfApproved)
                 { 
                 
-                    FromEmployeeId = (editComplaintVM.ToUserId.HasValue ? editComplaintVM.ToUserId : e.Id);
+                    waitingEmployeeId = (editComplaintVM.ToUserId.HasValue ? editComplaintVM.ToUserId : employee.Id);
 
-                     if (data.MasterComplaintAdministratorId != null && e.Id != data.MasterComplaintAdministratorId)
+                     if (data.MasterComplaintAdministratorId != null && employee.Id != data.MasterComplaintAdministratorId)
                     {
-                        FromEmployeeId = data.MasterComplaintAdministratorId;
+                        waitingEmployeeId = data.MasterComplaintAdministratorId;
                     }
 
 
                     if (editComplaintVM.ComplaintStatusValue == ComplaintStatus.Approved.ToString())
                     {
-                        FromEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
+                        waitingEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
                         data.ClosedDate = data.ClosedDate != null ? data.ClosedDate : DateTime.Now;
 
                     }
@@ -263,30 +263,30 @@ namespace PeldaTec.Services
 
                     if (editComplaintVM.ComplaintStatusValue == ComplaintStatus.Closed.ToString())
                     {
-                        FromEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
+                        waitingEmployeeId = _employeeRepository.Query().Where(x => x.UserId == complaints.CreatedBy).FirstOrDefault().Id;
 
                     }
                     data.History = new List<ComplaintHistory>();
-                    ComplaintHistory i1 = new ComplaintHistory()
+                    ComplaintHistory history = new ComplaintHistory()
                     {
                         CreatedBy = userId,
                         CreatedDate = DateTime.Now,
-                        FromEmployeeId = e.Id,
-                        ToEmployeeId = FromEmployeeId.Value,
+                        FromEmployeeId = employee.Id,
+                        ToEmployeeId = waitingEmployeeId.Value,
                         SeedingComplaintStatus = data.ComplaintStatusValue
                     };
-                    data.History.Add(i1);
+                    data.History.Add(history);
                 }
 
                 data.IsSelfApproved = editComplaintVM.IsSelfApproved;
                 data.CreatedBy = complaints.CreatedBy;
                 data.CreatedDate = complaints.CreatedDate;
-                data.FromEmployeeId = e.Id;
+                data.FromEmployeeId = employee.Id;
 
             }
 
-            data.FromEmployeeId = e.Id;
-            data.WaitingEmployeeId = FromEmployeeId;
+            data.FromEmployeeId = employee.Id;
+            data.WaitingEmployeeId = waitingEmployeeId;
 
             
 
@@ -323,9 +323,9 @@ namespace PeldaTec.Services
 
         public async Task<List<ComplaintVM>> GetAllData(int? userId)
         {
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var data = _mapper.Map<IEnumerable<ComplaintVM>>(await _complaintRepository.Query().Include(x => x.History).ToListAsync());
-            var employeeIsAdminList = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterEmployeeId == e.Id && x.IsActive).ToList();
+            var employeeIsAdminList = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterEmployeeId == employee.Id && x.IsActive).ToList();
             var complaintList = data.ToList();
             var inBoxResults = new List<ComplaintVM>();
             var outBoxResults = new List<ComplaintVM>();
@@ -333,8 +333,8 @@ namespace PeldaTec.Services
             {
 
                 bool IsInbox = item.History.Any(w => w.SeedingComplaintStatus != ComplaintStatus.Created.ToString()) &&
-                    item.History.Any(x => x.ToEmployeeId == e.Id);
-                bool IsOutbox = GetOutboxFlag(e.Id, item.History).GetValueOrDefault();
+                    item.History.Any(x => x.ToEmployeeId == employee.Id);
+                bool IsOutbox = GetOutboxFlag(employee.Id, item.History).GetValueOrDefault();
                 if (item.ComplaintStatusValue == ComplaintStatus.Closed.ToString())
                 {
                     IsInbox = false;
@@ -351,7 +351,7 @@ namespace PeldaTec.Services
                     }
                   
 
-                    if (item.FromEmployeeId == e.Id)
+                    if (item.FromEmployeeId == employee.Id)
                     { 
                     outBoxResults.Add(_mapper.Map<ComplaintVM, ComplaintVM>(item));
                     }
@@ -455,7 +455,7 @@ namespace PeldaTec.Services
 
         public async Task<List<ComplaintVM>> GetByFilter(ViewComplaintByFilterVM complaintVM, int? userId)
         {
-            var e = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
+            var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
             var data = _mapper.Map<IEnumerable<ComplaintVM>>(await _complaintRepository.Query().Include(x => x.History).ToListAsync());
 
 
@@ -486,14 +486,14 @@ namespace PeldaTec.Services
             {
 
 
-                var employeeIsAdminList = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterEmployeeId == e.Id && x.IsActive).ToList();
+                var employeeIsAdminList = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterEmployeeId == employee.Id && x.IsActive).ToList();
 
 
                 foreach (var item in data)
                 {
                     bool IsInbox = item.History.Any(w => w.SeedingComplaintStatus != ComplaintStatus.Created.ToString()) &&
-                        item.History.Any(x => x.ToEmployeeId == e.Id);
-                    bool IsOutbox = GetOutboxFlag(e.Id, item.History).GetValueOrDefault();
+                        item.History.Any(x => x.ToEmployeeId == employee.Id);
+                    bool IsOutbox = GetOutboxFlag(employee.Id, item.History).GetValueOrDefault();
                     if (item.ComplaintStatusValue == ComplaintStatus.Closed.ToString())
                     {
                         IsInbox = false;
@@ -511,7 +511,7 @@ namespace PeldaTec.Services
                         }
 
 
-                        if (item.FromEmployeeId == e.Id)
+                        if (item.FromEmployeeId == employee.Id)
                         {
                             outBoxResults.Add(item);
                         }
@@ -544,10 +544,6 @@ namespace PeldaTec.Services
         public async Task<ApprovalResponseVM> ChangeApprovalStatus(int id, int? userId, string SeedingApprovalEventValue, string? remarks)
         {
             var dataComplaint = await GetById(id);
-            var userdata = new
-            {
-                userId = userId
-            };
             var results = new ApprovalResponseVM();
             if (dataComplaint != null)
             {
@@ -555,7 +551,7 @@ namespace PeldaTec.Services
                 {
                     results.ComplaintType = _masterComplaintTypeRepository.Query().Where(x => x.Id == dataComplaint.MasterComplaintTypeId).FirstOrDefault()?.Type;
                 }
-                int? ma_id = dataComplaint.MasterComplaintAdministratorId ?? null;
+                int? ma_id = dataComplaint.MasterComplaintAdministratorId;
 
                 if (SeedingApprovalEventValue.Trim().ToLower() == ApprovalEvent.Reject.ToString().Trim().ToLower())
                 {
@@ -567,7 +563,7 @@ namespace PeldaTec.Services
                 else
                 {
                     dataComplaint.IsSelfApproved = true;
-                    ma_id = dataComplaint.MasterComplaintAdministratorId ?? null;
+                    ma_id = dataComplaint.MasterComplaintAdministratorId;
                     var maComAdmin = _masterComplaintAdministratorService.GetAll().Result.Where(x => x.MasterPlantId == dataComplaint.MasterPlantId && x.MasterComplaintTypeId == dataComplaint.MasterComplaintTypeId).FirstOrDefault();
                     ma_id = maComAdmin?.MasterEmployeeId ?? ma_id;
                     dataComplaint.WaitingEmployeeId = ma_id ?? dataComplaint.WaitingEmployeeId;
@@ -577,16 +573,16 @@ namespace PeldaTec.Services
                 }
 
                 dataComplaint.History = new List<ComplaintHistory>();
-                ComplaintHistory i = new ComplaintHistory()
+                ComplaintHistory history = new ComplaintHistory()
                 {
-                    CreatedBy = userdata.userId,
+                    CreatedBy = userId,
                     CreatedDate = DateTime.Now,
-                    FromEmployeeId = _employeeRepository.Find(x => x.UserId == userdata.userId).Id,
+                    FromEmployeeId = _employeeRepository.Find(x => x.UserId == userId).Id,
                     ToEmployeeId = dataComplaint.WaitingEmployeeId.Value,
                     Remarks = remarks,
                     SeedingComplaintStatus = dataComplaint.ComplaintStatusValue
                 };
-                dataComplaint.History.Add(i);
+                dataComplaint.History.Add(history);
                 await _complaintRepository.EditAsync(dataComplaint);
                 await _complaintRepository.SaveAsync();
 
@@ -597,7 +593,7 @@ namespace PeldaTec.Services
             results.IsEmail = dataComplaint.IsEmail;
             results.DocumentNumber = dataComplaint.DocumentNo;
             results.ToEmployee = _employeeRepository.GetById(dataComplaint.WaitingEmployeeId.Value).Name;
-            results.DocumentCreatorId = _employeeRepository.Find(x => x.UserId == userdata.userId).Id;
+            results.DocumentCreatorId = _employeeRepository.Find(x => x.UserId == userId).Id;
             results.WaitingEmployeeId = dataComplaint.WaitingEmployeeId;
             results.ComplaintStatus = dataComplaint.ComplaintStatusValue;
             return results;
