@@ -28,7 +28,7 @@ namespace DriveQuote.Services
             var quotationHistory = _quotationHistoryRepository.GetAll().AsNoTracking().Where(x => x.QuotationHeaderId == id).ToList();
             var orderTypeValues = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
             var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
-            var fromStatus = ApprovalStatus.Pending.ToString();
+            var approvalStatus = ApprovalStatus.Pending.ToString();
             var toEmployee = Quotation.DocumentCreatorId;
             int moduleId = _moduleRepository.FindAll(x => x.Name == "Quotation").FirstOrDefault().Id;
             string customOutput = string.Empty;
@@ -51,7 +51,7 @@ namespace DriveQuote.Services
                         if (isValidLimit == true && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                         {
 
-                            fromStatus = ApprovalStatus.Approved.ToString();
+                            approvalStatus = ApprovalStatus.Approved.ToString();
 
                         }
                         else if (isValidLimit != null)
@@ -67,7 +67,7 @@ namespace DriveQuote.Services
                     }
                     else if (finalDesignationId == employee.MasterDesignationId && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                     {
-                        fromStatus = ApprovalStatus.Approved.ToString();
+                        approvalStatus = ApprovalStatus.Approved.ToString();
                     }
                     else
                     {
@@ -81,7 +81,7 @@ namespace DriveQuote.Services
                 }
                 else
                 {
-                    fromStatus = ApprovalStatus.Approved.ToString();
+                    approvalStatus = ApprovalStatus.Approved.ToString();
                 }
 
 
@@ -118,18 +118,18 @@ namespace DriveQuote.Services
                     Quotation.ClosingRemark = remarks;
                     customOutput = Quotation.QuoteNumber + " is Closed ";
                     approvalResponseVM.SeedingApprovalEventValue = seedingApprovalEventValue;
-                    fromStatus = ApprovalStatus.Closed.ToString();
+                    approvalStatus = ApprovalStatus.Closed.ToString();
                 }
 
                 Quotation.approvalHistory = new List<QuotationApprovalHistory>();
-                if (fromStatus == ApprovalStatus.Closed.ToString())
+                if (approvalStatus == ApprovalStatus.Closed.ToString())
                 {
                     QuotationApprovalHistory history = new QuotationApprovalHistory()
                     {
                         FromEmployeeId = employee.Id,
                         ToEmployeeId = toEmployee,
                         SeedingApprovalEventValue = seedingApprovalEventValue,
-                        SeedingApprovalStatusValue = fromStatus,
+                        SeedingApprovalStatusValue = approvalStatus,
                         CreatedBy = userId,
                         CreatedDate = DateTime.Now,
                         SeedingQuotationTypeValue = Quotation.SeedingQuotationTypeValue,
@@ -149,7 +149,7 @@ namespace DriveQuote.Services
                             FromEmployeeId = employee.Id,
                             ToEmployeeId = toEmployee,
                             SeedingApprovalEventValue = seedingApprovalEventValue,
-                            SeedingApprovalStatusValue = fromStatus,
+                            SeedingApprovalStatusValue = approvalStatus,
                             CreatedBy = userId,
                             CreatedDate = DateTime.Now,
                             SeedingQuotationTypeValue = QuotationType.MainCatalog.ToString(),
@@ -165,7 +165,7 @@ namespace DriveQuote.Services
                             FromEmployeeId = employee.Id,
                             ToEmployeeId = toEmployee,
                             SeedingApprovalEventValue = seedingApprovalEventValue,
-                            SeedingApprovalStatusValue = fromStatus,
+                            SeedingApprovalStatusValue = approvalStatus,
                             CreatedBy = userId,
                             CreatedDate = DateTime.Now,
                             SeedingQuotationTypeValue = QuotationType.Promotional.ToString(),
@@ -175,7 +175,7 @@ namespace DriveQuote.Services
                         Quotation.approvalHistory.Add(SD);
                     }
                 }
-                if (fromStatus == ApprovalStatus.Approved.ToString())
+                if (approvalStatus == ApprovalStatus.Approved.ToString())
                 {
                     if (QuotationHeaderService.getApprovalStatus(Quotation) != ApprovalStatus.Approved.ToString())
                     {
@@ -236,7 +236,7 @@ namespace DriveQuote.Services
                 }
 
 
-                if (fromStatus == ApprovalStatus.Approved.ToString())
+                if (approvalStatus == ApprovalStatus.Approved.ToString())
                 {
                     Quotation.ExpiryDate = await _commonService.AddDaysToDate(DateTime.Now, Quotation.Validity);
                 }
