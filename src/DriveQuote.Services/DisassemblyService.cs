@@ -320,7 +320,7 @@ namespace DriveQuote.Services
             MasterEmployee Employee = _employeeRepository.Query().Where(x => x.UserId == userid).FirstOrDefault();
             string ApproveStatus = ApprovalStatus.Rejected.ToString();
             int waitingEmployeeId = disassembly.DocumentCreatorId.Value;
-            string ValidationMsg = string.Empty;
+            string message = string.Empty;
             int nextApproverDesignationId = 0;
             if (Employee.DisassemblyApprovalUserId != null)
             {
@@ -369,7 +369,7 @@ namespace DriveQuote.Services
                     ApproveStatus = ApprovalStatus.Rejected.ToString();
                     waitingEmployeeId = disassembly.DocumentCreatorId.Value;
                     disassembly.IsSelfApproved = false;
-                    ValidationMsg = disassembly.DocumentNo + " has been rejected.";
+                    message = disassembly.DocumentNo + " has been rejected.";
                     List<ToEmployeeIdVM> ToEmployeeIdList = _disassemblyHistoryRepository.Query().Where(x => x.DisassemblyHeaderId == disassembly.Id).OrderByDescending(x => x.ToEmployeeId)
                                   .Select(x => new ToEmployeeIdVM()
                                   {
@@ -384,7 +384,7 @@ namespace DriveQuote.Services
                 {
                     ApproveStatus = ApprovalStatus.Closed.ToString();
                     waitingEmployeeId = disassembly.DocumentCreatorId.Value;
-                    ValidationMsg = disassembly.DocumentNo + " is Closed ";
+                    message = disassembly.DocumentNo + " is Closed ";
                 }
                 disassembly.SeedingApprovalStatusValue = ApproveStatus;
                 disassembly.ApproverHistory = new List<DisassemblyApprovalHistory>();
@@ -410,7 +410,7 @@ namespace DriveQuote.Services
                 approvalResponseVM.DocumentCreatorId = Employee.Id;
 				approvalResponseVM.WaitingEmployeeId = waitingEmployeeId;
 				approvalResponseVM.SeedingApprovalStatusValue = ApproveStatus;
-				approvalResponseVM.Message = string.IsNullOrEmpty(ValidationMsg) ? disassembly.DocumentNo + " will now go to " + ToEmployee + " for next process." : ValidationMsg;
+				approvalResponseVM.Message = string.IsNullOrEmpty(message) ? disassembly.DocumentNo + " will now go to " + ToEmployee + " for next process." : message;
                 return approvalResponseVM;
             }
             else
@@ -433,7 +433,7 @@ namespace DriveQuote.Services
             string ApproveStatus = ApprovalStatus.Rejected.ToString();
             int waitingEmployeeId = Employee.Id;
             int? designationId = await _configureFinalApprovalService.GetFinalDesignationId(moduleId, disassembly.SeedingDisassemblyCategoryValue);
-            string ValidationMsg = string.Empty;
+            string message = string.Empty;
             if (designationId != null)
             {
                 if (designationId == 0)
@@ -478,7 +478,7 @@ namespace DriveQuote.Services
                     ApproveStatus = ApprovalStatus.Closed.ToString();
                     disassembly.SeedingApprovalStatusValue = ApprovalStatus.Closed.ToString();
                     disassembly.ClosingRemark = remarks;
-                    ValidationMsg = disassembly.DocumentNo + " is Closed ";
+                    message = disassembly.DocumentNo + " is Closed ";
                     waitingEmployeeId = disassembly.DocumentCreatorId.Value;
                 }
                 disassembly.ApproverHistory = new List<DisassemblyApprovalHistory>();
@@ -501,7 +501,7 @@ namespace DriveQuote.Services
                 approvalResponseVM.ToEmployee = _employeeRepository.GetById(waitingEmployeeId).Name;
                 approvalResponseVM.DocumentCreatorId = disassembly.DocumentCreatorId;
                 approvalResponseVM.WaitingEmployeeId = waitingEmployeeId;
-                approvalResponseVM.Message = ValidationMsg != string.Empty ? ValidationMsg : disassembly.DocumentNo + " will now go to " + approvalResponseVM.ToEmployee + " for next process.";
+                approvalResponseVM.Message = message != string.Empty ? message : disassembly.DocumentNo + " will now go to " + approvalResponseVM.ToEmployee + " for next process.";
                 return approvalResponseVM;
             }
             approvalResponseVM.IsEventCompleted = false;
