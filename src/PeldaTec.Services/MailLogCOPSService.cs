@@ -35,8 +35,7 @@ namespace PeldaTec.Services
         }
         public async Task<bool> GetMailLogCOPSByMailUid(string MailUid)
         {
-            var mailLogCOPS = await Task.FromResult(_mailLogCOPSRepository.Query().Any(x => x.MailUID == MailUid && !x.IsDelete));
-            return mailLogCOPS;
+            return _mailLogCOPSRepository.Query().Any(x => x.MailUID == MailUid && !x.IsDelete);
         }
     }
 }
