@@ -26,9 +26,9 @@ namespace DriveQuote.Services
             }
             var quotationDetails = _quotationDetailRepository.GetAll().Where(x => x.QuotationHeaderId == id).ToList();
             var quotationHistory = _quotationHistoryRepository.GetAll().AsNoTracking().Where(x => x.QuotationHeaderId == id).ToList();
-            var ItemIds = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
+            var orderTypeValues = _quotationDetailRepository.FindAll(x => x.QuotationHeaderId == id).Select(x => x.SeedingOrderTypeValue).ToList();
             var employee = _employeeRepository.Query().Where(x => x.UserId == userId).FirstOrDefault();
-            var fromStatus = ApprovalStatus.Pending.ToString();
+            var approvalStatus = ApprovalStatus.Pending.ToString();
             var toEmployee = Quotation.DocumentCreatorId;
             int moduleId = _moduleRepository.FindAll(x => x.Name == "Quotation").FirstOrDefault().Id;
             string customOutput = string.Empty;
@@ -37,21 +37,21 @@ namespace DriveQuote.Services
             var finalDesignationId = await _configureFinalApprovalService.GetFinalDesignationId(moduleId, Quotation.SeedingQuotationTypeValue);
             if (finalDesignationId != null)
             {
-                if (ItemIds.Contains(QuotationType.MainCatalog.ToString()) || ItemIds.Contains(QuotationType.Promotional.ToString()))
+                if (orderTypeValues.Contains(QuotationType.MainCatalog.ToString()) || orderTypeValues.Contains(QuotationType.Promotional.ToString()))
                 {
-                    var outOfOfficeEmployeeId = 0;
+                    var nextApproverDesignationId = 0;
                     if (employee.QuotationApprovalUserId != null)
                     {
-                        outOfOfficeEmployeeId = await _commonService.GetDesignationofUser(employee.QuotationApprovalUserId.Value);
+                        nextApproverDesignationId = await _commonService.GetDesignationofUser(employee.QuotationApprovalUserId.Value);
                     }
                     if (finalDesignationId == 0)
                     {
 
                         var isValidLimit = await _configureFinalApprovalService.IsValidApprovalLimit(moduleId, Quotation.SeedingQuotationTypeValue, employee.MasterDesignationId, Quotation.TotalAmount!.Value);
-                        if (isValidLimit == true && (employee.QuotationApprovalUserId == null || outOfOfficeEmployeeId != finalDesignationId))
+                        if (isValidLimit == true && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                         {
 
-                            fromStatus = ApprovalStatus.Approved.ToString();
+                            approvalStatus = ApprovalStatus.Approved.ToString();
 
                         }
                         else if (isValidLimit != null)
@@ -61,14 +61,13 @@ namespace DriveQuote.Services
                                 approvalResponseVM.IsEventCompleted = false;
                                 return approvalResponseVM;
                             }
-                            var OutOfOfficeUserId = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
-                            toEmployee = OutOfOfficeUserId;
+                            toEmployee = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
                         }
 
                     }
-                    else if (finalDesignationId == employee.MasterDesignationId && (employee.QuotationApprovalUserId == null || outOfOfficeEmployeeId != finalDesignationId))
+                    else if (finalDesignationId == employee.MasterDesignationId && (employee.QuotationApprovalUserId == null || nextApproverDesignationId != finalDesignationId))
                     {
-                        fromStatus = ApprovalStatus.Approved.ToString();
+                        approvalStatus = ApprovalStatus.Approved.ToString();
                     }
                     else
                     {
@@ -77,13 +76,12 @@ namespace DriveQuote.Services
                             approvalResponseVM.IsEventCompleted = false;
                             return approvalResponseVM;
                         }
-                        var OutOfOfficeUserId = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
-                        toEmployee = OutOfOfficeUserId;
+                        toEmployee = await _commonService.GetOutOfOfficeUser(employee.QuotationApprovalUserId.Value);
                     }
                 }
                 else
                 {
-                    fromStatus = ApprovalStatus.Approved.ToString();
+                    approvalStatus = ApprovalStatus.Approved.ToString();
                 }
 
 
@@ -120,18 +118,18 @@ namespace DriveQuote.Services
                     Quotation.ClosingRemark = remarks;
                     customOutput = Quotation.QuoteNumber + " is Closed ";
                     approvalResponseVM.SeedingApprovalEventValue = seedingApprovalEventValue;
-                    fromStatus = ApprovalStatus.Closed.ToString();
+                    approvalStatus = ApprovalStatus.Closed.ToString();
                 }
 
                 Quotation.approvalHistory = new List<QuotationApprovalHistory>();
-                if (fromStatus == ApprovalStatus.Closed.ToString())
+                if (approvalStatus == ApprovalStatus.Closed.ToString())
                 {
                     QuotationApprovalHistory history = new QuotationApprovalHistory()
                     {
                         FromEmployeeId = employee.Id,
                         ToEmployeeId = toEmployee,
                         SeedingApprovalEventValue = seedingApprovalEventValue,
-                        SeedingApprovalStatusValue = fromStatus,
+                        SeedingApprovalStatusValue = approvalStatus,
                         CreatedBy = userId,
                         CreatedDate = DateTime.Now,
                         SeedingQuotationTypeValue = Quotation.SeedingQuotationTypeValue,
@@ -151,7 +149,7 @@ namespace DriveQuote.Services
                             FromEmployeeId = employee.Id,
                             ToEmployeeId = toEmployee,
                             SeedingApprovalEventValue = seedingApprovalEventValue,
-                            SeedingApprovalStatusValue = fromStatus,
+                            SeedingApprovalStatusValue = approvalStatus,
                             CreatedBy = userId,
                             CreatedDate = DateTime.Now,
                             SeedingQuotationTypeValue = QuotationType.MainCatalog.ToString(),
@@ -167,7 +165,7 @@ namespace DriveQuote.Services
                             FromEmployeeId = employee.Id,
                             ToEmployeeId = toEmployee,
                             SeedingApprovalEventValue = seedingApprovalEventValue,
-                            SeedingApprovalStatusValue = fromStatus,
+                            SeedingApprovalStatusValue = approvalStatus,
                             CreatedBy = userId,
                             CreatedDate = DateTime.Now,
                             SeedingQuotationTypeValue = QuotationType.Promotional.ToString(),
@@ -177,7 +175,7 @@ namespace DriveQuote.Services
                         Quotation.approvalHistory.Add(SD);
                     }
                 }
-                if (fromStatus == ApprovalStatus.Approved.ToString())
+                if (approvalStatus == ApprovalStatus.Approved.ToString())
                 {
                     if (QuotationHeaderService.getApprovalStatus(Quotation) != ApprovalStatus.Approved.ToString())
                     {
@@ -238,7 +236,7 @@ namespace DriveQuote.Services
                 }
 
 
-                if (fromStatus == ApprovalStatus.Approved.ToString())
+                if (approvalStatus == ApprovalStatus.Approved.ToString())
                 {
                     Quotation.ExpiryDate = await _commonService.AddDaysToDate(DateTime.Now, Quotation.Validity);
                 }
