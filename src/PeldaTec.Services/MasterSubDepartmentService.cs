@@ -1,36 +1,44 @@
-#pragma warning disable CS1591
+using AutoMapper;
+using Contract.Common;
+using DriveQuote.Entities.ViewModel;
+using DriveQuote.Services.Common;
+using Entities.Models;
+using Entities.ViewModel;
+using Microsoft.EntityFrameworkCore;
+using PeldaTec.Contracts;
+using PeldaTec.Entities.Models;
+using PeldaTec.Entities.ViewModel;
+using Services.Common;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace PeldaTec.Services
 {
-    using System;
-    using System.Collections.Generic;
-    using Microsoft.EntityFrameworkCore;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    public class MasterSubDepartmentService : global::Services.Common.BaseService<PeldaTec.Entities.Models.MasterSubDepartment>, Contracts.IMasterSubDepartmentService, Contract.Common.IBaseService<PeldaTec.Entities.Models.MasterSubDepartment>
+    public class MasterSubDepartmentService : BaseService<MasterSubDepartment>, IMasterSubDepartmentService, IBaseService<MasterSubDepartment>
     {
-        private readonly Contract.Common.IRepository<PeldaTec.Entities.Models.MasterSubDepartment> _masterSubDepartmentRepository;
-        private readonly Contract.Common.IRepository<global::Entities.Models.User> _userRepository;
+        private readonly IRepository<MasterSubDepartment> _masterSubDepartmentRepository;
+        private readonly IRepository<User> _userRepository;
 
-        public MasterSubDepartmentService(Contract.Common.IUnitOfWork unitOfWork, AutoMapper.IMapper mapper) : base(unitOfWork, mapper)
+        public MasterSubDepartmentService(IUnitOfWork unitOfWork, IMapper mapper) : base(unitOfWork, mapper)
         {
-            _masterSubDepartmentRepository = unitOfWork.GetRepository<PeldaTec.Entities.Models.MasterSubDepartment>();
-            _userRepository = unitOfWork.GetRepository<global::Entities.Models.User>();
+            _masterSubDepartmentRepository = unitOfWork.GetRepository<MasterSubDepartment>();
+            _userRepository = unitOfWork.GetRepository<User>();
         }
 
-        public async Task Create(PeldaTec.Entities.ViewModel.CreateMasterSubDepartment createMasterSubDepartment, int? userid)
+        public async Task Create(CreateMasterSubDepartment createMasterSubDepartment, int? userid)
         {
-            var data = _mapper.Map<PeldaTec.Entities.ViewModel.CreateMasterSubDepartment, PeldaTec.Entities.Models.MasterSubDepartment>(createMasterSubDepartment);
+            var data = _mapper.Map<CreateMasterSubDepartment, MasterSubDepartment>(createMasterSubDepartment);
             data.CreatedBy = userid;
             data.CreatedDate = DateTime.Now;
             await _masterSubDepartmentRepository.AddAsync(data);
             await _masterSubDepartmentRepository.SaveAsync();
         }
 
-        public async Task Modify(PeldaTec.Entities.ViewModel.EditMasterSubDepartment editMasterSubDepartment, int? userid)
+        public async Task Modify(EditMasterSubDepartment editMasterSubDepartment, int? userid)
         {
-            var UpdateSubDepartment = _mapper.Map<PeldaTec.Entities.ViewModel.EditMasterSubDepartment, PeldaTec.Entities.Models.MasterSubDepartment>(editMasterSubDepartment);
+            var UpdateSubDepartment = _mapper.Map<EditMasterSubDepartment, MasterSubDepartment>(editMasterSubDepartment);
             UpdateSubDepartment.ModifiedBy = userid;
 
             var updateView = await GetDataById(editMasterSubDepartment.Id);
@@ -45,12 +53,12 @@ namespace PeldaTec.Services
             await _masterSubDepartmentRepository.SaveAsync();
         }
 
-        public async Task<List<PeldaTec.Entities.ViewModel.ViewMasterSubDepartment>> GetAllData()
+        public async Task<List<ViewMasterSubDepartment>> GetAllData()
         {
-            DriveQuote.Services.Common.DateFormatConverter DF = new DriveQuote.Services.Common.DateFormatConverter();
+            DateFormatConverter DF = new DateFormatConverter();
 
             var allData = _masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.IsDelete == false)
-                .Select(x => new PeldaTec.Entities.ViewModel.ViewMasterSubDepartment()
+                .Select(x => new ViewMasterSubDepartment()
                 {
                     Id = x.Id,
                     IsActive = x.IsActive,
@@ -65,16 +73,16 @@ namespace PeldaTec.Services
             return allData;
         }
 
-        public async Task<global::Entities.ViewModel.PaginationResult<PeldaTec.Entities.ViewModel.ViewMasterSubDepartment>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
+        public async Task<PaginationResult<ViewMasterSubDepartment>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
-            DriveQuote.Services.Common.DateFormatConverter DF = new DriveQuote.Services.Common.DateFormatConverter();
+            DateFormatConverter DF = new DateFormatConverter();
 
             var query = _masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.IsDelete == false);
 
             var totalItemCount = query.Count();
 
             var items = query.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize)
-                .Select(x => new PeldaTec.Entities.ViewModel.ViewMasterSubDepartment()
+                .Select(x => new ViewMasterSubDepartment()
                 {
                     Id = x.Id,
                     IsActive = x.IsActive,
@@ -87,7 +95,7 @@ namespace PeldaTec.Services
                     ModifiedDate = x.ModifiedDate != null ? DF.FormatDateTime(x.ModifiedDate.Value) : null,
                 }).ToList();
 
-            return await Task.FromResult(new global::Entities.ViewModel.PaginationResult<PeldaTec.Entities.ViewModel.ViewMasterSubDepartment>
+            return await Task.FromResult(new PaginationResult<ViewMasterSubDepartment>
             {
                 Items = items,
                 PageNumber = pageNumber,
@@ -96,7 +104,7 @@ namespace PeldaTec.Services
             });
         }
 
-        public async Task<PeldaTec.Entities.ViewModel.MasterSubDepartmentVM> GetDataById(int id, int? userid = null)
+        public async Task<MasterSubDepartmentVM> GetDataById(int id, int? userid = null)
         {
             var SubDepartmentData = _masterSubDepartmentRepository.GetById(id);
             if (userid != null)
@@ -112,7 +120,7 @@ namespace PeldaTec.Services
                 }
             }
 
-            var data = await Task.FromResult(_masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.Id == id).Select(x => new PeldaTec.Entities.ViewModel.MasterSubDepartmentVM()
+            var data = await Task.FromResult(_masterSubDepartmentRepository.Query().Include(m => m.MasterDepartment).Where(w => w.Id == id).Select(x => new MasterSubDepartmentVM()
             {
                 Id = x.Id,
                 IsActive = x.IsActive,
@@ -135,13 +143,13 @@ namespace PeldaTec.Services
             return data;
         }
 
-        public List<DriveQuote.Entities.ViewModel.SelectionDataVM> GetDataByDepartmentIds(int[] departmentIds)
+        public List<SelectionDataVM> GetDataByDepartmentIds(int[] departmentIds)
         {
-            var lstResult = new List<DriveQuote.Entities.ViewModel.SelectionDataVM>();
+            var lstResult = new List<SelectionDataVM>();
             foreach (var departmentId in departmentIds)
             {
                 var tmpList = _masterSubDepartmentRepository.FindAll(w => w.IsDelete == false && w.IsActive == true && w.MasterDepartmentId == departmentId)
-                    .Select(x => new DriveQuote.Entities.ViewModel.SelectionDataVM()
+                    .Select(x => new SelectionDataVM()
                     {
                         Id = x.Id,
                         Value = x.Name,
