@@ -8,7 +8,6 @@ using Entities.Models;
 using Entities.ViewModel;
 using Services.Common;
 using Microsoft.EntityFrameworkCore;
-using System.Linq.Expressions;
 
 #nullable disable
 namespace DriveQuote.Services
@@ -29,7 +28,7 @@ namespace DriveQuote.Services
     {
       MasterState masterState = this._mapper.Map<CreateMasterStateVM, MasterState>(createMasterStateVM);
       masterState.CreatedBy = userid;
-      masterState.CreatedDate = new DateTime?(DateTime.Now);
+      masterState.CreatedDate = DateTime.Now;
       await this._masterStateRepository.AddAsync(masterState);
       await this._masterStateRepository.SaveAsync();
     }
@@ -39,7 +38,7 @@ namespace DriveQuote.Services
       MasterState state = this._mapper.Map<EditMasterStateVM, MasterState>(editMasterStateVM);
       state.ModifiedBy = userid;
       MasterStateVM dataById = await this.GetDataById(editMasterStateVM.Id);
-      if ((object) dataById != null)
+      if (dataById != null)
       {
         state.CreatedBy = dataById.CreatedBy;
         state.CreatedDate = dataById.CreatedDate;
@@ -52,9 +51,9 @@ namespace DriveQuote.Services
     {
       DateFormatConverter dateFormatConverter = new DateFormatConverter();
       return (from x in 
-      (from w in this._masterStateRepository.Query().Include<MasterState, MasterCountry>((Expression<Func<MasterState, MasterCountry>>) (m => m.MasterCountry))
+      (from w in this._masterStateRepository.Query().Include(m => m.MasterCountry)
        where w.IsDelete == false
-       select w).Select<MasterState, ViewMasterStateVM>((Expression<Func<MasterState, ViewMasterStateVM>>) (x => new ViewMasterStateVM()
+       select w).Select(x => new ViewMasterStateVM()
       {
         Id = x.Id,
         IsActive = x.IsActive,
@@ -62,11 +61,11 @@ namespace DriveQuote.Services
         SapCode = x.SapCode,
         Name = x.Name,
         CountryName = x.MasterCountry.Name,
-        CreatedDate = x.CreatedDate.HasValue ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : (string) null,
-        ModifiedDate = x.ModifiedDate.HasValue ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : (string) null
-      }))
+        CreatedDate = x.CreatedDate.HasValue ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+        ModifiedDate = x.ModifiedDate.HasValue ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+      })
  orderby x.Id descending 
- select x).ToList<ViewMasterStateVM>();
+ select x).ToList();
     }
 
     public async Task<PaginationResult<ViewMasterStateVM>> GetAllDataByPagination(
@@ -75,9 +74,9 @@ namespace DriveQuote.Services
       int? userId)
     {
       DateFormatConverter dateFormatConverter = new DateFormatConverter();
-      IQueryable<MasterState> source = this._masterStateRepository.Query().Include<MasterState, MasterCountry>((Expression<Func<MasterState, MasterCountry>>) (m => m.MasterCountry)).Where<MasterState>((Expression<Func<MasterState, bool>>) (w => w.IsDelete == false));
-      int totalItems = source.Count<MasterState>();
-      List<ViewMasterStateVM> items = source.OrderByDescending<MasterState, int>((Expression<Func<MasterState, int>>) (x => x.Id)).Skip<MasterState>((pageNumber - 1) * pageSize).Take<MasterState>(pageSize).Select<MasterState, ViewMasterStateVM>((Expression<Func<MasterState, ViewMasterStateVM>>) (x => new ViewMasterStateVM()
+      IQueryable<MasterState> source = this._masterStateRepository.Query().Include(m => m.MasterCountry).Where(w => w.IsDelete == false);
+      int totalItems = source.Count();
+      List<ViewMasterStateVM> items = source.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).Select(x => new ViewMasterStateVM()
       {
         Id = x.Id,
         IsActive = x.IsActive,
@@ -85,10 +84,10 @@ namespace DriveQuote.Services
         SapCode = x.SapCode,
         Name = x.Name,
         CountryName = x.MasterCountry.Name,
-        CreatedDate = x.CreatedDate.HasValue ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : (string) null,
-        ModifiedDate = x.ModifiedDate.HasValue ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : (string) null
-      })).ToList<ViewMasterStateVM>();
-      return await Task.FromResult<PaginationResult<ViewMasterStateVM>>(new PaginationResult<ViewMasterStateVM>()
+        CreatedDate = x.CreatedDate.HasValue ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
+        ModifiedDate = x.ModifiedDate.HasValue ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
+      }).ToList();
+      return await Task.FromResult(new PaginationResult<ViewMasterStateVM>()
       {
         Items = items,
         PageNumber = pageNumber,
@@ -102,21 +101,20 @@ namespace DriveQuote.Services
       MasterState StateData = this._masterStateRepository.GetById(id);
       if (userid.HasValue && StateData != null)
       {
-        int? editingBy = StateData.EditingBy;
-        if (!editingBy.HasValue)
+        if (!StateData.EditingBy.HasValue)
         {
           StateData.EditingBy = userid;
           this._masterStateRepository.Edit(StateData);
           this._masterStateRepository.Save();
         }
       }
-      return await Task.FromResult<MasterStateVM>(this._masterStateRepository.Query().Include<MasterState, MasterCountry>((Expression<Func<MasterState, MasterCountry>>) (m => m.MasterCountry)).Where<MasterState>((Expression<Func<MasterState, bool>>) (w => w.Id == id)).Select<MasterState, MasterStateVM>((Expression<Func<MasterState, MasterStateVM>>) (x => new MasterStateVM()
+      return await Task.FromResult(this._masterStateRepository.Query().Include(m => m.MasterCountry).Where(w => w.Id == id).Select(x => new MasterStateVM()
       {
         Id = x.Id,
         IsActive = x.IsActive,
         IsDelete = x.IsDelete,
         EditingBy = x.EditingBy,
-        EditingByName = this._userRepository.Query().Where<User>(x1 => (int?) x1.Id == x.EditingBy).Select<User, string>(x => x.FirstName + " " + x.LastName).FirstOrDefault<string>(),
+        EditingByName = this._userRepository.Query().Where(u => u.Id == x.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault(),
         MasterCountryId = x.MasterCountryId,
         SapCode = x.SapCode,
         Name = x.Name,
@@ -125,17 +123,15 @@ namespace DriveQuote.Services
         CreatedDate = x.CreatedDate,
         ModifiedBy = x.ModifiedBy,
         ModifiedDate = x.ModifiedDate
-      })).FirstOrDefault<MasterStateVM>());
+      }).FirstOrDefault());
     }
 
     public async Task CancelEditingById(int id, int userid)
     {
       MasterState masterState = this._masterStateRepository.GetById(id);
-      int? editingBy = masterState?.EditingBy;
-      int num = userid;
-      if (editingBy.GetValueOrDefault() == num & editingBy.HasValue)
+      if (masterState?.EditingBy == userid)
       {
-        masterState.EditingBy = new int?();
+        masterState.EditingBy = null;
         await this._masterStateRepository.EditAsync(masterState);
         await this._masterStateRepository.SaveAsync();
       }
@@ -143,11 +139,11 @@ namespace DriveQuote.Services
 
     public List<SelectionDataVM> GetDataByCountryId(int CountryId)
     {
-      return this._masterStateRepository.FindAll((Expression<Func<MasterState, bool>>) (w => w.IsDelete == false && w.IsActive && w.MasterCountryId == CountryId)).Select<MasterState, SelectionDataVM>((Func<MasterState, SelectionDataVM>) (x => new SelectionDataVM()
+      return this._masterStateRepository.FindAll(w => w.IsDelete == false && w.IsActive && w.MasterCountryId == CountryId).Select((Func<MasterState, SelectionDataVM>) (x => new SelectionDataVM()
       {
         Id = x.Id,
         Value = x.SapCode != null ? x.Name + " (" + x.SapCode + ")" : x.Name
-      })).ToList<SelectionDataVM>();
+      })).ToList();
     }
   }
 }
