@@ -97,8 +97,7 @@ namespace DriveQuote.Services
             var result = _masterAnnexureRepository.GetById(id);
             if (userid != null&&result!=null)
             {
-                var editingBy = result.EditingBy;
-                if (editingBy == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterAnnexureRepository.Edit(result);
@@ -115,8 +114,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _masterAnnexureRepository.GetById(id);
-            var editingBy = result.EditingBy;
-            if (editingBy == userid)
+            if (result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _masterAnnexureRepository.EditAsync(result);

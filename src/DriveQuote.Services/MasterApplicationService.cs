@@ -132,7 +132,7 @@ namespace DriveQuote.Services
                 {
                     res.EditingByName = _userRepository
                         .Query()     
-                        .Where(x=>(int?)x.Id == result.EditingBy)
+                        .Where(x=>x.Id == result.EditingBy)
                         .Select(x => x.FirstName + " " + x.LastName)
                         .FirstOrDefault();
                 }

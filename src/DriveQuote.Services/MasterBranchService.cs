@@ -89,8 +89,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
         var branch = _masterBranchRepository.GetById(id);
         if (userid.HasValue && branch != null)
         {
-            var editingBy = branch.EditingBy;
-            if (editingBy == null)
+            if (branch.EditingBy == null)
             {
                 branch.EditingBy = userid;
                 _masterBranchRepository.Edit(branch);
@@ -137,8 +136,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
     public async Task CancelEditingById(int id, int userid)
     {
         var branch = _masterBranchRepository.GetById(id);
-        var editingBy = branch?.EditingBy;
-        if (editingBy == userid)
+        if (branch?.EditingBy == userid)
         {
             branch.EditingBy = null;
             await _masterBranchRepository.EditAsync(branch);
@@ -161,7 +159,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
         }
 
         var count = query.Count();
-        var result = query.OrderByDescending(x => x.Id).Skip((int)(pageNumber - 1) * (pageSize)).Take(pageSize);
+        var result = query.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize);
         var query2 = result.Select(x => new ViewBranchVM()
         {
             Id = x.Id,

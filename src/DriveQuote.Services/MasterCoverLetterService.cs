@@ -67,8 +67,7 @@ namespace DriveQuote.Services
             var result =  _masterCoverLetterRepository.GetById(id);
             
             if(userid != null && result != null){
-                var editingBy = result.EditingBy;
-                if(editingBy == null)
+                if(result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterCoverLetterRepository.Edit(result);
@@ -78,7 +77,7 @@ namespace DriveQuote.Services
             var mastercoverletterVM = _mapper.Map<MasterCoverLetterVM>(result);
             if (mastercoverletterVM != null)
                 mastercoverletterVM.EditingByName = await _userRepository.Query()
-                    .Where(x => x.Id ==(int?)result.EditingBy)
+                    .Where(x => x.Id == result.EditingBy)
                     .Select(x => x.FirstName + " " + x.LastName)
                     .FirstOrDefaultAsync();
             return mastercoverletterVM;

@@ -75,9 +75,7 @@ namespace DriveQuote.Services
             var result = _masterDeliveryTermsRepository.GetById(id);
             if (userid != null && result != null)
             {
-                var editingBy = result.EditingBy;
-
-                if (editingBy == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _masterDeliveryTermsRepository.Edit(result);

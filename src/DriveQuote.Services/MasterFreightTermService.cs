@@ -84,8 +84,7 @@ namespace DriveQuote.Services
             var result = _freightTermRepository.GetById(id);
             if (userid != null && result != null)
             {
-                int? editig = result.EditingBy;
-                if (editig == null)
+                if (result.EditingBy == null)
                 {
                     result.EditingBy = userid;
                     _freightTermRepository.Edit(result);
@@ -103,8 +102,7 @@ namespace DriveQuote.Services
         public async Task CancelEditingById(int id, int userid)
         {
             var result = _freightTermRepository.GetById(id);
-            int? editig = result.EditingBy;
-            if (editig == userid)
+            if (result.EditingBy == userid)
             {
                 result.EditingBy = null;
                 await _freightTermRepository.EditAsync(result);

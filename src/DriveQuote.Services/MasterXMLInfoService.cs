@@ -91,10 +91,9 @@ namespace DriveQuote.Services
 
             if (userid.HasValue && result != null)
             {
-                var editingBy = result.EditingBy;
-                if (editingBy is null)
+                if (result.EditingBy is null)
                 {
-                    result.EditingBy = (int)userid;
+                    result.EditingBy = userid;
                     _masterXMLInfoeRepository.Edit(result);
                     _masterXMLInfoeRepository.Save();
                 }
