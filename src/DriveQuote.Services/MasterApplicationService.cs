@@ -169,7 +169,7 @@ namespace DriveQuote.Services
 
                 var data = query.OrderByDescending(x => x.Id).Skip(((pageNumber - 1) * pageSize)).Take(pageSize);
 
-                var userData = data.Select(x => new ViewMasterApplicationVM()
+                var applications = data.Select(x => new ViewMasterApplicationVM()
 
                 {
                     Id = x.Id,
@@ -182,7 +182,7 @@ namespace DriveQuote.Services
 
                 var result = new PaginationResult<ViewMasterApplicationVM>()
                 {
-                    Items = userData,
+                    Items = applications,
                     PageNumber = pageNumber,
                     PageSize = pageSize,
                     TotalItems = totalItems

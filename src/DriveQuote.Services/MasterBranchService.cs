@@ -97,7 +97,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
             }
         }
 
-        var _result = _masterBranchRepository.Query().Include(m => m.MasterRegion).Where(w => w.Id == id).Select(x => new MasterBranchVM()
+        var result = _masterBranchRepository.Query().Include(m => m.MasterRegion).Where(w => w.Id == id).Select(x => new MasterBranchVM()
         {
             Id = x.Id,
             IsActive = x.IsActive,
@@ -113,7 +113,7 @@ public class MasterBranchService : global::Services.Common.BaseService<MasterBra
             ModifiedDate = x.ModifiedDate
         }).FirstOrDefault();
 
-        return await Task.FromResult(_result);
+        return await Task.FromResult(result);
     }
 
     public List<SelectionDataVM> GetDataByRegionIds(int[] regionIds)

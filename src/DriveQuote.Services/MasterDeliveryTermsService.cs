@@ -56,7 +56,7 @@ namespace DriveQuote.Services
         public async Task<List<ViewMasterDeliveryTermsVM>> GetAllData()
         {
             var dateFormatConverter = new DateFormatConverter();
-            var getMaterials = _masterDeliveryTermsRepository.Query().Where(w => !w.IsDelete)
+            var deliveryTerms = _masterDeliveryTermsRepository.Query().Where(w => !w.IsDelete)
                .Select(x => new ViewMasterDeliveryTermsVM
                {
                    Id = x.Id,
@@ -67,7 +67,7 @@ namespace DriveQuote.Services
                    ModifiedDate = x.ModifiedDate != default ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null,
                }).OrderByDescending(x => x.Id).ToList();
 
-            return getMaterials;
+            return deliveryTerms;
         }
 
         public async Task<MasterDeliveryTermsVM> GetDataById(int id, int? userid = null)

@@ -45,11 +45,11 @@ namespace DriveQuote.Services
         {
             var Dept = _mapper.Map<EditMasterDepartmentVM, MasterDepartment>(editMasterDepartmentVM);
             Dept.ModifiedBy = userid;
-            var mcategory = await GetDataById(editMasterDepartmentVM.Id);
-            if (mcategory != null)
+            var existingDepartment = await GetDataById(editMasterDepartmentVM.Id);
+            if (existingDepartment != null)
             {
-                Dept.CreatedBy = mcategory.CreatedBy;
-                Dept.CreatedDate = mcategory.CreatedDate;
+                Dept.CreatedBy = existingDepartment.CreatedBy;
+                Dept.CreatedDate = existingDepartment.CreatedDate;
             }
             await _masterDepartmentRepository.EditAsync(Dept);
             await _masterDepartmentRepository.SaveAsync();

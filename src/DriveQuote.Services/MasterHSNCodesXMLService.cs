@@ -27,25 +27,25 @@ namespace DriveQuote.Services
         }
         public async Task Create(CreateMasterHSNCodesXMLVM createMasterHSNCodesXMLVM, int? userid)
         {
-            var mastermasterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(createMasterHSNCodesXMLVM);
-            mastermasterHSNCodesXML.CreatedBy = userid;
-            mastermasterHSNCodesXML.CreatedDate = DateTime.Now;
-            await _masterHSNCodesXMLRepository.AddAsync(mastermasterHSNCodesXML);
+            var masterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(createMasterHSNCodesXMLVM);
+            masterHSNCodesXML.CreatedBy = userid;
+            masterHSNCodesXML.CreatedDate = DateTime.Now;
+            await _masterHSNCodesXMLRepository.AddAsync(masterHSNCodesXML);
             await _masterHSNCodesXMLRepository.SaveAsync();
         }
         public async Task Modify(EditMasterHSNCodesXMLVM editMasterHSNCodesXMLVM, int? userid)
         {
-            var mastermasterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(editMasterHSNCodesXMLVM);
-            mastermasterHSNCodesXML.ModifiedBy = userid;
+            var masterHSNCodesXML = _mapper.Map<MasterHSNCodesXML>(editMasterHSNCodesXMLVM);
+            masterHSNCodesXML.ModifiedBy = userid;
             var Data = await GetDataById(editMasterHSNCodesXMLVM.Id);
 
             if (Data != null)
             {
-                mastermasterHSNCodesXML.CreatedBy = Data.CreatedBy;
-                mastermasterHSNCodesXML.CreatedDate = Data.CreatedDate;
+                masterHSNCodesXML.CreatedBy = Data.CreatedBy;
+                masterHSNCodesXML.CreatedDate = Data.CreatedDate;
             }
 
-            await _masterHSNCodesXMLRepository.EditAsync(mastermasterHSNCodesXML);
+            await _masterHSNCodesXMLRepository.EditAsync(masterHSNCodesXML);
             await _masterHSNCodesXMLRepository.SaveAsync();
         }
         public  async Task<List<ViewMasterHSNCodesXMLVM>> GetAllData()

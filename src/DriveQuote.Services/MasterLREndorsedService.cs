@@ -108,13 +108,13 @@ namespace DriveQuote.Services
                 }
             }
 
-            var mapper = _mapper.Map<MasterLREndorsedVM>(result);
-            if (mapper != null)
+            var lrEndorsedVM = _mapper.Map<MasterLREndorsedVM>(result);
+            if (lrEndorsedVM != null)
             {
-                mapper.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
+                lrEndorsedVM.EditingByName = _userRepository.Query().Where(x => x.Id == result.EditingBy).Select(x => x.FirstName + " " + x.LastName).FirstOrDefault();
             }
 
-            return await Task.FromResult(mapper);
+            return await Task.FromResult(lrEndorsedVM);
         }
 
 		public async Task CancelEditingById(int id, int userid)

@@ -39,11 +39,11 @@ namespace DriveQuote.Services
         {
             var paymentTermBinding = _mapper.Map<EditMasterPaymentTermBindingVM, MasterPaymentTermBinding>(editMasterPaymentTermBindingVM);
             paymentTermBinding.ModifiedBy = userid;
-            var paymentTerm = await GetDataById(editMasterPaymentTermBindingVM.Id);
-            if (paymentTerm != null)
+            var existingBinding = await GetDataById(editMasterPaymentTermBindingVM.Id);
+            if (existingBinding != null)
             {
-                paymentTermBinding.CreatedBy = paymentTerm.CreatedBy;
-                paymentTermBinding.CreatedDate = paymentTerm.CreatedDate;
+                paymentTermBinding.CreatedBy = existingBinding.CreatedBy;
+                paymentTermBinding.CreatedDate = existingBinding.CreatedDate;
             }
             await _masterPaymentTermBindingRepository.EditAsync(paymentTermBinding);
             await _masterPaymentTermBindingRepository.SaveAsync();

@@ -68,7 +68,7 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
     public async Task<List<ViewMasterTransporterTermsVM>> GetAllData()
     {
         var dateFormatConverter = new DateFormatConverter();
-        var menuList = _masterTransporterTermsRepository.Query().Where(w => w.IsDelete == false).Select(x => new ViewMasterTransporterTermsVM
+        var transporterTerms = _masterTransporterTermsRepository.Query().Where(w => w.IsDelete == false).Select(x => new ViewMasterTransporterTermsVM
         {
             Id = x.Id,
             IsActive = x.IsActive,
@@ -77,7 +77,7 @@ public class MasterTransporterTermsService : BaseService<MasterTransporterTerm>,
             CreatedDate = (x.CreatedDate != null) ? dateFormatConverter.FormatDateTime(x.CreatedDate.Value) : null,
             ModifiedDate = (x.ModifiedDate != null) ? dateFormatConverter.FormatDateTime(x.ModifiedDate.Value) : null
         }).OrderByDescending(x => x.Id).ToList();
-        return menuList;
+        return transporterTerms;
     }
 
     #region GetDataById

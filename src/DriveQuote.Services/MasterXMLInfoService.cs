@@ -11,11 +11,11 @@ namespace DriveQuote.Services
 {
     public class MasterXMLInfoService : BaseService<MasterXMLInfo>, IMasterXMLInfoService
     {
-        private readonly Contract.Common.IRepository<MasterXMLInfo> _masterXMLInfoeRepository;
+        private readonly Contract.Common.IRepository<MasterXMLInfo> _masterXMLInfoRepository;
         private readonly Contract.Common.IRepository<global::Entities.Models.User> _userRepository;
         public MasterXMLInfoService(Contract.Common.IUnitOfWork unitOfWork, IMapper mapper) : base(unitOfWork, mapper)
         {
-            _masterXMLInfoeRepository = unitOfWork.GetRepository<MasterXMLInfo>();
+            _masterXMLInfoRepository = unitOfWork.GetRepository<MasterXMLInfo>();
             _userRepository = unitOfWork.GetRepository<global::Entities.Models.User>();
         }
 
@@ -24,8 +24,8 @@ namespace DriveQuote.Services
             var result = _mapper.Map<CreateMasterXMLInfoVM, MasterXMLInfo>(createMasterXMLInfoVM);
             result.CreatedBy = userid;
             result.CreatedDate = DateTime.Now;
-            await _masterXMLInfoeRepository.AddAsync(result);
-            await _masterXMLInfoeRepository.SaveAsync();
+            await _masterXMLInfoRepository.AddAsync(result);
+            await _masterXMLInfoRepository.SaveAsync();
         }
 
         public async Task Modify(EditMasterXMLInfoVM editMasterXMLInfoVM, int? userid)
@@ -38,14 +38,14 @@ namespace DriveQuote.Services
                 xmlInfo.CreatedBy = data.CreatedBy;
                 xmlInfo.CreatedDate = data.CreatedDate;
             }
-            await _masterXMLInfoeRepository.EditAsync(xmlInfo);
-            await _masterXMLInfoeRepository.SaveAsync();
+            await _masterXMLInfoRepository.EditAsync(xmlInfo);
+            await _masterXMLInfoRepository.SaveAsync();
         }
 
         public async Task<List<ViewMasterXMLInfoVM>> GetAllData()
         {
             DateFormatConverter dateFormatConverter = new DateFormatConverter();
-            var data = _masterXMLInfoeRepository.Query().Where(w => w.IsDelete == false).Select(x => new ViewMasterXMLInfoVM
+            var data = _masterXMLInfoRepository.Query().Where(w => w.IsDelete == false).Select(x => new ViewMasterXMLInfoVM
             {
                 Id = x.Id,
                 IsActive = x.IsActive,
@@ -62,7 +62,7 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewMasterXMLInfoVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
             DateFormatConverter dateFormatConverter = new DateFormatConverter();
-            var query = _masterXMLInfoeRepository.Query().Where(w => w.IsDelete == false);
+            var query = _masterXMLInfoRepository.Query().Where(w => w.IsDelete == false);
             var totalItems = query.Count();
             var data = query.OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize).Select(x => new ViewMasterXMLInfoVM
             {
@@ -86,7 +86,7 @@ namespace DriveQuote.Services
 
         public async Task<MasterXMLInfoVM?> GetDataById(int id, int? userid = null)
         {
-            var result = _masterXMLInfoeRepository.GetById(id);
+            var result = _masterXMLInfoRepository.GetById(id);
 
 
             if (userid.HasValue && result != null)
@@ -94,8 +94,8 @@ namespace DriveQuote.Services
                 if (result.EditingBy is null)
                 {
                     result.EditingBy = userid;
-                    _masterXMLInfoeRepository.Edit(result);
-                    _masterXMLInfoeRepository.Save();
+                    _masterXMLInfoRepository.Edit(result);
+                    _masterXMLInfoRepository.Save();
                 }
             }
             var response = _mapper.Map<MasterXMLInfoVM>(result);
@@ -108,12 +108,12 @@ namespace DriveQuote.Services
 
         public async Task CancelEditingById(int id, int userid)
         {
-            var result = _masterXMLInfoeRepository.GetById(id);
+            var result = _masterXMLInfoRepository.GetById(id);
             if (result.EditingBy == userid)
             {
                 result.EditingBy = null;
-                await _masterXMLInfoeRepository.EditAsync(result);
-                await _masterXMLInfoeRepository.SaveAsync();
+                await _masterXMLInfoRepository.EditAsync(result);
+                await _masterXMLInfoRepository.SaveAsync();
             }
         }
     }

@@ -118,15 +118,15 @@ namespace DriveQuote.Services
                     _masterXMLParametersRepository.Save();
                 }
             }
-            var entity = _mapper.Map<MasterXMLParametersVM>(result);
-            if (entity != null && result != null)
+            var viewModel = _mapper.Map<MasterXMLParametersVM>(result);
+            if (viewModel != null && result != null)
             {
-                entity.EditingByName = _userRepository.Query()
+                viewModel.EditingByName = _userRepository.Query()
                     .Where(x => x.Id == result.EditingBy)
                     .Select(x => x.FirstName + " " + x.LastName)
                     .FirstOrDefault();
             }
-            return await Task.FromResult(entity);
+            return await Task.FromResult(viewModel);
         }
 
         public async Task CancelEditingById(int id, int userid)
