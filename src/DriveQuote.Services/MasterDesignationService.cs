@@ -85,7 +85,7 @@ namespace DriveQuote.Services
         public async Task<PaginationResult<ViewMasterDesignationVM>> GetAllDataByPagination(int pageNumber, int pageSize, int? userId)
         {
             var dateFormatConverter = new DateFormatConverter();
-            var TotalItems = _masterDesignationRepository.Query().Where(w => w.IsDelete == false)
+            var totalItems = _masterDesignationRepository.Query().Where(w => w.IsDelete == false)
                 .Count();
             var items = _masterDesignationRepository.Query().Where(w => w.IsDelete == false)
                 .OrderByDescending(x => x.Id).Skip((pageNumber - 1) * pageSize).Take(pageSize)
@@ -104,7 +104,7 @@ namespace DriveQuote.Services
                 Items = items,
                 PageNumber = pageNumber,
                 PageSize = pageSize,
-                TotalItems = TotalItems
+                TotalItems = totalItems
             });
         }
 

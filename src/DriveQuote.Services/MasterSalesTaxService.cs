@@ -106,7 +106,7 @@ namespace DriveQuote.Services
         /// <returns></returns>
         public async Task CancelEditingById(int id, int userid)
         {
-            var result = _masterSalesTaxRepository.  GetById(id);
+            var result = _masterSalesTaxRepository.GetById(id);
             if (result.EditingBy == userid)
             {
                 result.EditingBy = null;
