@@ -132,7 +132,7 @@ namespace DriveQuote.Services
                 {
                     res.EditingByName = _userRepository
                         .Query()     
-                        .Where(x=>(int?)x.Id == result.EditingBy)
+                        .Where(x=>x.Id == result.EditingBy)
                         .Select(x => x.FirstName + " " + x.LastName)
                         .FirstOrDefault();
                 }
@@ -169,7 +169,7 @@ namespace DriveQuote.Services
 
                 var data = query.OrderByDescending(x => x.Id).Skip(((pageNumber - 1) * pageSize)).Take(pageSize);
 
-                var userData = data.Select(x => new ViewMasterApplicationVM()
+                var applications = data.Select(x => new ViewMasterApplicationVM()
 
                 {
                     Id = x.Id,
@@ -182,7 +182,7 @@ namespace DriveQuote.Services
 
                 var result = new PaginationResult<ViewMasterApplicationVM>()
                 {
-                    Items = userData,
+                    Items = applications,
                     PageNumber = pageNumber,
                     PageSize = pageSize,
                     TotalItems = totalItems
